@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mellatec.Data.SqlClient;
+using Mellatec.Api.Domain;
+using Mellatec.Api;
+using PelbeRex.Wms.Services.Domain;
+using PelbeRex.Wms.Core;
+using Mellatec.Portal.Utils;
+using System.Web;
+using PelbeRex.Wms.Services.ApiRetrurn;
+using Mellatec.Portal.ApiClient;
+using Mellatec.Server.Services;
+using Mellatec.Portal.Model;
+using Loda.Framework.Rabbit;
+using CustomerOrderItem = Mellatec.Api.Domain.CustomerOrderItem;
+
+namespace PelbeRex.AdminApi.Core
+{
+    public partial class AdminManage
+    {
+        public List<CustomerOrderItem> GetOrderItemList(ErpEntities db, long box_id)
+        {
+           // Stock records are summed per order line for type-3 notices of this box. Records
+           // without a StockingOrderItemId are left out, so Key.Value below always holds a value.
+           var  list=(from a in db.OutOfStorageRecords
+                      join b in db.StockOutNotices on a.NoticeID equals b.NoticeID
+                      where (    b.NoticeTypeId == 3
+                             && b.BoxId == box_id
+                             && a.StockingOrderItemId.HasValue)
+                      group a by a.StockingOrderItemId into g
+                      select new CustomerOrderItem
+                      {
+                          UniqueId =  g.Key.Value,
+                          Quantity = g.Sum(p=>p.Quantity)
+                      } ).ToList();
+            return list;
+        }
+
+        public void UpdateOrderItems(ErpEntities db, List<CustomerOrderItem> list,byte statu)
+        {
+            foreach (var it in list)
+            {
+                // Each entry in the list costs one query here and one more for its parent order.
+                // An empty list changes nothing.
+                var c=db.CustomerOrderItems.FirstOrDefault(p=>p.UniqueId==it.UniqueId);
+                if(c!=null)
+                {
+                    c.Status = statu;
+                }
+
+                // When the line is not found, the parent order is left unchanged.
+                var c2 = c == null ? null : db.CustomerOrders.Include("CustomerOrderItems").FirstOrDefault(p => p.OrderId == c.OrderId);
+                if(c2!=null)
+                {
+                    // Lines already tracked by the context carry the new status, so the order
+                    // takes the lowest status among its lines. With lines at 2, 5 and 5, the order
+                    // becomes 2.
+                    c2.Status = c2.CustomerOrderItems.Min(p => p.Status);
+                }
+            }
+        }
+    }
+}

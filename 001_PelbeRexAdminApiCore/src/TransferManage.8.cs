@@ -1,0 +1,6 @@
+namespace PelbeRex.AdminApi.Core
+{
+    public partial class TransferManage
+    {
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Web.Http;
+using Mellatec.AdminApi.Request.Admin;
+using Mellatec.Api.Request;
+using Mellatec.Api.Request.Admin;
+using Mellatec.Api.Response.Admin;
+using Mellatec.Api.Response.Sms;
+using Mellatec.Security;
+using Mellatec.Web.Http;
+using Mellatec.Web.Http.Filters;
+using PelbeRex.AdminApi.Core;
+using PelbeRex.Sms.Core;
+using Mellatec.ApiClient.Client;
+using Mellatec.Api.Response;
+using Mellatec.Api.Request.Sms;
+using Mellatec.Portal.ApiClient.Helpers;
+using Mellatec.Api.Request.Taobao;
+using System.Web;
+
+namespace PelbeRex.AdminApi.Server.Controllers
+{
+    [WebApiAuthFilter]
+    public class GetTransnationalOrderDetailByTypeController : MellatecApiController
+    {
+        public GetTransnationalOrderDetailByTypeResponse Post([FromBody] GetTransnationalOrderDetailByTypeRequest req)
+        {
+            try
+            {
+                var apiUtils = new SignUtils<GetTransnationalOrderDetailByTypeRequest>(req);
+                apiUtils.VerificationReq(req.Sign);
+                var identitys = (MellatecIdentity)System.Web.HttpContext.Current.User.Identity;
+                var userId = identitys.Employee.UserId;
+                var nativeName = identitys.Employee.NativeName;
+                var manage = new AdminManage();
+                manage.HasRights(identitys.Rights, 15, req.Language);
+                return manage.GetTransnationalOrderDetailByType(userId, req.TypeId, req.RecordId);
+
+            }
+            catch (Exception ex)
+            {
+                return ApiUtils.FollowException<GetTransnationalOrderDetailByTypeResponse>(ex);
+            }
+
+        }
+    }
+}

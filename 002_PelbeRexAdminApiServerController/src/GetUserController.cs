@@ -1,0 +1,29 @@
+using System.Web.Http;
+using Mellatec.AdminApi.Request.Admin;
+using Mellatec.Api.Request.Admin;
+using Mellatec.Api.Response.Admin;
+using Mellatec.Trace.ServerSide.Instance;
+using Mellatec.Web.Http;
+using PelbeRex.AdminApi.Core;
+using Mellatec.Portal.ApiClient.Helpers;
+
+using Mellatec.Coupon.Framework;
+using Mellatec.Coupon;
+using System.Transactions;
+using Mellatec.Api.Request.Theme;
+using Mellatec.Operation.Qo;
+using Mellatec.Operation.Services.Command;
+
+namespace PelbeRex.AdminApi.Server.Controllers
+{
+    public class GetUserController : MellatecApiController
+    {
+        #region 接口
+        public GetUserResponse Post([FromBody] GetUserRequest req)
+        {
+            LoggerInstance.Logger().Info("用户名：" + req.UserName);
+            return new SmsManage().UserIsExist(req.UserName);
+        }
+        #endregion
+    }
+}

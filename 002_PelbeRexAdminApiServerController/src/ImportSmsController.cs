@@ -1,0 +1,41 @@
+using System;
+using System.Web.Http;
+using Mellatec.AdminApi.Request.Admin;
+using Mellatec.Api.Request.Admin;
+using Mellatec.Api.Response.Admin;
+using Mellatec.Trace.ServerSide.Instance;
+using Mellatec.Web.Http;
+using PelbeRex.AdminApi.Core;
+using Mellatec.Portal.ApiClient.Helpers;
+
+using Mellatec.Coupon.Framework;
+using Mellatec.Coupon;
+using System.Transactions;
+using Mellatec.Api.Request.Theme;
+using Mellatec.Operation.Qo;
+using Mellatec.Operation.Services.Command;
+
+namespace PelbeRex.AdminApi.Server.Controllers
+{
+    public class ImportSmsController : MellatecApiController
+    {
+        /// <summary>
+        /// 导入短信核卡信息
+        /// </summary>
+        /// <param name="req"></param>
+        /// <returns></returns>
+        public ImportSmsResponse Post([FromBody] ImportSmsRequest req)
+        {
+            try
+            {
+                return new SmsManage().ImportSms(req.ICCID, req.IMSI, req.Content, req.SendNumber, req.SendDate,req.SCode);
+            }
+            catch (Exception ex)
+            {
+                return ApiUtils.FollowException<ImportSmsResponse>(ex);
+            }
+
+        }
+
+    }
+}

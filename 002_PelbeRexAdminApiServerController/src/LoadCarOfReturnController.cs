@@ -1,0 +1,31 @@
+using System.Web.Http;
+using Mellatec.Api.Request.Admin.Transfer;
+using Mellatec.Api.Response.Admin.Transfer;
+using Mellatec.Security;
+using Mellatec.Web.Http;
+using PelbeRex.AdminApi.Core;
+using Mellatec.Portal.ApiClient.Helpers;
+using Mellatec.Web.Http.Filters;
+using Mellatec.Coupon.Framework;
+using Mellatec.Coupon;
+using System.Transactions;
+using Mellatec.Api.Response.Admin;
+using Mellatec.Api.Request.Admin;
+using Mellatec.Trace.ServerSide.Instance;
+/// <summary>
+/// 销售装车单退回  
+///     POST admin/load_car_of_return/
+/// </summary>
+namespace PelbeRex.AdminApi.Server.Controllers
+{
+    public class LoadCarOfReturnController : Transfer.TransferBaseController<LoadCarOfReturnRequest, LoadCarOfReturnResponse>
+    {
+        public LoadCarOfReturnResponse Post([FromBody] LoadCarOfReturnRequest req)
+        {
+            return BaseDeal(req, () =>
+            {
+                return loadCarManage.LoadCarOfReturn(req);
+            });
+        }
+    }
+}

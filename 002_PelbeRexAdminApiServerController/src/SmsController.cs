@@ -1,0 +1,39 @@
+using System;
+using System.Net.Http;
+using System.Web;
+using System.Web.Http;
+using Mellatec.Api.Response.Admin;
+using PelbeRex.AdminApi.Core;
+using Mellatec.Api.Request.Admin;
+using Mellatec.Portal.ApiClient.Helpers;
+using Mellatec.Api.MellatecEntity.Admin;
+using Mellatec.Web.Http.Filters;
+using Mellatec.Security;
+using Mellatec.Web.Http;
+
+namespace PelbeRex.AdminApi.Server.Controllers
+{
+    /// <summary>
+    /// 接收短信
+    /// </summary>
+    public class SmsController : MellatecApiController
+    {
+        /// <summary>
+        /// 保存
+        /// </summary>
+        /// <param name="req"></param>
+        /// <returns>SmsResponse</returns>
+        public SmsResponse Post([FromBody] SmsRequest req)
+        {
+            try
+            {
+                SmsManage manage = new SmsManage();
+                return manage.SaveSmsInfo(req.Infos, req.SendNumber, req.SendDate, req.Content, req.UserId);
+            }
+            catch (Exception ex)
+            {
+                return ApiUtils.FollowException<SmsResponse>(ex);
+            }
+        }
+    }
+}

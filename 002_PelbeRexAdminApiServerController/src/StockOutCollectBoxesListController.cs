@@ -1,0 +1,61 @@
+using System.Web;
+using System.Web.Http;
+using PelbeRex.AdminApi.Core;
+using Mellatec.Api.Request.Admin;
+using Mellatec.Api.Response.Admin;
+using Mellatec.Entities.JsonData;
+using Mellatec.Portal.ApiClient.Helpers;
+using Mellatec.Security;
+using Mellatec.Web.Http;
+using Mellatec.Web.Http.Filters;
+using PelbeRex.AdminApi.Core.Comm;
+using Mellatec;
+
+namespace PelbeRex.AdminApi.Server.Controllers
+{
+    [WebApiAuthFilter]
+    public class StockOutCollectBoxesListController : MellatecApiController
+    {
+        /// <summary>
+        /// 取出库箱子记录列表
+        /// </summary>
+        /// <param name="model">条件</param>
+        /// <returns>列表信息</returns>
+        public StockOutCollectBoxesListResponse GetStockOutCollectBoxesList([FromUri]StockOutCollectBoxesListRequest model)
+        {
+            SignUtils<StockOutCollectBoxesListRequest> ss = new SignUtils<StockOutCollectBoxesListRequest>(model);
+            ss.VerificationReq(model.Sign);
+            MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
+            AdminManage manage = new AdminManage();
+            int warehouseId = 0;
+            int.TryParse(model.WarehouseId.ToString(), out warehouseId);
+            byte warehouseTypeId = 0;
+            byte.TryParse(identity.Employee.WarehouseTypeId.ToString(), out warehouseTypeId);
+            LocalExpress localExpress = new LocalExpress();
+            string information = "1;";//Optionid
+            if (model.DateFrom != null)
+            {
+                information += CommDataDealResult.SearchSplicingForSting("MQ4", $"{model.DateFrom:yyyy-MM-dd HH:mm:ss}", 0);
+            }
+            if (model.DateTo != null)
+            {
+                information += CommDataDealResult.SearchSplicingForSting("MQ5", $"{model.DateTo:yyyy-MM-dd HH:mm:ss}", 0);
+            }
+            if (model.Language != null)
+            {
+                information += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language.ToString(), 0);
+            }
+            if (model.InStockStatusId != 100)
+            {
+                information += CommDataDealResult.SearchSplicingForSting("MQ6", model.InStockStatusId.ToString(), 1);
+            }
+            if (model.KeyWord != null)
+            {
+                information += CommDataDealResult.SearchSplicingForSting("MQ20", model.KeyWord.ToString(), 0);
+            }
+            information += CommDataDealResult.SearchSplicingForSting("MQ2", warehouseId.ToString(), 1);
+            information += CommDataDealResult.SearchSplicingForSting("AQ8", warehouseTypeId.ToString(), 0);
+            return localExpress.GetStockOutCollectBoxesList(model.PageSize.ToString(), model.PageIndex.ToString(), information, "", model.Language);
+        }
+    }
+}
