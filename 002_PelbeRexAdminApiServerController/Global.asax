@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="PelbeRex.AdminApi.Server.WebApiApplication" Language="C#" %>

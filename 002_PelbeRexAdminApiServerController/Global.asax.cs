@@ -1,0 +1,22 @@
+using System.Web;
+using System.Web.Http;
+using Mellatec;
+
+namespace PelbeRex.AdminApi.Server
+{
+    public class WebApiApplication : HttpApplication
+    {
+        protected void Application_Start()
+        {
+            RegisterServices();
+            GlobalConfiguration.Configure(WebApiConfig.Register);
+        }
+
+        /// <summary>
+        /// Fills the service registry; the tests register through the same method.
+        /// </summary>
+        public static void RegisterServices()
+        {
+        }
+    }
+}

@@ -1,0 +1,55 @@
+#!/bin/bash
+# Starts the admin API: fastcgi-mono-server4 behind nginx, both on 127.0.0.1. Ctrl-C ends all.
+set -e
+cd "$(dirname "$0")"
+ROOT="$(pwd)"
+HTTP_PORT="${HTTP_PORT:-8080}"
+FASTCGI_PORT="${FASTCGI_PORT:-9000}"
+RUN="$ROOT/.run"
+WEB="$ROOT/002_PelbeRexAdminApiServerController"
+mkdir -p "$RUN"
+
+dotnet build "$WEB/002_PelbeRexAdminApiServerController.csproj" -nologo -v q
+
+cat > "$RUN/nginx.conf" <<CONF
+worker_processes 1;
+daemon off;
+pid $RUN/nginx.pid;
+error_log stderr;
+events { worker_connections 64; }
+http {
+    access_log off;
+    client_body_temp_path $RUN/body;
+    fastcgi_temp_path $RUN/fastcgi;
+    proxy_temp_path $RUN/proxy;
+    uwsgi_temp_path $RUN/uwsgi;
+    scgi_temp_path $RUN/scgi;
+    server {
+        listen 127.0.0.1:$HTTP_PORT;
+        root $WEB;
+        location / {
+            include /etc/nginx/fastcgi_params;
+            fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+            fastcgi_param PATH_INFO "";
+            fastcgi_pass 127.0.0.1:$FASTCGI_PORT;
+        }
+    }
+}
+CONF
+
+PIDS=()
+cleanup()
+{
+    trap - INT TERM EXIT
+    kill "${PIDS[@]}" 2>/dev/null || true
+    wait 2>/dev/null || true
+}
+trap cleanup INT TERM EXIT
+
+export MONO_IOMAP=all
+fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:$FASTCGI_PORT /printlog=false &
+PIDS+=($!)
+nginx -c "$RUN/nginx.conf" &
+PIDS+=($!)
+echo "Listening on http://127.0.0.1:$HTTP_PORT"
+wait -n
