@@ -1,6 +1,8 @@
 using System.Web;
 using System.Web.Http;
 using Mellatec;
+using Mellatec.Server.Services;
+using Mellatec.Server.Services.Contracts;
 
 namespace PelbeRex.AdminApi.Server
 {
@@ -17,6 +19,8 @@ namespace PelbeRex.AdminApi.Server
         /// </summary>
         public static void RegisterServices()
         {
+            Kernel.Register<ICenterCacheService>(new CenterCacheService());
+            Kernel.Register<IMessageFormatService>(new MessageFormatService());
         }
     }
 }

@@ -11,13 +11,14 @@ using Mellatec.Api.Response.Admin;
 using Mellatec.Data;
 using Mellatec.Data.Passport.SqlClient;
 using Mellatec.Data.SqlClient;
-using Mellatec.Trace;
+using ServerSide = Mellatec.Trace.ServerSide;
 using Application = Mellatec.Api.Domain.Application;
 using User = Mellatec.Data.Passport.SqlClient.User;
+using Warehouse = Mellatec.Api.Domain.Warehouse;
 
 namespace PelbeRex.AdminApi.Core
 {
-    public class AdminManage
+    public partial class AdminManage
     {
         /// <summary>
         /// 修改当前用户的语言偏好信息

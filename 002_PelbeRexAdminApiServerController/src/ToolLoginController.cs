@@ -2,9 +2,7 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 using PelbeRex.AdminApi.Core;
-using Mellatec.Api.Request.Admin.Virtual;
 using Mellatec.Api.Request.Tools;
-using Mellatec.Api.Response.Admin.Virtual;
 using Mellatec.Api.Response.Tools;
 
 namespace PelbeRex.AdminApi.Server.Controllers

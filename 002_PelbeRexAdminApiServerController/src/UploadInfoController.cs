@@ -3,8 +3,6 @@ using System.Web;
 using System.Web.Http;
 
 using PelbeRex.AdminApi.Core;
-using Mellatec.Api.Request.Admin.Virtual;
-using Mellatec.Api.Response.Admin.Virtual;
 using Mellatec.Api.Request.Tools;
 using Mellatec.Api.Response.Tools;
 

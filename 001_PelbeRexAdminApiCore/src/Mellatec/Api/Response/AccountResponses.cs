@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+using Mellatec.Api.Domain;
+
+namespace Mellatec.Api.Response
+{
+    [DataContract]
+    public class UserLoginGetResponse : MellatecResponse
+    {
+        [DataMember]
+        public string SessionKey { get; set; }
+
+        [DataMember]
+        public BackgroundUser User { get; set; }
+    }
+}
