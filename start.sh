@@ -1,5 +1,5 @@
 #!/bin/bash
-# Starts the admin API: fastcgi-mono-server4 behind nginx, both on 127.0.0.1. Ctrl-C ends all.
+# Starts the admin API: RabbitMQ, fastcgi-mono-server4 behind nginx, all on 127.0.0.1. Ctrl-C ends all.
 set -e
 cd "$(dirname "$0")"
 ROOT="$(pwd)"
@@ -44,13 +44,22 @@ http {
 CONF
 
 PIDS=()
+RABBITMQ=""
 cleanup()
 {
     trap - INT TERM EXIT
     kill "${PIDS[@]}" 2>/dev/null || true
+    [ -z "$RABBITMQ" ] || rabbitmqctl -q stop >/dev/null 2>&1 || true
     wait 2>/dev/null || true
 }
 trap cleanup INT TERM EXIT
+
+# RabbitMQ: one server per machine, started here unless one already answers.
+if ! rabbitmq-diagnostics -q ping >/dev/null 2>&1; then
+    rabbitmq-server -detached
+    RABBITMQ=1
+    for i in $(seq 60); do rabbitmq-diagnostics -q ping >/dev/null 2>&1 && break; sleep 1; done
+fi
 
 export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:$FASTCGI_PORT /printlog=false &

@@ -14,21 +14,12 @@ using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Request.Admin.Transfer;
 using Mellatec.Api.Response;
 using Mellatec.Api.Response.Admin;
-using Mellatec.Api.Response.Admin.Purchase;
 using Mellatec.Api.Response.Admin.Transfer;
 using Mellatec.Data.SqlClient;
-using Mellatec.Data.SqlClient.Stock;
-using Mellatec.Domain.ServiceProvider.Authorization;
-using Mellatec.Message.Push;
-using Mellatec.Portal.Utils;
-using Mellatec.TraceLoggingLib;
 using Mellatec.Utilities;
 using PelbeRex.Wms.Core;
 using PelbeRex.Wms.Services;
-using Mellatec.Api.Domain.ServiceProvider.Warehouse;
 using Mellatec.Data;
-using Mellatec.Enums;
-using Mellatec.Repository.SqlServer;
 namespace PelbeRex.AdminApi.Core
 {
     public  class LoadCarManage

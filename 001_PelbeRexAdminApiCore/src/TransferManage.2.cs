@@ -251,7 +251,7 @@ namespace PelbeRex.AdminApi.Core
             using (var ctx = new Mellatec.Data.SqlClient.ErpEntities())
             {
                 var sign = ctx.TransferSignRecords.FirstOrDefault(m => m.BusinessOrderNo == dto.BusinessNo
-                    && m.DeletionStateCode == (byte)Mellatec.Api.Enums.DeletionStateCodeType.正常
+                    && !m.DeletionStateCode
                     && m.CarTypeEnumValue == (byte)Mellatec.Api.Enums.CardType.TransferOfDetail) ?? throw new Mellatec.MellatecException("业务单号未找到或者已删除");
                 // Another user's record may be used only if it is marked as shared.
                 if (sign.CreatedById != _user.UserId)

@@ -9,14 +9,8 @@ using PelbeRex.Wms.Services;
 using Mellatec.Api;
 using Mellatec.Api.Domain;
 using Mellatec.Api.Enums;
-using Mellatec.Api.Request.Admin.CrossBorder;
-using Mellatec.Api.Request.Admin.Season;
 using Mellatec.Api.Request.Admin.Transfer;
-using Mellatec.Api.Response.Admin.CrossBorder;
-using Mellatec.Api.Response.Admin.Season;
 using Mellatec.Api.Response.Admin.Transfer;
-using Mellatec.Api.Response.Admin.Yape;
-using Mellatec.Api.Response.Common;
 using Mellatec.Data.SqlClient;
 
 

@@ -9,7 +9,6 @@ using Mellatec.Api.Enums;
 using Mellatec.Api.Request.Admin.Transfer;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Api.Response.Admin.Transfer;
-using Mellatec.Cloud;
 using Mellatec.Data.SqlClient;
 using Mellatec.Security;
 using Mellatec.Utilities;

@@ -1,6 +1,5 @@
 namespace PelbeRex.AdminApi.Core
 {
-    using Loda.Framework.Producer;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -12,10 +11,8 @@ namespace PelbeRex.AdminApi.Core
     using Mellatec.Api.Response.Admin;
     using Mellatec.Data.Passport.SqlClient;
     using Mellatec.Data.SqlClient;
-    using Mellatec.ExpressApi.Result;
     using Mellatec.Portal.ApiClient;
     using Mellatec.Server.Services.Contracts;
-    using PelbeRex.Wms.Services.AppServices;
     using PelbeRex.Wms.Services;
     using PelbeRex.Wms.Core;
 

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using PelbeRex.Wms.Core;
 using PelbeRex.Wms.Services;
-using Galrenex.Framework.Rabbit;
 using Newtonsoft.Json;
 using Mellatec;
 using Mellatec.Api.Domain;
@@ -16,7 +15,6 @@ using Mellatec.Api.Response.Admin;
 using Mellatec.Api.Response.Admin.Transfer;
 using Mellatec.Data.Passport.SqlClient;
 using Mellatec.Data.SqlClient;
-using Mellatec.Messages;
 using Mellatec.Portal;
 using Mellatec.Portal.ApiClient;
 using Mellatec.Utilities;
@@ -25,13 +23,9 @@ namespace PelbeRex.AdminApi.Core
 {
     public partial class TransferManage
     {
-        private static BackgroundUser _user;
+        private readonly BackgroundUser _user;
 
-        private static string _deviceId;
-
-        static PublicMethod publicMethod = new PublicMethod();
-        static CalculateCollectBoxFreightAsync collectMethod = new CalculateCollectBoxFreightAsync();
-        static ExpressService expressService = new ExpressService();
+        private readonly string _deviceId;
 
         public TransferManage(BackgroundUser user, string deviceId)
         {

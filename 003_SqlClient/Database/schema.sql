@@ -66,7 +66,19 @@ CREATE TABLE Warehouses (
     WarehouseName nvarchar,
     WarehouseTypeId tinyint,
     UniqueId uniqueidentifier,
-    DeletionStateCode int NOT NULL DEFAULT 0
+    DeletionStateCode int NOT NULL DEFAULT 0,
+    WarehouseEnName nvarchar,
+    WarehouseKhName nvarchar,
+    WebsiteId int,
+    RouteId uniqueidentifier,
+    IsAgent bit NOT NULL DEFAULT 0,
+    IsJinBian bit NOT NULL DEFAULT 0,
+    Tel nvarchar,
+    Address nvarchar,
+    EnAddress nvarchar,
+    KhAddress nvarchar,
+    LatSize decimal,
+    LngSize decimal
 );
 CREATE TABLE CustomersProspectives (
     ID uniqueidentifier PRIMARY KEY,
@@ -89,5 +101,213 @@ CREATE TABLE AbroadTransportationRoutes (
     RouteCnName nvarchar,
     RouteEnName nvarchar,
     WebsiteId int NOT NULL,
-    DeletionStateCode int NOT NULL DEFAULT 0
+    DeletionStateCode int NOT NULL DEFAULT 0,
+    IsSelf bit NOT NULL DEFAULT 0
+);
+
+-- Transfer
+CREATE TABLE Storages (
+    StorageId integer PRIMARY KEY,
+    WarehouseId int NOT NULL,
+    StorageCode nvarchar
+);
+CREATE TABLE StoragesMapAbilities (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    StorageId bigint NOT NULL,
+    StorageAbilityEnumValue int NOT NULL,
+    DeletionStateCode bit NOT NULL DEFAULT 0
+);
+CREATE TABLE AbroadStockOutCardRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    SerialNo nvarchar,
+    WarehouseId int NOT NULL,
+    StorageId bigint,
+    TargetWarehouseId int,
+    TargetStorageId bigint,
+    CardTypeId tinyint NOT NULL,
+    StatuId tinyint NOT NULL,
+    StockOutOn datetime,
+    StockOutByName nvarchar,
+    PayFreightOn datetime,
+    CarrierContact nvarchar,
+    CarrierMobile nvarchar,
+    CardOrderNo nvarchar,
+    RouteId uniqueidentifier,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar
+);
+CREATE TABLE StockOutCollect2AbroadCardRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    RecordId uniqueidentifier NOT NULL,
+    CollectUniqueId uniqueidentifier NOT NULL,
+    ParentId uniqueidentifier,
+    TypeId tinyint NOT NULL,
+    BusinessNo nvarchar,
+    MergeNO nvarchar,
+    DeviceId nvarchar,
+    RemoveReason nvarchar,
+    TransferSignUniqueId uniqueidentifier,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar
+);
+CREATE TABLE TransferSignRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    SignWarehouseId int NOT NULL,
+    SignStorageId bigint,
+    TargetWarehouseId int NOT NULL,
+    TargetStorageId bigint,
+    BusinessOrderNo nvarchar,
+    BusinessUniqueId uniqueidentifier NOT NULL,
+    BusinessEnumValue tinyint NOT NULL,
+    StatusEnumValue tinyint NOT NULL,
+    CarTypeEnumValue tinyint,
+    IsAloneCreated bit NOT NULL DEFAULT 0,
+    IsShare bit NOT NULL DEFAULT 0,
+    MergeParentUniqueId uniqueidentifier,
+    MappingCollectUniqueId uniqueidentifier,
+    DeletionStateCode bit NOT NULL DEFAULT 0,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    LastModifiedOn datetime,
+    LastModifiedById bigint,
+    LastModifiedByName nvarchar
+);
+CREATE TABLE TransferOperationLogs (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    BusinessUniqueId uniqueidentifier NOT NULL,
+    OperationType tinyint NOT NULL,
+    OperationOn datetime NOT NULL,
+    OperationById bigint NOT NULL,
+    OperationByName nvarchar,
+    Remark nvarchar
+);
+CREATE TABLE AbroadTransferLoadCarRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    SerialNo nvarchar,
+    RouteId uniqueidentifier NOT NULL,
+    CarTypeId tinyint NOT NULL,
+    StatuId tinyint NOT NULL,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int NOT NULL,
+    CarNumber nvarchar,
+    CarrierContact nvarchar,
+    CarrierMobile nvarchar,
+    DeliveryOn datetime,
+    DeliveryById bigint,
+    DeliveryByName nvarchar,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar
+);
+CREATE TABLE AbroadTransferLoadCarDetails (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    RecordUniqueId uniqueidentifier NOT NULL,
+    BusinessUniqueId uniqueidentifier NOT NULL,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    DeletionOn datetime,
+    DeletionById bigint,
+    DeletionByName nvarchar,
+    WarehouseName nvarchar,
+    TargetWarehouseName nvarchar,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar
+);
+CREATE TABLE AbroadTransferReleaseImages (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    BusinessUniqueId uniqueidentifier NOT NULL,
+    ImageUrl nvarchar
+);
+CREATE TABLE StockOutCollectBoxes (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    CollectSerialNo nvarchar,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0
+);
+CREATE TABLE StockOutCollect2ReceiveRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    CollectUniqueId uniqueidentifier NOT NULL,
+    RecordId uniqueidentifier
+);
+CREATE TABLE StockInOrderPrintBoxDetails (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    BoxSerialNo nvarchar,
+    PringBoxNo nvarchar,
+    PrintCollectNo nvarchar
+);
+CREATE TABLE StockOutBoxes (
+    BoxId integer PRIMARY KEY,
+    UniqueId uniqueidentifier NOT NULL,
+    BoxSerialNo nvarchar,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int,
+    CollectUniqueId uniqueidentifier,
+    InStockStatusId tinyint NOT NULL DEFAULT 0,
+    ShouldIncomeCN2THFreightAmount decimal,
+    PayFreightOn datetime,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0
+);
+CREATE TABLE TransnationalExpressOrders (
+    TransnationalId integer PRIMARY KEY,
+    UniqueId uniqueidentifier NOT NULL,
+    OrderNo nvarchar,
+    CreatedOn datetime NOT NULL,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int,
+    ServiceTypeId int,
+    ShouldCustomerAbroadFreight decimal,
+    PayFreightOn datetime,
+    StatuId tinyint NOT NULL DEFAULT 0,
+    PickUpTypeId tinyint NOT NULL DEFAULT 0,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0
+);
+CREATE TABLE TransnationalExpressOrderItems (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    TransnationalId bigint NOT NULL,
+    BoxId bigint
+);
+CREATE TABLE TransnationalOrderOperationRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    TransnationalId bigint NOT NULL,
+    TypeId tinyint NOT NULL,
+    OperationTime datetime NOT NULL,
+    OperationById bigint NOT NULL,
+    OperationByName nvarchar,
+    Remark nvarchar
+);
+CREATE TABLE BusinessExpresses (
+    ExpressId uniqueidentifier PRIMARY KEY,
+    ExpressNo nvarchar,
+    CreatedOn datetime NOT NULL,
+    SourceId tinyint NOT NULL DEFAULT 0,
+    TargetWarehouseId int NOT NULL
+);
+CREATE TABLE BusinessExpressExtends (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    IsDeliverGoods bit,
+    IsSpecial bit
+);
+CREATE TABLE BusinessExpressSplitNoes (
+    Id uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    SplitNo nvarchar
+);
+CREATE TABLE Express2CollectBoxes (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL
 );

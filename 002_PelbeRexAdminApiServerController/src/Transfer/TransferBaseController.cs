@@ -7,6 +7,7 @@ using System.Web.Http.Description;
 using Mellatec;
 using Mellatec.Api;
 using Mellatec.Api.Domain;
+using Mellatec.Portal.ApiClient.Helpers;
 using Mellatec.Security;
 using Mellatec.Server.Services.Contracts;
 using Mellatec.Web.Http;
@@ -83,6 +84,22 @@ namespace PelbeRex.AdminApi.Server.Controllers.Transfer
                     return format.EnFormat;
             }
         }
+        /// <summary>
+        /// Checks the request's sign and runs the job; an exception becomes the error response.
+        /// </summary>
+        protected TResult BaseDeal(TSource req, Func<TResult> func)
+        {
+            try
+            {
+                new SignUtils<TSource>(req).VerificationReq(req.Sign);
+                return func();
+            }
+            catch (Exception ex)
+            {
+                return ex.FollowException<TResult>();
+            }
+        }
+
         /// <summary>
         ///     无参的查询接口数据方法 [已弃用]
         /// </summary>

@@ -32,6 +32,33 @@ namespace Mellatec.Api.Domain
 
         [DataMember]
         public bool IsZongCang { get; set; }
+
+        [DataMember]
+        public string WarehouseEnName { get; set; }
+
+        [DataMember]
+        public string WarehouseKhName { get; set; }
+
+        [DataMember]
+        public string Mobile { get; set; }
+
+        [DataMember]
+        public bool IsAbroadFenCang { get; set; }
+
+        [DataMember]
+        public bool IsAbroadZongCang { get; set; }
+
+        [DataMember]
+        public long SortOrder { get; set; }
+
+        [DataMember]
+        public byte WarehouseTypeId { get; set; }
+
+        [DataMember]
+        public int? WebsiteId { get; set; }
+
+        [DataMember]
+        public Guid? RouteId { get; set; }
     }
 
     public class Application

@@ -48,5 +48,6 @@ namespace Mellatec.Data.SqlClient
         public string RouteEnName { get; set; }
         public int WebsiteId { get; set; }
         public int DeletionStateCode { get; set; }
+        public bool IsSelf { get; set; }
     }
 }

@@ -1,0 +1,191 @@
+using System;
+using System.Net.Http;
+using Mellatec;
+using Mellatec.Api.Response.Admin;
+using Mellatec.Api.Response.Admin.Transfer;
+using Xunit;
+
+namespace PelbeRex.AdminApi.Tests
+{
+    public class TransferTests
+    {
+        private static TestHost Host(params int[] rights)
+        {
+            var host = new TestHost().SignIn(rights);
+            TestHost.Execute("INSERT INTO Warehouses (WarehouseId, WarehouseName, WarehouseEnName, Tel, Address, LatSize, LngSize) VALUES (6, '金边仓', 'Phnom Penh', '012', '金边路1号', 11.55, 104.92), (9, '暹粒仓', 'Siem Reap', '063', '暹粒路2号', 13.36, 103.86)");
+            return host;
+        }
+
+        private static Guid Card(string serialNo, int target, long createdById = 1, int statuId = 0)
+        {
+            var id = Guid.NewGuid();
+            TestHost.Execute("INSERT INTO AbroadStockOutCardRecords (UniqueId, SerialNo, WarehouseId, StorageId, TargetWarehouseId, CardTypeId, StatuId, CreatedOn, CreatedById, CreatedByName) VALUES (@p0, @p1, 6, 1, @p2, 5, @p3, @p4, @p5, 'Admin')",
+                id, serialNo, target, statuId, DateTime.Now, createdById);
+            return id;
+        }
+
+        private static Guid Link(Guid card, Guid collect, int typeId, int deleted = 0, string businessNo = null)
+        {
+            var id = Guid.NewGuid();
+            TestHost.Execute("INSERT INTO StockOutCollect2AbroadCardRecords (UniqueId, RecordId, CollectUniqueId, TypeId, BusinessNo, DeletionStateCode, RemoveReason, CreatedOn, CreatedById, CreatedByName, ModifiedOn, ModifiedByName) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, '错扫', @p6, 1, 'Admin', @p6, 'Admin')",
+                id, card, collect, typeId, businessNo, deleted, DateTime.Now);
+            return id;
+        }
+
+        private static Guid CollectBox(string serialNo, int target)
+        {
+            var id = Guid.NewGuid();
+            TestHost.Execute("INSERT INTO StockOutCollectBoxes (UniqueId, CollectSerialNo, WarehouseId, TargetWarehouseId) VALUES (@p0, @p1, 6, @p2)", id, serialNo, target);
+            TestHost.Execute("INSERT INTO TransferSignRecords (UniqueId, SignWarehouseId, SignStorageId, TargetWarehouseId, BusinessOrderNo, BusinessUniqueId, BusinessEnumValue, StatusEnumValue, CarTypeEnumValue, CreatedOn, CreatedById, CreatedByName) VALUES (@p0, 6, 1, @p1, @p2, @p3, 1, 0, 5, @p4, 1, 'Admin')",
+                Guid.NewGuid(), target, serialNo, id, DateTime.Now);
+            return id;
+        }
+
+        private static string Query(TestHost host, string fields)
+        {
+            return host.Query + "&apiName=x&" + fields;
+        }
+
+        [Fact]
+        public void TransferOfQueryListFiltersAndPagesTheUsersCards()
+        {
+            using (var host = Host(43))
+            {
+                Card("Z1", 9);
+                Card("Z2", 9);
+                Card("Z3", 6);
+                Card("Z4", 9, createdById: 2);
+                var page = host.Send<TransferOfQueryListResponse>(HttpMethod.Post, "api/TransferOfQueryList", TestHost.Signed(host, new { TargetWarehouseId = 9, PageIndex = 2, PageSize = 1 }));
+                Assert.Null(page.ErrCode);
+                Assert.Equal(2, page.Count);
+                Assert.Equal("Z1", Assert.Single(page.DetailsList).TransferNo);
+                Assert.Equal("暹粒仓", page.DetailsList[0].TargetWarehouseName);
+                Assert.Equal("全部", page.StatusList[0].DisplayName);
+                Assert.Equal(3, page.DateTypeList.Count);
+            }
+        }
+
+        [Fact]
+        public void TransferOfQueryListRefusesAUserWithoutItsRight()
+        {
+            using (var host = Host(44))
+            {
+                var refused = host.Send<TransferOfQueryListResponse>(HttpMethod.Post, "api/TransferOfQueryList", TestHost.Signed(host, new { }));
+                Assert.Equal("300.152.17", refused.ErrCode);
+            }
+        }
+
+        [Fact]
+        public void TransferOfMoveWarehouseScansABoxOntoATransferCard()
+        {
+            using (var host = Host(44))
+            {
+                var card = Card("Z1", 9);
+                var box = CollectBox("C1", 9);
+                var scanned = host.Send<TransferOfMoveWarehouseResponse>(HttpMethod.Post, "api/TransferOfMoveWarehouse", TestHost.Signed(host, new { TransferType = 5, BusinessNo = "C1", RecordUniqueId = card }));
+                Assert.Null(scanned.ErrCode);
+                Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutCollect2AbroadCardRecords WHERE RecordId = @p0 AND CollectUniqueId = @p1", card, box));
+                Assert.Equal(1, Convert.ToInt32(TestHost.Scalar("SELECT StatusEnumValue FROM TransferSignRecords")));
+            }
+        }
+
+        [Fact]
+        public void TransferOfMoveWarehouseRefusesUnknownDuplicateAndWrongTargetNumbers()
+        {
+            using (var host = Host(44))
+            {
+                var card = Card("Z1", 9);
+                CollectBox("C1", 9);
+                CollectBox("C2", 6);
+                Func<object, MellatecResponse> scan = body => host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfMoveWarehouse", TestHost.Signed(host, body));
+                Assert.Null(scan(new { TransferType = 5, BusinessNo = "C1", RecordUniqueId = card }).ErrCode);
+                Assert.Equal("已存在,请勿重复扫描", scan(new { TransferType = 5, BusinessNo = "C1", RecordUniqueId = card }).ErrMsg);
+                Assert.Equal("目标仓不一致，无法操作", scan(new { TransferType = 5, BusinessNo = "C2", RecordUniqueId = card }).ErrMsg);
+                Assert.Equal("100.245.23", scan(new { TransferType = 5, BusinessNo = "NONE", RecordUniqueId = card }).ErrCode);
+                Assert.Equal("请选择正确的中转类型", scan(new { TransferType = 7, BusinessNo = "C1", RecordUniqueId = card }).ErrMsg);
+            }
+        }
+
+        [Fact]
+        public void TransferOfMoveWarehouseListsTheNumbersOnACard()
+        {
+            using (var host = Host(44))
+            {
+                var card = Card("Z1", 9);
+                Link(card, CollectBox("C1", 9), 1);
+                Link(card, CollectBox("C2", 9), 1);
+                var detail = host.Get<TransferOfMoveWarehouseResponse>("api/TransferOfMoveWarehouse?" + Query(host, "PageSize=1&PageIndex=1&RecordUniqueId=" + card));
+                Assert.Equal("Z1", detail.SerialNo);
+                Assert.Equal(2, detail.Count);
+                Assert.Equal("集包号", Assert.Single(detail.DetailsList).BusinessTypeName);
+            }
+        }
+
+        [Fact]
+        public void TransferOfDetailShowsTheLoadedCardWithPhotosAndTarget()
+        {
+            using (var host = Host(45))
+            {
+                var card = Card("Z1", 9);
+                Link(card, CollectBox("C1", 9), 1);
+                var detailId = Guid.NewGuid();
+                TestHost.Execute("INSERT INTO AbroadTransferLoadCarDetails (UniqueId, RecordUniqueId, BusinessUniqueId, CreatedOn, CreatedById) VALUES (@p0, @p1, @p2, @p3, 1)", detailId, Guid.NewGuid(), card, DateTime.Now);
+                TestHost.Execute("INSERT INTO AbroadTransferReleaseImages (UniqueId, BusinessUniqueId, ImageUrl) VALUES (@p0, @p1, 'http://img/1.jpg')", Guid.NewGuid(), card);
+                var detail = host.Get<TransferOfDetailResponse>("api/TransferOfDetail?" + Query(host, "PageSize=10&PageIndex=1&RecordUniqueId=" + detailId));
+                Assert.Equal("Z1", detail.SerialNo);
+                Assert.Equal("C1", Assert.Single(detail.DetailsList).BusinessNo);
+                Assert.Equal("http://img/1.jpg", Assert.Single(detail.PictureUrlList));
+                Assert.Equal("暹粒仓", detail.WarehouseSites.Contacts);
+                Assert.Equal(13.36m, detail.WarehouseSites.LatSize);
+            }
+        }
+
+        [Fact]
+        public void TransferOfLogisticDetailMarksTheLoadedPrintedBoxes()
+        {
+            using (var host = Host())
+            {
+                var loaded = Guid.NewGuid();
+                TestHost.Execute("INSERT INTO StockInOrderPrintBoxDetails (UniqueId, BoxSerialNo, PringBoxNo, PrintCollectNo) VALUES (@p0, 'B01', 'W1', 'L1'), (@p1, 'B01', 'W2', 'L2')", loaded, Guid.NewGuid());
+                Link(Card("Z1", 9), loaded, 2);
+                var detail = host.Get<TransferOfLogisticDetailResponse>("api/TransferOfLogisticDetail?" + Query(host, "PageSize=10&PageIndex=1&DetailUniqueId=B01_1"));
+                Assert.Equal(2, detail.Count);
+                Assert.Equal("已装车", detail.DetailsList.Find(m => m.UniqueId == loaded).IsLoadCar);
+                Assert.Equal("未装车", detail.DetailsList.Find(m => m.UniqueId != loaded).IsLoadCar);
+            }
+        }
+
+        [Fact]
+        public void TransferOfMergeDetailListsTheMergedRecords()
+        {
+            using (var host = Host())
+            {
+                var bundle = Guid.NewGuid();
+                var link = Link(Card("Z1", 9), bundle, 16);
+                TestHost.Execute("INSERT INTO TransferSignRecords (UniqueId, SignWarehouseId, TargetWarehouseId, BusinessOrderNo, BusinessUniqueId, BusinessEnumValue, StatusEnumValue, MergeParentUniqueId, CreatedOn, CreatedById, CreatedByName) VALUES (@p0, 6, 9, 'C1', @p1, 1, 1, @p2, @p3, 1, 'Admin'), (@p4, 6, 9, 'C2', @p5, 1, 1, @p2, @p3, 1, 'Admin')",
+                    Guid.NewGuid(), Guid.NewGuid(), bundle, DateTime.Now, Guid.NewGuid(), Guid.NewGuid());
+                var detail = host.Get<TransferOfMergeDetailResponse>("api/TransferOfMergeDetail?" + Query(host, "PageSize=10&PageIndex=1&DetailUniqueId=" + link));
+                Assert.Equal(2, detail.Count);
+                Assert.Equal("金边仓", detail.DetailsList[0].WareHouseName);
+                Assert.Equal("集包号", detail.DetailsList[0].BusinessTypeName);
+            }
+        }
+
+        [Fact]
+        public void TransferOfDetailRemoveListsTheRemovedNumbers()
+        {
+            using (var host = Host())
+            {
+                var card = Card("Z1", 9);
+                Link(card, Guid.NewGuid(), 3, 1, "X1");
+                Link(card, Guid.NewGuid(), 3, 1);
+                Link(card, Guid.NewGuid(), 3, 0, "X2");
+                var removed = host.Get<TransferOfDetailRemoveListResponse>("api/TransferOfDetailRemove?" + Query(host, "PageSize=10&PageIndex=1"));
+                Assert.Equal(1, removed.Count);
+                Assert.Equal("X1", removed.DetailsList[0].BusinessNo);
+                Assert.Equal("物流箱号", removed.DetailsList[0].BusinessTypeName);
+                Assert.Equal("错扫", removed.DetailsList[0].RemoveReason);
+            }
+        }
+    }
+}
