@@ -1,5 +1,6 @@
 #!/bin/bash
-# Starts the admin API: fastcgi-mono-server4 behind nginx, both on 127.0.0.1. Ctrl-C ends all.
+# Starts the admin API: fastcgi-mono-server4 behind nginx, both on 127.0.0.1, and the stand-in
+# WMS payment hub. Ctrl-C ends all.
 set -e
 cd "$(dirname "$0")"
 ROOT="$(pwd)"
@@ -52,6 +53,9 @@ cleanup()
 }
 trap cleanup INT TERM EXIT
 
+HUB_PORT="$(sed -n 's|.*key="WmsApiUrl" value="http://127.0.0.1:\([0-9]*\)/".*|\1|p' "$WEB/Web.config")"
+python3 "$ROOT/stubs/paymenthub.py" "$HUB_PORT" > /dev/null &
+PIDS+=($!)
 export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:$FASTCGI_PORT /printlog=false &
 PIDS+=($!)

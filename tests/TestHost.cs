@@ -76,6 +76,19 @@ namespace PelbeRex.AdminApi.Tests
         /// </summary>
         public string Query => string.Format("app_key={0}&uniqueid={1}&language={2}&sign={3}", AppKey, Session, Language, Sign);
 
+        /// <summary>
+        /// A POST body of the given fields, signed for the host's session.
+        /// </summary>
+        public static object Signed(TestHost host, object fields)
+        {
+            var body = Newtonsoft.Json.Linq.JObject.FromObject(fields);
+            body["App_Key"] = host.AppKey;
+            body["UniqueId"] = host.Session;
+            body["Language"] = Language;
+            body["Sign"] = host.Sign;
+            return body;
+        }
+
         public T Get<T>(string url)
         {
             return Read<T>(Send(new HttpRequestMessage(HttpMethod.Get, url)));

@@ -4,7 +4,6 @@ using System.Web.Http;
 using PelbeRex.Wms.Services;
 using Mellatec.Api.Request.Express;
 using Mellatec.Api.Response.Express;
-using Mellatec.ApiClient.Client;
 using Mellatec.Portal.ApiClient.Helpers;
 using Mellatec.Web.Http;
 using Mellatec.Web.Http.Filters;

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.Http;
 using PelbeRex.AdminApi.Core;
-using PelbeRex.Wms.Services.Express.Param;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response;
 using Mellatec.Api.Response.Admin;

@@ -3,7 +3,6 @@ using System.Web.Http;
 using PelbeRex.AdminApi.Core;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
-using Mellatec.Entities.JsonData;
 using Mellatec.Portal.ApiClient.Helpers;
 using Mellatec.Security;
 using Mellatec.Web.Http;

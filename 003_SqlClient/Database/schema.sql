@@ -81,6 +81,7 @@ CREATE TABLE Base_Dictionary (
     UniqueId uniqueidentifier PRIMARY KEY,
     Type int NOT NULL,
     DataIndex int NOT NULL,
+    Value int,
     CnName nvarchar, EnName nvarchar, VNName nvarchar, THName nvarchar, IDName nvarchar, KHName nvarchar
 );
 CREATE TABLE AbroadTransportationRoutes (
@@ -90,4 +91,173 @@ CREATE TABLE AbroadTransportationRoutes (
     RouteEnName nvarchar,
     WebsiteId int NOT NULL,
     DeletionStateCode int NOT NULL DEFAULT 0
+);
+
+-- LocalExpress
+CREATE TABLE BusinessExpresses (
+    ExpressId uniqueidentifier PRIMARY KEY,
+    ExpressNo nvarchar NOT NULL,
+    CustomerId bigint NOT NULL,
+    CustomerName nvarchar,
+    ExpressModeId int,
+    ExpressTypeId int,
+    ExpressTranTypeId int NOT NULL DEFAULT 1,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int NOT NULL,
+    PayTypeId tinyint NOT NULL,
+    ExpressStatuId tinyint NOT NULL,
+    SourceId tinyint NOT NULL DEFAULT 1,
+    ExpressSourceId tinyint NOT NULL DEFAULT 0,
+    CurrencyCode nvarchar,
+    Remark nvarchar,
+    CustomerRemark nvarchar,
+    GoodAmount decimal,
+    FreightAmount decimal,
+    Weight decimal,
+    Volume decimal,
+    IsNeedSettment bit NOT NULL DEFAULT 0,
+    PayOn datetime,
+    PayByName nvarchar,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL DEFAULT 0,
+    CreatedByName nvarchar
+);
+CREATE TABLE BusinessExpressExtends (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    TranToolId int,
+    PickupMethodId tinyint,
+    IsDeliverGoods bit,
+    BillingMethod int,
+    CodAmount decimal,
+    CodCurrencyCode nvarchar,
+    LicensePlate nvarchar,
+    Destination nvarchar,
+    IsMachineCheck int,
+    FeeRate decimal,
+    IsCodFreightDeduction bit,
+    IsRefuse bit,
+    CreatedOn datetime,
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedByName nvarchar
+);
+CREATE TABLE Customers (
+    CustomerId bigint PRIMARY KEY,
+    CustomerCode nvarchar NOT NULL,
+    CustomerName nvarchar,
+    DefaultCurrencyCode nvarchar
+);
+CREATE TABLE CustomerCodServices (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    CustomerId bigint NOT NULL,
+    FeeRate decimal
+);
+CREATE TABLE CustomerIdentityInfoes (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    CustomerId bigint NOT NULL,
+    RealName nvarchar,
+    IdentityNo nvarchar,
+    FrontImageUrl nvarchar,
+    BackImageUrl nvarchar,
+    CreatedOn datetime NOT NULL
+);
+CREATE TABLE PackageItem2FinanceDetails (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    PackageId uniqueidentifier NOT NULL,
+    PackageNo nvarchar,
+    FeeItem tinyint NOT NULL,
+    GoodAmount decimal,
+    Credit decimal,
+    CurrencyCode nvarchar
+);
+CREATE TABLE ExpressPackageItems (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    ItemName nvarchar,
+    ItemTypeId tinyint NOT NULL DEFAULT 1,
+    PackageCount int NOT NULL,
+    PackageLength decimal,
+    PackageWidth decimal,
+    PackageHeight decimal,
+    Weight decimal,
+    Volume decimal,
+    CostWeight decimal NOT NULL DEFAULT 0,
+    UnitPrice decimal NOT NULL DEFAULT 0,
+    ExpressFee decimal NOT NULL DEFAULT 0
+);
+CREATE TABLE BusinessExpressSplitNoes (
+    Id uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    SplitNo nvarchar NOT NULL,
+    Sort int NOT NULL
+);
+CREATE TABLE Express2ContactInfoes (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    ReceiverName nvarchar,
+    ReceiverMobile nvarchar,
+    ReceiverAddress nvarchar,
+    ReceiverLatSize decimal,
+    ReceiverLngSize decimal,
+    SendName nvarchar,
+    SendMobile nvarchar,
+    SendAddress nvarchar,
+    SendLatSize decimal,
+    SendLngSize decimal,
+    AddressLabel nvarchar
+);
+CREATE TABLE Express2ImageInfos (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    ImageUrl nvarchar,
+    TypeId tinyint NOT NULL
+);
+CREATE TABLE ExpressOperationTraces (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    ExpressStatuId tinyint NOT NULL,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int,
+    OperationOn datetime NOT NULL,
+    OperationName nvarchar
+);
+CREATE TABLE StockOutCollectBoxes (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    CollectSerialNo nvarchar NOT NULL,
+    CheckUniqueId uniqueidentifier,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int,
+    InStockStatusId tinyint NOT NULL DEFAULT 0,
+    TotalPcs int NOT NULL DEFAULT 0,
+    TotalWeight decimal,
+    TotalVolume decimal,
+    DeletionStateCode int NOT NULL DEFAULT 0,
+    CreatedOn datetime NOT NULL,
+    CreatedByName nvarchar
+);
+CREATE TABLE Express2CollectBoxes (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressId uniqueidentifier NOT NULL,
+    CollectUniqueId uniqueidentifier NOT NULL
+);
+CREATE TABLE StockOutCheckInfoes (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    OrderNo nvarchar NOT NULL,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int,
+    TotalPcs int NOT NULL DEFAULT 0,
+    TotalWeight decimal,
+    TotalVolume decimal,
+    CreatedOn datetime NOT NULL,
+    CreatedByName nvarchar
+);
+CREATE TABLE ExpressFreightPrices (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    FromWarehouseId int NOT NULL,
+    ToWarehouseId int NOT NULL,
+    WeightPrice decimal NOT NULL,
+    VolumePrice decimal NOT NULL,
+    MaxWeight decimal NOT NULL,
+    MaxVolume decimal NOT NULL
 );

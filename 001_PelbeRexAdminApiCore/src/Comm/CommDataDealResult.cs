@@ -13,7 +13,7 @@ namespace PelbeRex.AdminApi.Core.Comm
         /// <param name="StoredValue">字段名的参数值</param>
         /// <param name="ClassID">1为精确拼接,0为模糊拼接</param>
         /// <returns>返回的是搜索框文本拼接</returns>
-        public static string SearchSplicingForSting(string StoredName, string StoredValue, int ClassID)
+        public static string SearchSplicingForSting(string StoredName, string StoredValue, int ClassID = 0)
         {
             string result = string.Empty;
 

@@ -70,12 +70,12 @@ namespace Mellatec.Data.SqlClient
 
         public static DataSet GetDataSet(DataBase db, string proc, params SqlParameter[] parameters)
         {
-            return Run(ReadProcedure(proc), parameters);
+            return Run(ReadProcedure(proc, parameters), parameters);
         }
 
         public static int ExecuteNonQueryWithStoreProcedure(string proc, DataBase db, params SqlParameter[] parameters)
         {
-            Run(ReadProcedure(proc), parameters);
+            Run(ReadProcedure(proc, parameters), parameters);
             return 0;
         }
 
@@ -111,10 +111,16 @@ namespace Mellatec.Data.SqlClient
             modelBuilder.Properties<Guid>().Configure(c => c.HasDatabaseGeneratedOption(System.ComponentModel.DataAnnotations.Schema.DatabaseGeneratedOption.None));
         }
 
-        private static string ReadProcedure(string proc)
+        /// <summary>
+        /// The script of a procedure; one that answers by @op_type has a script per type,
+        /// &lt;name&gt;.&lt;op_type&gt;.sql.
+        /// </summary>
+        private static string ReadProcedure(string proc, SqlParameter[] parameters)
         {
             var name = proc.StartsWith("dbo.", StringComparison.OrdinalIgnoreCase) ? proc.Substring(4) : proc;
-            using (var stream = typeof(DB).Assembly.GetManifestResourceStream("Procedures/" + name + ".sql"))
+            var opType = parameters.FirstOrDefault(p => p != null && p.ParameterName.TrimStart('@') == "op_type")?.Value;
+            using (var stream = (opType == null ? null : typeof(DB).Assembly.GetManifestResourceStream("Procedures/" + name + "." + opType + ".sql"))
+                ?? typeof(DB).Assembly.GetManifestResourceStream("Procedures/" + name + ".sql"))
             {
                 if (stream == null)
                 {
@@ -127,10 +133,21 @@ namespace Mellatec.Data.SqlClient
             }
         }
 
+        /// <summary>
+        /// Runs a script. The search strings @query_value and @para_list ("|KEY||VALUE|;", an exact
+        /// value ending in a comma) also give each KEY as a parameter @KEY.
+        /// </summary>
         private static DataSet Run(string sql, SqlParameter[] parameters)
         {
             var given = parameters.Where(p => p != null)
                 .ToDictionary(p => p.ParameterName.TrimStart('@'), p => p.Value, StringComparer.OrdinalIgnoreCase);
+            foreach (var search in new[] { "query_value", "para_list" }.Where(given.ContainsKey).Select(p => given[p] as string).ToList())
+            {
+                foreach (Match match in Regex.Matches(search ?? string.Empty, @"\|(\w+)\|\|(.*?),?\|;"))
+                {
+                    given[match.Groups[1].Value] = match.Groups[2].Value;
+                }
+            }
             using (var connection = CreateConnection())
             {
                 connection.Open();

@@ -31,6 +31,7 @@ namespace Mellatec.Data.SqlClient
         public Guid UniqueId { get; set; }
         public int Type { get; set; }
         public int DataIndex { get; set; }
+        public int? Value { get; set; }
         public string CnName { get; set; }
         public string EnName { get; set; }
         public string VNName { get; set; }

@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace Mellatec.Api.Request.Express
+{
+    [DataContract]
+    public class GetCustomerExpressHistoryRequest : MellatecRequest
+    {
+        [DataMember]
+        public string CustomerCode { get; set; }
+    }
+}

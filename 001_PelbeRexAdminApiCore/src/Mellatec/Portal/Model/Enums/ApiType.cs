@@ -1,0 +1,7 @@
+namespace Mellatec.Portal.Model.Enums
+{
+    public enum ApiType
+    {
+        Wms = 1
+    }
+}

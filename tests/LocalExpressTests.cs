@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using Mellatec.Api.Response.Admin;
+using Mellatec.Api.Response.Express;
+using Mellatec.Portal.ApiClient;
+using Xunit;
+
+namespace PelbeRex.AdminApi.Tests
+{
+    public class LocalExpressTests
+    {
+        private const string E1 = "e0000000-0000-0000-0000-000000000001";
+        private const string E3 = "e0000000-0000-0000-0000-000000000003";
+
+        private static TestHost Host()
+        {
+            var host = new TestHost().SignIn();
+            TestHost.Execute(File.ReadAllText(Path.Combine(TestHost.Root, "tests", "LocalExpressData.sql")));
+            return host;
+        }
+
+        private static T Post<T>(TestHost host, string controller, object fields)
+        {
+            return host.Send<T>(HttpMethod.Post, "api/" + controller, TestHost.Signed(host, fields));
+        }
+
+        [Fact]
+        public void ExpressListFiltersAndPagesTheWorkingWarehouseParcels()
+        {
+            using (var host = Host())
+            {
+                var all = host.Get<ExpressListResponse>("api/ExpressList?" + host.Query + "&PageIndex=1&PageSize=1&ExpressStatuId=100&DateFrom=2026-01-01");
+                Assert.Equal(3, all.TotalCount);
+                Assert.Equal("LE003", all.BusinessExpressList.Single().ExpressNo);
+                var waiting = host.Get<ExpressListResponse>("api/ExpressList?" + host.Query + "&PageIndex=1&PageSize=10&ExpressStatuId=3&KeyWord=Sok");
+                Assert.Equal("Siem Reap", waiting.BusinessExpressList.Single().TargetWarehouseName);
+                Assert.Equal("2", host.Get<ExpressListResponse>("api/ExpressList?" + host.Query + "&PageIndex=1&PageSize=10&ExpressStatuId=100&KeyWord=LE004").ErrCode);
+            }
+        }
+
+        [Fact]
+        public void GetBusinessExpressGivesTheBillItsItemsAndPhotos()
+        {
+            using (var host = Host())
+            {
+                var bill = Post<ExpressModelResponse>(host, "GetBusinessExpress", new { Id = E1 });
+                Assert.Equal("KH0001", bill.CustomerCode);
+                Assert.Equal("Sok", bill.ReceiverName);
+                Assert.Equal(30m, bill.CodAmount);
+                Assert.Equal(12.5m, bill.ListExpressPackageItemsModel.Sum(p => p.ExpressFee));
+                Assert.Equal("volume.jpg", bill.ListExpressPic.Single().ImageUrl);
+            }
+        }
+
+        [Fact]
+        public void GetBusinessExpressOperLogListsTheTracesInOrder()
+        {
+            using (var host = Host())
+            {
+                var log = Post<ExpressLogModelResponse>(host, "GetBusinessExpressOperLog", new { Id = E1 });
+                Assert.Equal(new byte[] { 1, 3 }, log.ExpressLoglist.Select(p => p.ExpressStatuId));
+                Assert.Equal("Siem Reap", log.ExpressLoglist[0].TargetWarehouseName);
+            }
+        }
+
+        [Fact]
+        public void GetCustomerIdentityInfoesForExpressIdGivesTheCustomersCard()
+        {
+            using (var host = Host())
+            {
+                var card = Post<CustomerIdentityInfoesForExpressIdResponse>(host, "GetCustomerIdentityInfoesForExpressId", new { Id = E1 });
+                Assert.Equal("ID-1", card.IdentityNo);
+                Assert.Equal("LE001", card.ExpressNo);
+            }
+        }
+
+        [Fact]
+        public void GetStockOutCheckInfoGivesTheNoteAndItsBoxes()
+        {
+            using (var host = Host())
+            {
+                var note = Post<StockOutCheckInfoModelResponse>(host, "GetStockOutCheckInfo", new { Id = "d0000000-0000-0000-0000-000000000001" });
+                Assert.Equal("SN001", note.OrderNo);
+                Assert.Equal("CB001", note.StockOutCollectBoxesList.Single().CollectSerialNo);
+            }
+        }
+
+        [Fact]
+        public void GetStockOutCollectBoxesGivesTheBoxAndItsParcels()
+        {
+            using (var host = Host())
+            {
+                var box = Post<StockOutCollectBoxesModelResponse>(host, "GetStockOutCollectBoxes", new { Id = "b0000000-0000-0000-0000-000000000001" });
+                Assert.Equal("CB001", box.CollectSerialNo);
+                Assert.Equal("LE001", box.BusinessExpressList.Single().ExpressNo);
+            }
+        }
+
+        [Fact]
+        public void StockOutCheckInfoListPagesTheNotes()
+        {
+            using (var host = Host())
+            {
+                var list = host.Get<StockOutCheckInfoListResponse>("api/StockOutCheckInfoList?" + host.Query + "&PageIndex=1&PageSize=10&KeyWord=SN0");
+                Assert.Equal(1, list.TotalCount);
+                Assert.Equal("Phnom Penh", list.StockOutCheckInfoList.Single().WarehouseName);
+            }
+        }
+
+        [Fact]
+        public void StockOutCollectBoxesListFiltersByStatus()
+        {
+            using (var host = Host())
+            {
+                var all = host.Get<StockOutCollectBoxesListResponse>("api/StockOutCollectBoxesList?" + host.Query + "&PageIndex=1&PageSize=10&WarehouseId=1&InStockStatusId=100");
+                Assert.Equal(new[] { "CB002", "CB001" }, all.StockOutCollectBoxesList.Select(p => p.CollectSerialNo));
+                var open = host.Get<StockOutCollectBoxesListResponse>("api/StockOutCollectBoxesList?" + host.Query + "&PageIndex=1&PageSize=10&WarehouseId=1&InStockStatusId=0");
+                Assert.Equal("CB002", open.StockOutCollectBoxesList.Single().CollectSerialNo);
+            }
+        }
+
+        [Fact]
+        public void ReleasePackageByMobileListsWhatIsOwed()
+        {
+            using (var host = Host())
+            {
+                var found = host.Get<ReleasePackageByMobileResponse>("api/ReleasePackageByMobile?" + host.Query + "&PageIndex=1&PageSize=10&Mobile=012345678");
+                Assert.Equal(1, found.Count);
+                Assert.True(found.List.Single().IsNeedPay);
+                Assert.Equal(8m, found.List.Single().NeedPayAmount);
+            }
+        }
+
+        [Fact]
+        public void GetBusinessExpressPriceQuotesTheRouteOrRefusesIt()
+        {
+            using (var host = Host())
+            {
+                var price = Post<GetBusinessExpressPriceResponse>(host, "GetBusinessExpressPrice", new { WarehouseId = 1, TargetWarehouseId = 2, Weight = 10, Volume = 0.5 });
+                Assert.Equal(20m, price.FreightAmount);
+                var none = Post<GetBusinessExpressPriceResponse>(host, "GetBusinessExpressPrice", new { WarehouseId = 2, TargetWarehouseId = 1, Weight = 10, Volume = 0.5 });
+                Assert.Equal("300.160.75", none.ErrCode);
+            }
+        }
+
+        [Fact]
+        public void GetLocalExpressPriceBillsByVolume()
+        {
+            using (var host = Host())
+            {
+                var price = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 1, CustomerCode = "KH0001", PackageItem = new[] { new { PackageCount = 2, PackageLength = 50, PackageWidth = 40, PackageHeight = 30, Weight = 3, UnitPrice = 100 } } });
+                Assert.Equal(12m, price.FreightAmount);
+                Assert.Equal(0.12m, price.TotalVolume);
+                Assert.Equal(6m, price.TotalWeight);
+            }
+        }
+
+        [Fact]
+        public void LocalExpressPriceRules()
+        {
+            using (var host = Host())
+            {
+                var byWeight = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 2, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 40 } } });
+                Assert.Equal(100m, byWeight.FreightAmount);
+                Assert.Equal(30m, byWeight.TotalWeight);
+                var byCount = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 3, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 15 } } });
+                Assert.Equal(45m, byCount.FreightAmount);
+                var noPrice = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 3, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 0 } } });
+                Assert.Equal("按件计费和按方计费必须填写单价！", noPrice.ErrMsg);
+                var charter = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 4, PackageItem = new object[0] });
+                Assert.Equal("包车不用计算运费！", charter.ErrMsg);
+            }
+        }
+
+        [Fact]
+        public void GetCustomerLocalExpressHistoryReceiveInfosGivesEachReceiverOnce()
+        {
+            using (var host = Host())
+            {
+                var history = host.Get<GetCustomerExpressHistoryResponse>("api/GetCustomerLocalExpressHistoryReceiveInfos?" + host.Query + "&CustomerCode=KH0001");
+                Assert.Equal(new[] { "Chan", "Sok" }, history.DetailsList.Select(p => p.ReceiverName));
+            }
+        }
+
+        [Fact]
+        public void ExpressPrintDataGivesTheLabel()
+        {
+            using (var host = Host())
+            {
+                var label = host.Get<ExpressPrintDataRequest>("api/ExpressPrintData?" + host.Query + "&ExpressNo=LE001");
+                Assert.Equal("Siem Reap", label.TargetWarehouseName);
+                Assert.Equal(2, label.PackageCount);
+                Assert.Equal(new[] { "LE001-1", "LE001-2" }, label.SplitNoList);
+            }
+        }
+
+        [Fact]
+        public void ExpressPaymentHubGetsAnUnpaidOrderForWhatIsOwed()
+        {
+            var hub = Process.Start(new ProcessStartInfo("python3", Path.Combine(TestHost.Root, "stubs", "paymenthub.py") + " 0") { RedirectStandardOutput = true, UseShellExecute = false });
+            try
+            {
+                DefaultApiClient.WmsApiUrl = hub.StandardOutput.ReadLine();
+                using (var host = Host())
+                {
+                    var payment = host.Get<ExpressPaymentResponse>("api/ExpressPaymentHub?" + host.Query + "&ExpressId=" + E3 + "&NotifyUrl=http://shop/notify");
+                    Assert.Equal(8m, payment.RechargeAmount);
+                    Assert.StartsWith("KHQR|" + payment.AduitNo + "|LE003", payment.QRString);
+                    Assert.Equal("500", host.Get<ExpressPaymentResponse>("api/ExpressPaymentHub?" + host.Query + "&ExpressId=" + E1).ErrCode);
+                }
+            }
+            finally
+            {
+                DefaultApiClient.WmsApiUrl = null;
+                hub.Kill();
+            }
+        }
+    }
+}
