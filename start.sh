@@ -1,5 +1,6 @@
 #!/bin/bash
-# Starts the admin API: RabbitMQ, fastcgi-mono-server4 behind nginx, all on 127.0.0.1. Ctrl-C ends all.
+# Starts the admin API: RabbitMQ, fastcgi-mono-server4 behind nginx, all on 127.0.0.1, and the
+# stand-in WMS payment hub. Ctrl-C ends all.
 set -e
 cd "$(dirname "$0")"
 ROOT="$(pwd)"
@@ -61,6 +62,9 @@ if ! rabbitmq-diagnostics -q ping >/dev/null 2>&1; then
     for i in $(seq 60); do rabbitmq-diagnostics -q ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 
+HUB_PORT="$(sed -n 's|.*key="WmsApiUrl" value="http://127.0.0.1:\([0-9]*\)/".*|\1|p' "$WEB/Web.config")"
+python3 "$ROOT/stubs/paymenthub.py" "$HUB_PORT" > /dev/null &
+PIDS+=($!)
 export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:$FASTCGI_PORT /printlog=false &
 PIDS+=($!)

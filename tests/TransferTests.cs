@@ -35,7 +35,7 @@ namespace PelbeRex.AdminApi.Tests
         private static Guid CollectBox(string serialNo, int target)
         {
             var id = Guid.NewGuid();
-            TestHost.Execute("INSERT INTO StockOutCollectBoxes (UniqueId, CollectSerialNo, WarehouseId, TargetWarehouseId) VALUES (@p0, @p1, 6, @p2)", id, serialNo, target);
+            TestHost.Execute("INSERT INTO StockOutCollectBoxes (UniqueId, CollectSerialNo, WarehouseId, TargetWarehouseId, CreatedOn) VALUES (@p0, @p1, 6, @p2, @p3)", id, serialNo, target, DateTime.Now);
             TestHost.Execute("INSERT INTO TransferSignRecords (UniqueId, SignWarehouseId, SignStorageId, TargetWarehouseId, BusinessOrderNo, BusinessUniqueId, BusinessEnumValue, StatusEnumValue, CarTypeEnumValue, CreatedOn, CreatedById, CreatedByName) VALUES (@p0, 6, 1, @p1, @p2, @p3, 1, 0, 5, @p4, 1, 'Admin')",
                 Guid.NewGuid(), target, serialNo, id, DateTime.Now);
             return id;

@@ -41,12 +41,6 @@ namespace Mellatec.Data.SqlClient
 
         public ObjectSet<TransnationalOrderOperationRecord> TransnationalOrderOperationRecords => CreateSet<TransnationalOrderOperationRecord>();
 
-        public ObjectSet<BusinessExpress> BusinessExpresses => CreateSet<BusinessExpress>();
-
-        public ObjectSet<BusinessExpressExtend> BusinessExpressExtends => CreateSet<BusinessExpressExtend>();
-
-        public ObjectSet<BusinessExpressSplitNo> BusinessExpressSplitNoes => CreateSet<BusinessExpressSplitNo>();
-
         public ObjectSet<Express2CollectBox> Express2CollectBoxes => CreateSet<Express2CollectBox>();
     }
 
@@ -303,33 +297,6 @@ namespace Mellatec.Data.SqlClient
         public long OperationById { get; set; }
         public string OperationByName { get; set; }
         public string Remark { get; set; }
-    }
-
-    public class BusinessExpress
-    {
-        [Key]
-        public Guid ExpressId { get; set; }
-        public string ExpressNo { get; set; }
-        public DateTime CreatedOn { get; set; }
-        public byte SourceId { get; set; }
-        public int TargetWarehouseId { get; set; }
-    }
-
-    public class BusinessExpressExtend
-    {
-        [Key]
-        public Guid UniqueId { get; set; }
-        public Guid ExpressId { get; set; }
-        public bool? IsDeliverGoods { get; set; }
-        public bool? IsSpecial { get; set; }
-    }
-
-    public class BusinessExpressSplitNo
-    {
-        [Key]
-        public Guid Id { get; set; }
-        public Guid ExpressId { get; set; }
-        public string SplitNo { get; set; }
     }
 
     public class Express2CollectBox
