@@ -11,16 +11,6 @@ namespace PelbeRex.AdminApi.Tests
 {
     public class AccountTests
     {
-        private static object Signed(TestHost host, object fields)
-        {
-            var body = Newtonsoft.Json.Linq.JObject.FromObject(fields);
-            body["App_Key"] = host.AppKey;
-            body["UniqueId"] = host.Session;
-            body["Language"] = TestHost.Language;
-            body["Sign"] = host.Sign;
-            return body;
-        }
-
         private static object Login(string password)
         {
             return new { LoginName = "ADMIN", Password = password, Ips = new List<string> { "10.0.0.9" }, ComputerName = "pc-1", MacAddress = "AA-BB", DHID = "d1", CPUID = "c1" };
@@ -78,7 +68,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = new TestHost().SignIn())
             {
-                var response = host.Send<UserLoginGetResponse>(HttpMethod.Post, "api/SetAdminUserLanguage", Signed(host, new { SetLanguage = "EN" }));
+                var response = host.Send<UserLoginGetResponse>(HttpMethod.Post, "api/SetAdminUserLanguage", TestHost.Signed(host, new { SetLanguage = "EN" }));
                 Assert.Null(response.ErrCode);
                 Assert.Equal(host.Session.ToString(), response.SessionKey);
                 Assert.Equal("en-US", TestHost.Scalar("SELECT CultureInfoName FROM Users"));
@@ -91,7 +81,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = new TestHost().SignIn())
             {
                 TestHost.Execute("INSERT INTO Base_Dictionary (UniqueId, Type, DataIndex, CnName, EnName) VALUES (@p0, 218, 2, '工厂', 'Factory')", Guid.NewGuid().ToString());
-                var created = host.Send<CustomersProspectiveCreateResponse>(HttpMethod.Post, "api/CustomersProspective", Signed(host, new { CustomerName = "Acme", Mobile = "0812", CustomerType = 2, WorkingType = "w" }));
+                var created = host.Send<CustomersProspectiveCreateResponse>(HttpMethod.Post, "api/CustomersProspective", TestHost.Signed(host, new { CustomerName = "Acme", Mobile = "0812", CustomerType = 2, WorkingType = "w" }));
                 Assert.True(created.Success);
 
                 var list = host.Get<CustomersProspectiveListResponse>("api/CustomersProspective?" + host.Query + "&customerName=Ac");
@@ -99,7 +89,7 @@ namespace PelbeRex.AdminApi.Tests
                 Assert.Equal("工厂", list.CustomerList[0].CustomerType);
                 Assert.Equal("Admin", list.CustomerList[0].OperatorName);
 
-                var changed = host.Send<CustomersProspectiveUpdateResponse>(HttpMethod.Put, "api/CustomersProspective", Signed(host, new { ID = created.ID, CustomerName = "Acme Ltd", Mobile = "0813", CustomerType = 2 }));
+                var changed = host.Send<CustomersProspectiveUpdateResponse>(HttpMethod.Put, "api/CustomersProspective", TestHost.Signed(host, new { ID = created.ID, CustomerName = "Acme Ltd", Mobile = "0813", CustomerType = 2 }));
                 Assert.True(changed.Success);
                 Assert.Equal("Acme Ltd", TestHost.Scalar("SELECT CustomerName FROM CustomersProspectives"));
 
@@ -114,12 +104,12 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = new TestHost().SignIn())
             {
-                var body = Newtonsoft.Json.Linq.JObject.FromObject(Signed(host, new { SetLanguage = "EN" }));
+                var body = Newtonsoft.Json.Linq.JObject.FromObject(TestHost.Signed(host, new { SetLanguage = "EN" }));
                 body["UniqueId"] = Guid.NewGuid();
                 var unknown = host.Send<MellatecResponse>(HttpMethod.Post, "api/SetAdminUserLanguage", body);
                 Assert.Equal("401", unknown.ErrCode);
 
-                body = Newtonsoft.Json.Linq.JObject.FromObject(Signed(host, new { SetLanguage = "EN" }));
+                body = Newtonsoft.Json.Linq.JObject.FromObject(TestHost.Signed(host, new { SetLanguage = "EN" }));
                 body["Sign"] = "0";
                 var unsigned = host.Send<MellatecResponse>(HttpMethod.Post, "api/SetAdminUserLanguage", body);
                 Assert.Equal("403", unsigned.ErrCode);

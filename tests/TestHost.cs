@@ -25,16 +25,23 @@ namespace PelbeRex.AdminApi.Tests
         public static readonly string Root = FindRoot();
         private readonly HttpServer server;
 
+        /// <summary>
+        /// Mono's System.Web as if hosted in the web application's folder, so that the configuration
+        /// read during requests is its Web.config.
+        /// </summary>
         static TestHost()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.Combine(Root, "002_PelbeRexAdminApiServerController") + "/");
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
         }
 
         public TestHost()
         {
-            var file = Path.Combine(Path.GetTempPath(), "pelberex-test-" + Guid.NewGuid().ToString("N") + ".db");
-            DB.ConnectionString = "Data Source=" + file + ";BinaryGUID=False";
+            var directory = Path.Combine(Path.GetTempPath(), "pelberex-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            AppDomain.CurrentDomain.SetData("DataDirectory", directory);
+            DB.ConnectionString = "Data Source=" + Path.Combine(directory, "PelbeRex.db") + ";BinaryGUID=False";
             Execute(File.ReadAllText(Path.Combine(Root, "003_SqlClient", "Database", "schema.sql")));
             WebApiApplication.RegisterServices();
             var config = new HttpConfiguration();
@@ -75,6 +82,19 @@ namespace PelbeRex.AdminApi.Tests
         /// The query string that signs a GET.
         /// </summary>
         public string Query => string.Format("app_key={0}&uniqueid={1}&language={2}&sign={3}", AppKey, Session, Language, Sign);
+
+        /// <summary>
+        /// A request body of the given fields, signed for the session.
+        /// </summary>
+        public static object Signed(TestHost host, object fields)
+        {
+            var body = Newtonsoft.Json.Linq.JObject.FromObject(fields);
+            body["App_Key"] = host.AppKey;
+            body["UniqueId"] = host.Session;
+            body["Language"] = Language;
+            body["Sign"] = host.Sign;
+            return body;
+        }
 
         public T Get<T>(string url)
         {

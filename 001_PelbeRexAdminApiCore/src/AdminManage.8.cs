@@ -4,16 +4,15 @@ using System.Linq;
 using System.Security.Cryptography;
 using Mellatec;
 using Mellatec.Api.Domain;
-using Mellatec.Api.Domain.LocalExpress;
 using Mellatec.Api.Enums;
 using Mellatec.Api.Response.Admin;
-using Mellatec.Basic.Contracts;
 using Mellatec.Data.SqlClient;
 using Mellatec.Portal.ApiClient.Helpers;
 using Mellatec.Server.Services.Contracts;
 using System.Net;
 using System.Data;
 using System.Data.SqlClient;
+using Warehouse = Mellatec.Data.SqlClient.Warehouse;
 
 namespace PelbeRex.AdminApi.Core
 {

@@ -6,7 +6,6 @@ using Mellatec.Api.Response.Admin;
 using PelbeRex.AdminApi.Core;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Portal.ApiClient.Helpers;
-using Mellatec.Api.MellatecEntity.Admin;
 using Mellatec.Web.Http.Filters;
 using Mellatec.Security;
 using Mellatec.Web.Http;

@@ -91,3 +91,90 @@ CREATE TABLE AbroadTransportationRoutes (
     WebsiteId int NOT NULL,
     DeletionStateCode int NOT NULL DEFAULT 0
 );
+
+-- Apps
+CREATE TABLE AppDeviceTypes (
+    DeviceTypeId uniqueidentifier PRIMARY KEY,
+    DeviceTypeName nvarchar NOT NULL,
+    IsApple bit NOT NULL DEFAULT 0,
+    IsGoogle bit NOT NULL DEFAULT 0,
+    IsMicrosoft bit NOT NULL DEFAULT 0,
+    CreatedById bigint NOT NULL DEFAULT 0,
+    CreatedByName nvarchar NOT NULL DEFAULT '',
+    CreatedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedById bigint NOT NULL DEFAULT 0,
+    ModifiedByName nvarchar NOT NULL DEFAULT '',
+    ModifiedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    UniqueId uniqueidentifier NOT NULL
+);
+CREATE TABLE Apps (
+    AppId uniqueidentifier PRIMARY KEY,
+    DeviceTypeId uniqueidentifier NOT NULL,
+    AppName nvarchar NOT NULL,
+    AppStoreLink nvarchar,
+    GoogleMarketLink nvarchar,
+    CreatedById bigint NOT NULL DEFAULT 0,
+    CreatedByName nvarchar NOT NULL DEFAULT '',
+    CreatedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedById bigint NOT NULL DEFAULT 0,
+    ModifiedByName nvarchar NOT NULL DEFAULT '',
+    ModifiedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    UniqueId uniqueidentifier NOT NULL
+);
+CREATE TABLE AppVersions (
+    VersionId uniqueidentifier PRIMARY KEY,
+    AppId uniqueidentifier NOT NULL,
+    Version nvarchar NOT NULL,
+    MajorVersion int NOT NULL DEFAULT 0,
+    MinorVersion int NOT NULL DEFAULT 0,
+    IsForbidden bit NOT NULL DEFAULT 0,
+    NewestDescription nvarchar,
+    CreatedById bigint NOT NULL DEFAULT 0,
+    CreatedByName nvarchar NOT NULL DEFAULT '',
+    CreatedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedById bigint NOT NULL DEFAULT 0,
+    ModifiedByName nvarchar NOT NULL DEFAULT '',
+    ModifiedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    UniqueId uniqueidentifier NOT NULL,
+    IsAvailable bit NOT NULL DEFAULT 0,
+    IsForceUpdating bit NOT NULL DEFAULT 0
+);
+
+-- Accounts
+CREATE TABLE InStockStatus (
+    ID tinyint PRIMARY KEY,
+    CnName nvarchar,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0
+);
+CREATE TABLE Companies (
+    CompanyId bigint PRIMARY KEY,
+    CnName nvarchar,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0
+);
+CREATE TABLE Company2CompanyTypes (
+    CompanyId bigint NOT NULL,
+    TypeId int NOT NULL,
+    PRIMARY KEY (CompanyId, TypeId)
+);
+CREATE TABLE SmsDevInfos (
+    ICCID nvarchar PRIMARY KEY,
+    IMSI nvarchar,
+    SCode nvarchar,
+    SIMNum nvarchar,
+    CreatedOn datetime NOT NULL,
+    ModifiedOn datetime NOT NULL
+);
+CREATE TABLE SmsRecords (
+    Id uniqueidentifier PRIMARY KEY,
+    ICCID nvarchar,
+    IMSI nvarchar,
+    SCode nvarchar,
+    SendNumber nvarchar,
+    SendDate datetime NOT NULL,
+    Content nvarchar,
+    UserId bigint,
+    CreatedOn datetime NOT NULL
+);

@@ -12,4 +12,11 @@ namespace Mellatec.Api.Response
         [DataMember]
         public BackgroundUser User { get; set; }
     }
+
+    [DataContract]
+    public class VersionGetResponse : MellatecResponse
+    {
+        [DataMember]
+        public Mellatec.Api.Domain.Version Version { get; set; }
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Caching;
 using Mellatec.Server.Services.Contracts;
 
@@ -30,6 +31,16 @@ namespace Mellatec.Server.Services
         public void Remove(string key)
         {
             cache.Remove(key);
+        }
+
+        public void LPush(string key, object value)
+        {
+            lock (cache)
+            {
+                var list = cache.Get(key) as List<object> ?? new List<object>();
+                list.Insert(0, value);
+                cache.Set(key, list, ObjectCache.InfiniteAbsoluteExpiration);
+            }
         }
     }
 }

@@ -36,4 +36,65 @@ namespace Mellatec.Api.Response.Admin
         [DataMember]
         public string ImageUrl { get; set; }
     }
+
+    [DataContract]
+    public class GetStatusResponse : MellatecResponse
+    {
+        [DataMember]
+        public List<Mellatec.Api.Domain.Admin.Status> StatusList { get; set; }
+    }
+
+    [DataContract]
+    public class GetCompanyResponse : MellatecResponse
+    {
+        [DataMember]
+        public List<Mellatec.Api.Domain.Admin.Company> CompanyList { get; set; }
+    }
+
+    [DataContract]
+    public class GetUserResponse : MellatecResponse
+    {
+        [DataMember]
+        public bool IsExist { get; set; }
+
+        [DataMember]
+        public long UserId { get; set; }
+
+        [DataMember]
+        public string NativeName { get; set; }
+    }
+
+    [DataContract]
+    public class SmsResponse : MellatecResponse
+    {
+        [DataMember]
+        public bool Success { get; set; }
+    }
+
+    [DataContract]
+    public class SmsDevExistResponse : MellatecResponse
+    {
+        [DataMember]
+        public bool IsExist { get; set; }
+
+        [DataMember]
+        public string SCode { get; set; }
+
+        [DataMember]
+        public string SIMNum { get; set; }
+    }
+
+    [DataContract]
+    public class ImportSmsResponse : MellatecResponse
+    {
+        [DataMember]
+        public bool Success { get; set; }
+    }
+
+    [DataContract]
+    public class ImportDevInfoResponse : MellatecResponse
+    {
+        [DataMember]
+        public bool Success { get; set; }
+    }
 }

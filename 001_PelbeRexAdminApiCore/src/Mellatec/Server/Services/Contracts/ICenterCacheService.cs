@@ -11,5 +11,7 @@ namespace Mellatec.Server.Services.Contracts
         void SetObject(string key, object value, DateTime? expires);
 
         void Remove(string key);
+
+        void LPush(string key, object value);
     }
 }

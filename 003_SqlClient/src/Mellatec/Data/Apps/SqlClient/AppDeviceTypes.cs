@@ -5,10 +5,10 @@ namespace Mellatec.Data.Apps.SqlClient
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="AppsModel", Name="AppDeviceTypes")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="AppsModel", Name="AppDeviceTypes")]
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
     [global::System.Serializable()]
-    public partial class AppDeviceTypes : global::System.Data.Objects.DataClasses.EntityObject
+    public partial class AppDeviceTypes : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
     {
         /// <summary>
         /// Create a new AppDeviceTypes object.
@@ -62,7 +62,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Guid DeviceTypeId
         {
@@ -81,7 +81,7 @@ namespace Mellatec.Data.Apps.SqlClient
                     this.ReportPropertyChanging("DeviceTypeId");
                     // SetValidValue checks the value for the property named in the string; that
                     // name must match the property exactly or tracking reports the wrong member.
-                    _DeviceTypeId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "DeviceTypeId");
+                    _DeviceTypeId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "DeviceTypeId");
                     this.ReportPropertyChanged("DeviceTypeId");
                 }
             }
@@ -91,7 +91,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String DeviceTypeName
         {
@@ -106,7 +106,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 this.ReportPropertyChanging("DeviceTypeName");
                 // The false argument marks the column non-nullable, so assigning null throws
                 // instead of storing it.
-                _DeviceTypeName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "DeviceTypeName");
+                _DeviceTypeName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "DeviceTypeName");
                 this.ReportPropertyChanged("DeviceTypeName");
             }
         }
@@ -115,7 +115,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean IsApple
         {
@@ -128,7 +128,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 // The changing, write and changed steps run in this order in every scalar setter
                 // below; reordering them breaks original-value tracking.
                 this.ReportPropertyChanging("IsApple");
-                _IsApple = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "IsApple");
+                _IsApple = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "IsApple");
                 this.ReportPropertyChanged("IsApple");
             }
         }
@@ -137,7 +137,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean IsGoogle
         {
@@ -148,7 +148,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("IsGoogle");
-                _IsGoogle = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "IsGoogle");
+                _IsGoogle = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "IsGoogle");
                 this.ReportPropertyChanged("IsGoogle");
             }
         }
@@ -157,7 +157,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean IsMicrosoft
         {
@@ -168,7 +168,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("IsMicrosoft");
-                _IsMicrosoft = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "IsMicrosoft");
+                _IsMicrosoft = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "IsMicrosoft");
                 this.ReportPropertyChanged("IsMicrosoft");
             }
         }
@@ -177,7 +177,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int64 CreatedById
         {
@@ -190,7 +190,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 // The audit user fields are Int64 ids paired with a name string; nothing here
                 // keeps the id and name consistent.
                 this.ReportPropertyChanging("CreatedById");
-                _CreatedById = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "CreatedById");
+                _CreatedById = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "CreatedById");
                 this.ReportPropertyChanged("CreatedById");
             }
         }
@@ -199,7 +199,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String CreatedByName
         {
@@ -211,7 +211,7 @@ namespace Mellatec.Data.Apps.SqlClient
             {
                 this.ReportPropertyChanging("CreatedByName");
                 // Null is rejected for the audit name just as for DeviceTypeName.
-                _CreatedByName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "CreatedByName");
+                _CreatedByName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "CreatedByName");
                 this.ReportPropertyChanged("CreatedByName");
             }
         }
@@ -220,7 +220,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.DateTime CreatedOn
         {
@@ -233,7 +233,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 this.ReportPropertyChanging("CreatedOn");
                 // The DateTime is stored as given; no time zone or kind conversion is applied in
                 // this setter.
-                _CreatedOn = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "CreatedOn");
+                _CreatedOn = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "CreatedOn");
                 this.ReportPropertyChanged("CreatedOn");
             }
         }
@@ -242,7 +242,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int64 ModifiedById
         {
@@ -253,7 +253,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("ModifiedById");
-                _ModifiedById = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "ModifiedById");
+                _ModifiedById = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "ModifiedById");
                 this.ReportPropertyChanged("ModifiedById");
             }
         }
@@ -262,7 +262,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String ModifiedByName
         {
@@ -273,7 +273,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("ModifiedByName");
-                _ModifiedByName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "ModifiedByName");
+                _ModifiedByName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "ModifiedByName");
                 this.ReportPropertyChanged("ModifiedByName");
             }
         }
@@ -282,7 +282,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.DateTime ModifiedOn
         {
@@ -295,7 +295,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 this.ReportPropertyChanging("ModifiedOn");
                 // ModifiedOn is not updated automatically on other property changes; callers have
                 // to set it.
-                _ModifiedOn = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "ModifiedOn");
+                _ModifiedOn = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "ModifiedOn");
                 this.ReportPropertyChanged("ModifiedOn");
             }
         }
@@ -304,7 +304,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Byte DeletionStateCode
         {
@@ -317,7 +317,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 this.ReportPropertyChanging("DeletionStateCode");
                 // Soft-deletion is recorded only through this value; the class has no delete logic
                 // of its own.
-                _DeletionStateCode = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "DeletionStateCode");
+                _DeletionStateCode = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "DeletionStateCode");
                 this.ReportPropertyChanged("DeletionStateCode");
             }
         }
@@ -326,7 +326,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Guid UniqueId
         {
@@ -337,7 +337,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("UniqueId");
-                _UniqueId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "UniqueId");
+                _UniqueId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "UniqueId");
                 this.ReportPropertyChanged("UniqueId");
             }
         }
@@ -353,15 +353,15 @@ namespace Mellatec.Data.Apps.SqlClient
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("AppsModel", "FK_Apps_AppDeviceTypes", "Apps")]
-        public global::System.Data.Objects.DataClasses.EntityCollection<Apps> Apps
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("AppsModel", "FK_Apps_AppDeviceTypes", "Apps")]
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityCollection<Apps> Apps
         {
             get
             {
                 // Returns the tracked collection of apps on the "Apps" end of
                 // FK_Apps_AppDeviceTypes; with lazy loading on, reading it on an attached entity
                 // can query the database.
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<Apps>("AppsModel.FK_Apps_AppDeviceTypes", "Apps");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<Apps>("AppsModel.FK_Apps_AppDeviceTypes", "Apps");
             }
             set
             {
@@ -370,7 +370,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 // collection.
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<Apps>("AppsModel.FK_Apps_AppDeviceTypes", "Apps", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<Apps>("AppsModel.FK_Apps_AppDeviceTypes", "Apps", value);
                 }
             }
         }

@@ -5,10 +5,10 @@ namespace Mellatec.Data.Apps.SqlClient
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="AppsModel", Name="Apps")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="AppsModel", Name="Apps")]
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
     [global::System.Serializable()]
-    public partial class Apps : global::System.Data.Objects.DataClasses.EntityObject
+    public partial class Apps : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
     {
         /// <summary>
         /// Create a new Apps object.
@@ -52,7 +52,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Guid AppId
         {
@@ -69,7 +69,7 @@ namespace Mellatec.Data.Apps.SqlClient
                     this.ReportPropertyChanging("AppId");
                     // The property name string passed here must match the member name for tracking
                     // and validation messages.
-                    _AppId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "AppId");
+                    _AppId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "AppId");
                     this.ReportPropertyChanged("AppId");
                 }
             }
@@ -79,7 +79,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Guid DeviceTypeId
         {
@@ -92,7 +92,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 // Changing this scalar does not itself load or replace the AppDeviceTypes
                 // navigation value in this setter.
                 this.ReportPropertyChanging("DeviceTypeId");
-                _DeviceTypeId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "DeviceTypeId");
+                _DeviceTypeId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "DeviceTypeId");
                 this.ReportPropertyChanged("DeviceTypeId");
             }
         }
@@ -101,7 +101,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String AppName
         {
@@ -113,7 +113,7 @@ namespace Mellatec.Data.Apps.SqlClient
             {
                 this.ReportPropertyChanging("AppName");
                 // The false argument rejects null for the required app name.
-                _AppName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "AppName");
+                _AppName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "AppName");
                 this.ReportPropertyChanged("AppName");
             }
         }
@@ -122,7 +122,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String AppStoreLink
         {
@@ -135,7 +135,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 this.ReportPropertyChanging("AppStoreLink");
                 // The true argument allows null, so a missing store link is stored as null rather
                 // than rejected.
-                _AppStoreLink = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true, "AppStoreLink");
+                _AppStoreLink = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true, "AppStoreLink");
                 this.ReportPropertyChanged("AppStoreLink");
             }
         }
@@ -144,7 +144,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String GoogleMarketLink
         {
@@ -157,7 +157,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 this.ReportPropertyChanging("GoogleMarketLink");
                 // Nullable like AppStoreLink; the two links are set independently and neither is
                 // required.
-                _GoogleMarketLink = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true, "GoogleMarketLink");
+                _GoogleMarketLink = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true, "GoogleMarketLink");
                 this.ReportPropertyChanged("GoogleMarketLink");
             }
         }
@@ -166,7 +166,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int64 CreatedById
         {
@@ -177,7 +177,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("CreatedById");
-                _CreatedById = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "CreatedById");
+                _CreatedById = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "CreatedById");
                 this.ReportPropertyChanged("CreatedById");
             }
         }
@@ -186,7 +186,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String CreatedByName
         {
@@ -197,7 +197,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("CreatedByName");
-                _CreatedByName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "CreatedByName");
+                _CreatedByName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "CreatedByName");
                 this.ReportPropertyChanged("CreatedByName");
             }
         }
@@ -206,7 +206,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.DateTime CreatedOn
         {
@@ -218,7 +218,7 @@ namespace Mellatec.Data.Apps.SqlClient
             {
                 this.ReportPropertyChanging("CreatedOn");
                 // Stored as given, with no conversion or range check in this setter.
-                _CreatedOn = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "CreatedOn");
+                _CreatedOn = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "CreatedOn");
                 this.ReportPropertyChanged("CreatedOn");
             }
         }
@@ -227,7 +227,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int64 ModifiedById
         {
@@ -238,7 +238,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("ModifiedById");
-                _ModifiedById = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "ModifiedById");
+                _ModifiedById = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "ModifiedById");
                 this.ReportPropertyChanged("ModifiedById");
             }
         }
@@ -247,7 +247,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String ModifiedByName
         {
@@ -258,7 +258,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("ModifiedByName");
-                _ModifiedByName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "ModifiedByName");
+                _ModifiedByName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false, "ModifiedByName");
                 this.ReportPropertyChanged("ModifiedByName");
             }
         }
@@ -267,7 +267,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.DateTime ModifiedOn
         {
@@ -279,7 +279,7 @@ namespace Mellatec.Data.Apps.SqlClient
             {
                 this.ReportPropertyChanging("ModifiedOn");
                 // Callers set ModifiedOn themselves; other setters do not touch it.
-                _ModifiedOn = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "ModifiedOn");
+                _ModifiedOn = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "ModifiedOn");
                 this.ReportPropertyChanged("ModifiedOn");
             }
         }
@@ -288,7 +288,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Byte DeletionStateCode
         {
@@ -300,7 +300,7 @@ namespace Mellatec.Data.Apps.SqlClient
             {
                 this.ReportPropertyChanging("DeletionStateCode");
                 // A byte from 0 to 255; the meaning of each value is not defined here.
-                _DeletionStateCode = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "DeletionStateCode");
+                _DeletionStateCode = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "DeletionStateCode");
                 this.ReportPropertyChanged("DeletionStateCode");
             }
         }
@@ -309,7 +309,7 @@ namespace Mellatec.Data.Apps.SqlClient
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Guid UniqueId
         {
@@ -320,7 +320,7 @@ namespace Mellatec.Data.Apps.SqlClient
             set
             {
                 this.ReportPropertyChanging("UniqueId");
-                _UniqueId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, "UniqueId");
+                _UniqueId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, "UniqueId");
                 this.ReportPropertyChanged("UniqueId");
             }
         }
@@ -336,18 +336,18 @@ namespace Mellatec.Data.Apps.SqlClient
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("AppsModel", "FK_Apps_AppDeviceTypes", "AppDeviceTypes")]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("AppsModel", "FK_Apps_AppDeviceTypes", "AppDeviceTypes")]
         public AppDeviceTypes AppDeviceTypes
         {
             get
             {
                 // Returns the referenced device type, or null when none is loaded or attached;
                 // with lazy loading on this read can query the database.
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<AppDeviceTypes>("AppsModel.FK_Apps_AppDeviceTypes", "AppDeviceTypes").Value;
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<AppDeviceTypes>("AppsModel.FK_Apps_AppDeviceTypes", "AppDeviceTypes").Value;
             }
             set
             {
-                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<AppDeviceTypes>("AppsModel.FK_Apps_AppDeviceTypes", "AppDeviceTypes").Value = value;
+                ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<AppDeviceTypes>("AppsModel.FK_Apps_AppDeviceTypes", "AppDeviceTypes").Value = value;
             }
         }
         /// <summary>
@@ -355,13 +355,13 @@ namespace Mellatec.Data.Apps.SqlClient
         /// </summary>
         [global::System.ComponentModel.BrowsableAttribute(false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        public global::System.Data.Objects.DataClasses.EntityReference<AppDeviceTypes> AppDeviceTypesReference
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityReference<AppDeviceTypes> AppDeviceTypesReference
         {
             get
             {
                 // The reference object exposes load state and Load for the single device type,
                 // separately from the value itself.
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<AppDeviceTypes>("AppsModel.FK_Apps_AppDeviceTypes", "AppDeviceTypes");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<AppDeviceTypes>("AppsModel.FK_Apps_AppDeviceTypes", "AppDeviceTypes");
             }
             set
             {
@@ -369,7 +369,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 // to null.
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<AppDeviceTypes>("AppsModel.FK_Apps_AppDeviceTypes", "AppDeviceTypes", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<AppDeviceTypes>("AppsModel.FK_Apps_AppDeviceTypes", "AppDeviceTypes", value);
                 }
             }
         }
@@ -379,14 +379,14 @@ namespace Mellatec.Data.Apps.SqlClient
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("AppsModel", "FK_AppVersions_Apps", "AppVersions")]
-        public global::System.Data.Objects.DataClasses.EntityCollection<AppVersions> AppVersions
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("AppsModel", "FK_AppVersions_Apps", "AppVersions")]
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityCollection<AppVersions> AppVersions
         {
             get
             {
                 // Returns the tracked versions on the "AppVersions" end of FK_AppVersions_Apps;
                 // reading it may trigger a lazy load.
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<AppVersions>("AppsModel.FK_AppVersions_Apps", "AppVersions");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<AppVersions>("AppsModel.FK_AppVersions_Apps", "AppVersions");
             }
             set
             {
@@ -394,7 +394,7 @@ namespace Mellatec.Data.Apps.SqlClient
                 // use for this app's versions.
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<AppVersions>("AppsModel.FK_AppVersions_Apps", "AppVersions", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<AppVersions>("AppsModel.FK_AppVersions_Apps", "AppVersions", value);
                 }
             }
         }

@@ -1,8 +1,8 @@
 namespace Mellatec.Data.Apps.SqlClient
 {
     #region Contexts
-    using System.Data.Objects;
-    using System.Data.EntityClient;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.EntityClient;
     using System.Xml.Serialization;
     
     /// <summary>

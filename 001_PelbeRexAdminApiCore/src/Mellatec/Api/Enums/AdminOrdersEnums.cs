@@ -1,0 +1,17 @@
+namespace Mellatec.Api.Enums
+{
+    public enum MailClass
+    {
+        OverseasBoxPickVerificationCode = 1
+    }
+
+    public enum SendNoticeType
+    {
+        OverseasBoxVerificationCode = 1
+    }
+
+    public enum StockOperationStep
+    {
+        Sign = 1
+    }
+}
