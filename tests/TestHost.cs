@@ -84,7 +84,7 @@ namespace PelbeRex.AdminApi.Tests
         public string Query => string.Format("app_key={0}&uniqueid={1}&language={2}&sign={3}", AppKey, Session, Language, Sign);
 
         /// <summary>
-        /// A request body of the given fields, signed for the session.
+        /// A POST body of the given fields, signed for the host's session.
         /// </summary>
         public static object Signed(TestHost host, object fields)
         {

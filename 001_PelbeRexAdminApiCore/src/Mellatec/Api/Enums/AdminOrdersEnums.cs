@@ -5,11 +5,6 @@ namespace Mellatec.Api.Enums
         OverseasBoxPickVerificationCode = 1
     }
 
-    public enum SendNoticeType
-    {
-        OverseasBoxVerificationCode = 1
-    }
-
     public enum StockOperationStep
     {
         Sign = 1

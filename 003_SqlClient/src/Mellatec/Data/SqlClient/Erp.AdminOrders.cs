@@ -15,8 +15,6 @@ namespace Mellatec.Data.SqlClient
 
         public ObjectSet<StockOutBox> StockOutBoxes => CreateSet<StockOutBox>();
 
-        public ObjectSet<Customer> Customers => CreateSet<Customer>();
-
         public ObjectSet<TransportPackage> TransportPackages => CreateSet<TransportPackage>();
 
         public ObjectSet<LogisticsOperationRecord> LogisticsOperationRecords => CreateSet<LogisticsOperationRecord>();
@@ -92,17 +90,6 @@ namespace Mellatec.Data.SqlClient
         public decimal? TotalWeight { get; set; }
         public decimal? TotalVolume { get; set; }
         public DateTime CreatedOn { get; set; }
-    }
-
-    public class Customer
-    {
-        [Key]
-        public long CustomerId { get; set; }
-        public string CustomerCode { get; set; }
-        public string CustomerName { get; set; }
-        public string Email { get; set; }
-        public string Language { get; set; }
-        public int FrontWebsiteId { get; set; }
     }
 
     public class TransportPackage

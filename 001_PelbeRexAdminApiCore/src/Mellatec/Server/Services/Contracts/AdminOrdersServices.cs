@@ -13,11 +13,6 @@ namespace Mellatec.Server.Services.Contracts
         void SendMail(Mail mail);
     }
 
-    public interface INotifyService
-    {
-        void CreateNotification(long customerId, SendNoticeType type, params object[] args);
-    }
-
     public interface IThirdStorageService
     {
         ExpressOrder CreateExpressOrderByTransportPackage(ErpEntities db, string expressNo, long companyId, int warehouseId, byte statuId, byte freightModeId, int boxCount, string customerCode, string remark, int packageCount, decimal freightAmount);
