@@ -4,6 +4,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using Mellatec;
 using Mellatec.Api.Domain;
+using Mellatec.Api.Domain.LocalExpress;
 using Mellatec.Api.Enums;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Data.SqlClient;
