@@ -25,16 +25,23 @@ namespace PelbeRex.AdminApi.Tests
         public static readonly string Root = FindRoot();
         private readonly HttpServer server;
 
+        /// <summary>
+        /// Mono's System.Web as if hosted in the web application's folder, so that the configuration
+        /// read during requests is its Web.config.
+        /// </summary>
         static TestHost()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.Combine(Root, "002_PelbeRexAdminApiServerController") + "/");
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
         }
 
         public TestHost()
         {
-            var file = Path.Combine(Path.GetTempPath(), "pelberex-test-" + Guid.NewGuid().ToString("N") + ".db");
-            DB.ConnectionString = "Data Source=" + file + ";BinaryGUID=False";
+            var directory = Path.Combine(Path.GetTempPath(), "pelberex-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            AppDomain.CurrentDomain.SetData("DataDirectory", directory);
+            DB.ConnectionString = "Data Source=" + Path.Combine(directory, "PelbeRex.db") + ";BinaryGUID=False";
             Execute(File.ReadAllText(Path.Combine(Root, "003_SqlClient", "Database", "schema.sql")));
             WebApiApplication.RegisterServices();
             var config = new HttpConfiguration();

@@ -253,7 +253,16 @@ CREATE TABLE StockOutBoxes (
     InStockStatusId tinyint NOT NULL DEFAULT 0,
     ShouldIncomeCN2THFreightAmount decimal,
     PayFreightOn datetime,
-    DeletionStateCode tinyint NOT NULL DEFAULT 0
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    CustomerCode nvarchar,
+    CreatedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    IsNeedPayFreight bit NOT NULL DEFAULT 0,
+    VerificationOn datetime,
+    VerificationCode nvarchar,
+    SynNotifiedOn datetime,
+    CalculateFreightTypeId tinyint NOT NULL DEFAULT 0,
+    OrderNo nvarchar,
+    Remark nvarchar
 );
 CREATE TABLE TransnationalExpressOrders (
     TransnationalId integer PRIMARY KEY,
@@ -272,7 +281,8 @@ CREATE TABLE TransnationalExpressOrders (
 CREATE TABLE TransnationalExpressOrderItems (
     UniqueId uniqueidentifier PRIMARY KEY,
     TransnationalId bigint NOT NULL,
-    BoxId bigint
+    BoxId bigint,
+    PickOn datetime
 );
 CREATE TABLE TransnationalOrderOperationRecords (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -338,7 +348,10 @@ CREATE TABLE Customers (
     CustomerId bigint PRIMARY KEY,
     CustomerCode nvarchar NOT NULL,
     CustomerName nvarchar,
-    DefaultCurrencyCode nvarchar
+    DefaultCurrencyCode nvarchar,
+    Email nvarchar,
+    Language nvarchar,
+    FrontWebsiteId int NOT NULL DEFAULT 0
 );
 CREATE TABLE CustomerCodServices (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -417,6 +430,7 @@ CREATE TABLE ExpressOperationTraces (
 CREATE TABLE StockOutCollectBoxes (
     UniqueId uniqueidentifier PRIMARY KEY,
     CollectSerialNo nvarchar NOT NULL,
+    CTWOrderNo nvarchar,
     CheckUniqueId uniqueidentifier,
     WarehouseId int NOT NULL,
     TargetWarehouseId int,
@@ -452,4 +466,91 @@ CREATE TABLE ExpressFreightPrices (
     VolumePrice decimal NOT NULL,
     MaxWeight decimal NOT NULL,
     MaxVolume decimal NOT NULL
+);
+
+-- Apps
+CREATE TABLE AppDeviceTypes (
+    DeviceTypeId uniqueidentifier PRIMARY KEY,
+    DeviceTypeName nvarchar NOT NULL,
+    IsApple bit NOT NULL DEFAULT 0,
+    IsGoogle bit NOT NULL DEFAULT 0,
+    IsMicrosoft bit NOT NULL DEFAULT 0,
+    CreatedById bigint NOT NULL DEFAULT 0,
+    CreatedByName nvarchar NOT NULL DEFAULT '',
+    CreatedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedById bigint NOT NULL DEFAULT 0,
+    ModifiedByName nvarchar NOT NULL DEFAULT '',
+    ModifiedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    UniqueId uniqueidentifier NOT NULL
+);
+CREATE TABLE Apps (
+    AppId uniqueidentifier PRIMARY KEY,
+    DeviceTypeId uniqueidentifier NOT NULL,
+    AppName nvarchar NOT NULL,
+    AppStoreLink nvarchar,
+    GoogleMarketLink nvarchar,
+    CreatedById bigint NOT NULL DEFAULT 0,
+    CreatedByName nvarchar NOT NULL DEFAULT '',
+    CreatedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedById bigint NOT NULL DEFAULT 0,
+    ModifiedByName nvarchar NOT NULL DEFAULT '',
+    ModifiedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    UniqueId uniqueidentifier NOT NULL
+);
+CREATE TABLE AppVersions (
+    VersionId uniqueidentifier PRIMARY KEY,
+    AppId uniqueidentifier NOT NULL,
+    Version nvarchar NOT NULL,
+    MajorVersion int NOT NULL DEFAULT 0,
+    MinorVersion int NOT NULL DEFAULT 0,
+    IsForbidden bit NOT NULL DEFAULT 0,
+    NewestDescription nvarchar,
+    CreatedById bigint NOT NULL DEFAULT 0,
+    CreatedByName nvarchar NOT NULL DEFAULT '',
+    CreatedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedById bigint NOT NULL DEFAULT 0,
+    ModifiedByName nvarchar NOT NULL DEFAULT '',
+    ModifiedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    UniqueId uniqueidentifier NOT NULL,
+    IsAvailable bit NOT NULL DEFAULT 0,
+    IsForceUpdating bit NOT NULL DEFAULT 0
+);
+
+-- Accounts
+CREATE TABLE InStockStatus (
+    ID tinyint PRIMARY KEY,
+    CnName nvarchar,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0
+);
+CREATE TABLE Companies (
+    CompanyId bigint PRIMARY KEY,
+    CnName nvarchar,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0
+);
+CREATE TABLE Company2CompanyTypes (
+    CompanyId bigint NOT NULL,
+    TypeId int NOT NULL,
+    PRIMARY KEY (CompanyId, TypeId)
+);
+CREATE TABLE SmsDevInfos (
+    ICCID nvarchar PRIMARY KEY,
+    IMSI nvarchar,
+    SCode nvarchar,
+    SIMNum nvarchar,
+    CreatedOn datetime NOT NULL,
+    ModifiedOn datetime NOT NULL
+);
+CREATE TABLE SmsRecords (
+    Id uniqueidentifier PRIMARY KEY,
+    ICCID nvarchar,
+    IMSI nvarchar,
+    SCode nvarchar,
+    SendNumber nvarchar,
+    SendDate datetime NOT NULL,
+    Content nvarchar,
+    UserId bigint,
+    CreatedOn datetime NOT NULL
 );

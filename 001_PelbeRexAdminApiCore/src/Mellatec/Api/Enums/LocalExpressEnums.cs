@@ -73,7 +73,8 @@ namespace Mellatec.Api.Enums
 
     public enum SendNoticeType
     {
-        WarehouseLocalPackageIsGeneratedForPickup = 1
+        WarehouseLocalPackageIsGeneratedForPickup = 1,
+        OverseasBoxVerificationCode = 2
     }
 
     public enum ErrorCode

@@ -91,6 +91,9 @@ namespace Mellatec.Data.SqlClient
         public string CustomerCode { get; set; }
         public string CustomerName { get; set; }
         public string DefaultCurrencyCode { get; set; }
+        public string Email { get; set; }
+        public string Language { get; set; }
+        public int FrontWebsiteId { get; set; }
     }
 
     public class CustomerCodService

@@ -7,8 +7,6 @@ namespace Mellatec.Data.SqlClient
 {
     public partial class ErpEntities
     {
-        public ObjectSet<Warehouse> Warehouses => CreateSet<Warehouse>();
-
         public ObjectSet<Storage> Storages => CreateSet<Storage>();
 
         public ObjectSet<StoragesMapAbility> StoragesMapAbilities => CreateSet<StoragesMapAbility>();
@@ -33,36 +31,7 @@ namespace Mellatec.Data.SqlClient
 
         public ObjectSet<StockInOrderPrintBoxDetail> StockInOrderPrintBoxDetails => CreateSet<StockInOrderPrintBoxDetail>();
 
-        public ObjectSet<StockOutBox> StockOutBoxes => CreateSet<StockOutBox>();
-
-        public ObjectSet<TransnationalExpressOrder> TransnationalExpressOrders => CreateSet<TransnationalExpressOrder>();
-
-        public ObjectSet<TransnationalExpressOrderItem> TransnationalExpressOrderItems => CreateSet<TransnationalExpressOrderItem>();
-
-        public ObjectSet<TransnationalOrderOperationRecord> TransnationalOrderOperationRecords => CreateSet<TransnationalOrderOperationRecord>();
-
         public ObjectSet<Express2CollectBox> Express2CollectBoxes => CreateSet<Express2CollectBox>();
-    }
-
-    public class Warehouse
-    {
-        [Key]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int WarehouseId { get; set; }
-        public string WareHouseName { get; set; }
-        public string WarehouseEnName { get; set; }
-        public string WarehouseKhName { get; set; }
-        public byte? WarehouseTypeId { get; set; }
-        public int? WebsiteId { get; set; }
-        public Guid? RouteId { get; set; }
-        public bool IsAgent { get; set; }
-        public bool IsJinBian { get; set; }
-        public string Tel { get; set; }
-        public string Address { get; set; }
-        public string EnAddress { get; set; }
-        public string KhAddress { get; set; }
-        public decimal? LatSize { get; set; }
-        public decimal? LngSize { get; set; }
     }
 
     public class Storage
@@ -218,16 +187,6 @@ namespace Mellatec.Data.SqlClient
         public string ImageUrl { get; set; }
     }
 
-    public class StockOutCollectBox
-    {
-        [Key]
-        public Guid UniqueId { get; set; }
-        public string CollectSerialNo { get; set; }
-        public int WarehouseId { get; set; }
-        public int? TargetWarehouseId { get; set; }
-        public byte DeletionStateCode { get; set; }
-    }
-
     public class StockOutCollect2ReceiveRecords
     {
         [Key]
@@ -243,60 +202,6 @@ namespace Mellatec.Data.SqlClient
         public string BoxSerialNo { get; set; }
         public string PringBoxNo { get; set; }
         public string PrintCollectNo { get; set; }
-    }
-
-    public class StockOutBox
-    {
-        [Key]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public long BoxId { get; set; }
-        public Guid UniqueId { get; set; }
-        public string BoxSerialNo { get; set; }
-        public int WarehouseId { get; set; }
-        public int? TargetWarehouseId { get; set; }
-        public Guid? CollectUniqueId { get; set; }
-        public byte InStockStatusId { get; set; }
-        public decimal? ShouldIncomeCN2THFreightAmount { get; set; }
-        public DateTime? PayFreightOn { get; set; }
-        public byte DeletionStateCode { get; set; }
-    }
-
-    public class TransnationalExpressOrder
-    {
-        [Key]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public long TransnationalId { get; set; }
-        public Guid UniqueId { get; set; }
-        public string OrderNo { get; set; }
-        public DateTime CreatedOn { get; set; }
-        public int WarehouseId { get; set; }
-        public int? TargetWarehouseId { get; set; }
-        public int? ServiceTypeId { get; set; }
-        public decimal? ShouldCustomerAbroadFreight { get; set; }
-        public DateTime? PayFreightOn { get; set; }
-        public byte StatuId { get; set; }
-        public byte PickUpTypeId { get; set; }
-        public byte DeletionStateCode { get; set; }
-    }
-
-    public class TransnationalExpressOrderItem
-    {
-        [Key]
-        public Guid UniqueId { get; set; }
-        public long TransnationalId { get; set; }
-        public long? BoxId { get; set; }
-    }
-
-    public class TransnationalOrderOperationRecord
-    {
-        [Key]
-        public Guid UniqueId { get; set; }
-        public long TransnationalId { get; set; }
-        public byte TypeId { get; set; }
-        public DateTime OperationTime { get; set; }
-        public long OperationById { get; set; }
-        public string OperationByName { get; set; }
-        public string Remark { get; set; }
     }
 
     public class Express2CollectBox

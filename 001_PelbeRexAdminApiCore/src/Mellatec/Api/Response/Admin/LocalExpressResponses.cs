@@ -357,6 +357,8 @@ namespace Mellatec.Api.Response.Admin
         public decimal? TotalVolume { get; set; }
         public DateTime CreatedOn { get; set; }
         public string CreatedByName { get; set; }
+        public string FreightTypeName { get; set; }
+        public byte FreightTypeId { get; set; }
     }
 
     public class ExpressPackageItemsModel : Mellatec.Api.Domain.Express.ExpressPackageItem

@@ -10,5 +10,7 @@ namespace Mellatec.Server.Services.Contracts
     public interface INotifyService
     {
         void CreateNotificationTask(List<long> customerIds, Guid businessId, SendNoticeType type, params object[] args);
+
+        void CreateNotification(long customerId, SendNoticeType type, params object[] args);
     }
 }
