@@ -2,17 +2,12 @@ using System;
 using System.Linq;
 using PelbeRex.AdminApi.Core;
 using PelbeRex.AdminApi.Core.Dto;
-using PelbeRex.AdminApi.Core.Dto.SystemManage;
-using PelbeRex.AdminApi.Models.SystemManage;
 using System.Data.Entity;
 using Mellatec.Data.SqlClient;
 using Mellatec;
 using Mellatec.Api.Response;
 using Mellatec.Portal.ApiClient.Helpers;
 using Mellatec.Utilities;
-using PelbeRex.Wms.Services.InvokService;
-using PelbeRex.Wms.Services.Bo;
-using PelbeRex.AdminApi.Core.Dto.Fws;
 using Mellatec.Data.Passport.SqlClient;
 using System.Security.Cryptography;
 
@@ -21,60 +16,26 @@ using System.Security.Cryptography;
 
 using System.Data;
 using Mellatec.Trace.ServerSide;
-using PelbeRex.Wms.Services.HelperServices;
 using PelbeRex.Wms.Core;
-using Mellatec.Api.Contracts.Admin;
 using Mellatec.Api.Domain;
 using Loda.Framework.Rabbit;
-using Pelberex.Shop.Data.SqlClient;
 
 
-using HandOverType = Mellatec.Data.SqlClient.HandOverType;
-using Mellatec.Api.Request.Admin.Print;
-using System.Data.Objects;
-using Mellatec.Api.Request.Admin.Transaction;
 using Mellatec.Api.Request.Admin;
-using Mellatec.Api.Domain.Logistics;
-using Mellatec.Server.Services.InvokService;
-using Mellatec.Message.Internals;
-using Mellatec.Message.Configuration;
-using Aliyun.OSS.Common;
-using Mellatec.Cloud.Aliyun;
-using Mellatec.Api.Domain.Exceptions;
 using Mellatec.Server.Services;
-using Mellatec.Api.Messages;
-using Mellatec.Framework.Message;
 using Newtonsoft.Json;
-using Mellatec.Portal.Model;
 using Aliyun.OSS;
 using Aliyun.Acs.Core.Http;
 using Aliyun.Acs;
 using Mellatec.Api.Response.Admin;
 using System.ComponentModel.Design;
-using Mellatec.Api.Response.Admin.Scale;
-using Mellatec.Api.Response.Admin.ShopPackage;
-using Mellatec.Api.Response.Admin.UploadFile;
 
 using CollectTypes = PelbeRex.AdminApi.Core.Dto.CollectTypes;
 
-using Mellatec.Api.Response.Admin.NewPrint;
-using PelbeRex.AdminApi.Core.Dto.Admin.Req;
 
-using Mellatec.Api.Request.Admin.Loda;
-using Mellatec.Api.Request.Admin.NoParcel;
-using Mellatec.Api.Request.Transaction;
-using Mellatec.Api.Contracts.CRM;
-using Mellatec.Api.Request.Admin.MiniProgram;
-using Mellatec.Portal.Utils.Caches;
-using Mellatec.Framework.Exceptions;
-using Mellatec.Api.Contracts.Scale;
-using Mellatec.Api.Response.Warehouse;
-using Mellatec.Api.Request.Shop.Purchase;
 using Newtonsoft.Json.Serialization;
-using Mellatec.Api.Request.Admin.Business;
 using System.Net.Mail;
 using System.Runtime.InteropServices;
-using Loda.Services.InvokService;
 
 namespace PelbeRex.AdminApi.Core
 {

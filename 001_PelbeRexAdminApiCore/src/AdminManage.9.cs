@@ -1,7 +1,3 @@
-using PelbeRex.Wms.Domain.Interface;
-using PelbeRex.Wms.Domain.Models;
-using PelbeRex.Wms.Repository;
-using PelbeRex.Wms.Services.Impl;
 using Loda.Framework.Rabbit;
 using Newtonsoft.Json;
 using System;
@@ -10,11 +6,11 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
 using Mellatec.Api.Domain;
+using Warehouse = Mellatec.Api.Domain.Warehouse;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Data.SqlClient;
-using Mellatec.Messages.Rabbits;
 using Mellatec.Portal.ApiClient.Helpers;
 using Mellatec.Server.Services.Contracts;
 using Mellatec.Utilities;
@@ -269,7 +265,7 @@ namespace PelbeRex.AdminApi.Core
         /// <summary>
         /// 验证大客户集包
         /// </summary>
-        private bool CheckVipCollect(Mellatec.Data.SqlClient.ErpEntities db, Guid collect_id, bool is_abroad, bool check_sign)
+        private bool CheckVipCollect(Mellatec.Data.SqlClient.ErpEntities db, Guid collect_id, bool is_abroad, bool check_sign = false)
         {
             // The collect must have a receive record (a quote), and that record must be paid;
             // either missing one refuses loading.

@@ -1,6 +1,5 @@
 using Aliyun.Acs.Core;
 using Aliyun.Acs.Core.Auth.Sts;
-using Aliyun.Acs.Core.Exceptions;
 using Aliyun.Acs.Core.Profile;
 using Aliyun.OSS;
 using System;
@@ -8,7 +7,6 @@ using Mellatec;
 using System.IO;
 using Mellatec.Data.SqlClient;
 using System.Runtime.Serialization;
-using Mellatec.Messages;
 using Mellatec.Server.Services.Contracts;
 
 namespace PelbeRex.AdminApi.Core

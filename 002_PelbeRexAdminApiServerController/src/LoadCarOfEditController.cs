@@ -6,10 +6,7 @@ using Mellatec.Security;
 using Mellatec.Web.Http;
 using PelbeRex.AdminApi.Core;
 using Mellatec.Portal.ApiClient.Helpers;
-using Mellatec.Trace.ServerSide.Instance;
 using Mellatec.Web.Http.Filters;
-using Mellatec.Coupon.Framework;
-using Mellatec.Coupon;
 using System.Transactions;
 
 namespace PelbeRex.AdminApi.Server.Controllers

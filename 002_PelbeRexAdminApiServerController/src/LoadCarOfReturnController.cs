@@ -6,12 +6,9 @@ using Mellatec.Web.Http;
 using PelbeRex.AdminApi.Core;
 using Mellatec.Portal.ApiClient.Helpers;
 using Mellatec.Web.Http.Filters;
-using Mellatec.Coupon.Framework;
-using Mellatec.Coupon;
 using System.Transactions;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Api.Request.Admin;
-using Mellatec.Trace.ServerSide.Instance;
 /// <summary>
 /// 销售装车单退回  
 ///     POST admin/load_car_of_return/

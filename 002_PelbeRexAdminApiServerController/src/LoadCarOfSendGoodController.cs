@@ -6,16 +6,10 @@ using Mellatec.Security;
 using Mellatec.Web.Http;
 using PelbeRex.AdminApi.Core;
 using Mellatec.Portal.ApiClient.Helpers;
-using Mellatec.Trace.ServerSide.Instance;
 using Mellatec.Web.Http.Filters;
-using Mellatec.Coupon.Framework;
-using Mellatec.Coupon;
 using System.Transactions;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Api.Request.Admin;
-using Mellatec.Api.Request.Theme;
-using Mellatec.Operation.Qo;
-using Mellatec.Operation.Services.Command;
 
 namespace PelbeRex.AdminApi.Server.Controllers
 {

@@ -2,7 +2,6 @@ using System;
 using System.Net.Http;
 using System.Web;
 using System.Web.Http;
-using Mellatec.Api.MellatecEntity.Admin;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Portal.ApiClient.Helpers;

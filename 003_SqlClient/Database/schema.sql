@@ -134,6 +134,10 @@ CREATE TABLE AbroadStockOutCardRecords (
     CarrierMobile nvarchar,
     CardOrderNo nvarchar,
     RouteId uniqueidentifier,
+    StartingTime datetime,
+    ExpectSendTime datetime,
+    ExpectSendById bigint,
+    ExpectSendByName nvarchar,
     CreatedOn datetime NOT NULL,
     CreatedById bigint NOT NULL,
     CreatedByName nvarchar,
@@ -235,7 +239,9 @@ CREATE TABLE AbroadTransferReleaseImages (
 CREATE TABLE StockOutCollect2ReceiveRecords (
     UniqueId uniqueidentifier PRIMARY KEY,
     CollectUniqueId uniqueidentifier NOT NULL,
-    RecordId uniqueidentifier
+    RecordId uniqueidentifier,
+    SignInOn datetime,
+    PayFreightOn datetime
 );
 CREATE TABLE StockInOrderPrintBoxDetails (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -276,12 +282,17 @@ CREATE TABLE TransnationalExpressOrders (
     PayFreightOn datetime,
     StatuId tinyint NOT NULL DEFAULT 0,
     PickUpTypeId tinyint NOT NULL DEFAULT 0,
-    DeletionStateCode tinyint NOT NULL DEFAULT 0
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    RecordId uniqueidentifier,
+    CustomerCode nvarchar,
+    Mobile nvarchar
 );
 CREATE TABLE TransnationalExpressOrderItems (
     UniqueId uniqueidentifier PRIMARY KEY,
     TransnationalId bigint NOT NULL,
     BoxId bigint,
+    PickById bigint,
+    PickByName nvarchar,
     PickOn datetime
 );
 CREATE TABLE TransnationalOrderOperationRecords (
@@ -291,6 +302,8 @@ CREATE TABLE TransnationalOrderOperationRecords (
     OperationTime datetime NOT NULL,
     OperationById bigint NOT NULL,
     OperationByName nvarchar,
+    BusinessId uniqueidentifier,
+    ReasonId tinyint,
     Remark nvarchar
 );
 
@@ -431,6 +444,7 @@ CREATE TABLE StockOutCollectBoxes (
     UniqueId uniqueidentifier PRIMARY KEY,
     CollectSerialNo nvarchar NOT NULL,
     CTWOrderNo nvarchar,
+    VipCode nvarchar,
     CheckUniqueId uniqueidentifier,
     WarehouseId int NOT NULL,
     TargetWarehouseId int,
@@ -553,4 +567,42 @@ CREATE TABLE SmsRecords (
     Content nvarchar,
     UserId bigint,
     CreatedOn datetime NOT NULL
+);
+
+-- LoadCar
+CREATE TABLE DistributionServiceBoxes (
+    BoxSerialNo nvarchar PRIMARY KEY
+);
+CREATE TABLE TransnationalOrder2PickingHandOvers (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    SerialNo nvarchar NOT NULL,
+    WarehouseId int NOT NULL,
+    StatuId tinyint NOT NULL
+);
+CREATE TABLE AbroadTransferBoxRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    BoxSerialNo nvarchar
+);
+CREATE TABLE TransnationalExpressOrder2ImgageInfos (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    TypeId tinyint NOT NULL,
+    TransnationaUniquelId uniqueidentifier NOT NULL,
+    ImageUrl nvarchar
+);
+CREATE TABLE TransnationalExpressSignFaileds (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    TransnationalId bigint NOT NULL,
+    OrderNo nvarchar,
+    ExpressNo nvarchar,
+    FailedNumber int NOT NULL,
+    FailedStatus nvarchar,
+    FailedReasons nvarchar,
+    FailedOn datetime,
+    CreateOn datetime NOT NULL,
+    CreatedById int NOT NULL,
+    IsSend bit NOT NULL DEFAULT 0
+);
+CREATE TABLE ExpressPlatforms (
+    CustomerCode nvarchar PRIMARY KEY,
+    PlatformType int NOT NULL
 );

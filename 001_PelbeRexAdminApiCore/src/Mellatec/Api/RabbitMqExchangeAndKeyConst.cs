@@ -10,5 +10,12 @@ namespace Mellatec.Api
             public const string Exchange = "Loda.CreateFeeService.Exchange";
             public const string Queue = "Loda.CreateFeeService.Queue";
         }
+
+        public static class EndParcelSignFailed
+        {
+            public const string Exchange = "Loda.EndParcelSignFailed.Exchange";
+            public const string Queue = "Loda.EndParcelSignFailed.Queue";
+            public const string RoutingKey = "Loda.EndParcelSignFailed";
+        }
     }
 }

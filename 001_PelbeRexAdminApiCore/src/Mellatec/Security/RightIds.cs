@@ -7,5 +7,8 @@ namespace Mellatec.Security
     {
         public const int Transfered = 45;
         public const int TransferedDelete = 46;
+        public const int TransferConfirmation = 48;
+        public const int TransferConfirmCarView = 49;
+        public const int Transferd = 50;
     }
 }

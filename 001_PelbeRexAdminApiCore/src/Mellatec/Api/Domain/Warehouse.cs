@@ -40,6 +40,12 @@ namespace Mellatec.Api.Domain
         public string WarehouseKhName { get; set; }
 
         [DataMember]
+        public string WarehouseCode { get; set; }
+
+        [DataMember]
+        public string Consignee { get; set; }
+
+        [DataMember]
         public string Mobile { get; set; }
 
         [DataMember]

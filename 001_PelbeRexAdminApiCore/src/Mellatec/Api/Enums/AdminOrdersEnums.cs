@@ -2,7 +2,8 @@ namespace Mellatec.Api.Enums
 {
     public enum MailClass
     {
-        OverseasBoxPickVerificationCode = 1
+        OverseasBoxPickVerificationCode = 1,
+        SMS_UPDATEARRIVETIME = 2
     }
 
     public enum StockOperationStep

@@ -14,6 +14,9 @@ namespace Mellatec.Data.SqlClient
     /// </summary>
     public enum TransnationalOrderStatusEnum
     {
+        Picking = 11,
+        LoadPick = 12,
+        Signing = 31,
         转仓完成 = 36
     }
 

@@ -109,6 +109,7 @@ namespace Mellatec.Data.SqlClient
         public int? TargetWarehouseId { get; set; }
         public byte DeletionStateCode { get; set; }
         public string CTWOrderNo { get; set; }
+        public string VipCode { get; set; }
         public decimal? TotalWeight { get; set; }
         public decimal? TotalVolume { get; set; }
         public DateTime CreatedOn { get; set; }
@@ -157,6 +158,9 @@ namespace Mellatec.Data.SqlClient
         public byte PickUpTypeId { get; set; }
         public byte DeletionStateCode { get; set; }
         public byte StatuId { get; set; }
+        public Guid? RecordId { get; set; }
+        public string CustomerCode { get; set; }
+        public string Mobile { get; set; }
     }
 
     public class TransnationalExpressOrderItem
@@ -165,6 +169,8 @@ namespace Mellatec.Data.SqlClient
         public Guid UniqueId { get; set; }
         public long TransnationalId { get; set; }
         public long? BoxId { get; set; }
+        public long? PickById { get; set; }
+        public string PickByName { get; set; }
         public DateTime? PickOn { get; set; }
     }
 
@@ -177,6 +183,8 @@ namespace Mellatec.Data.SqlClient
         public DateTime OperationTime { get; set; }
         public long OperationById { get; set; }
         public string OperationByName { get; set; }
+        public Guid? BusinessId { get; set; }
+        public byte? ReasonId { get; set; }
         public string Remark { get; set; }
     }
 

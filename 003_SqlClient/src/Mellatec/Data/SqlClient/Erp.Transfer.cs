@@ -70,6 +70,10 @@ namespace Mellatec.Data.SqlClient
         public string CarrierMobile { get; set; }
         public string CardOrderNo { get; set; }
         public Guid? RouteId { get; set; }
+        public DateTime? StartingTime { get; set; }
+        public DateTime? ExpectSendTime { get; set; }
+        public long? ExpectSendById { get; set; }
+        public string ExpectSendByName { get; set; }
         public DateTime CreatedOn { get; set; }
         public long CreatedById { get; set; }
         public string CreatedByName { get; set; }
@@ -193,6 +197,8 @@ namespace Mellatec.Data.SqlClient
         public Guid UniqueId { get; set; }
         public Guid CollectUniqueId { get; set; }
         public Guid? RecordId { get; set; }
+        public DateTime? SignInOn { get; set; }
+        public DateTime? PayFreightOn { get; set; }
     }
 
     public class StockInOrderPrintBoxDetail

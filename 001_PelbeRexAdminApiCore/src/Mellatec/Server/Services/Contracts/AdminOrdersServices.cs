@@ -10,6 +10,8 @@ namespace Mellatec.Server.Services.Contracts
     {
         Mail GetTemplate(int frontWebsiteId, MailClass mailClass, string language);
 
+        Mail GetMobileTemplate(int frontWebsiteId, MailClass mailClass, string language);
+
         void SendMail(Mail mail);
     }
 

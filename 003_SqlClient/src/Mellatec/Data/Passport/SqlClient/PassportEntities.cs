@@ -124,6 +124,7 @@ namespace Mellatec.Data.Passport.SqlClient
         public int WarehouseId { get; set; }
         public string WarehouseName { get; set; }
         public byte? WarehouseTypeId { get; set; }
+        public string Tel { get; set; }
     }
 
     public enum UserStatus : byte
