@@ -1,20 +1,9 @@
-using Aliyun.OSS;
-using ChnCharInfo;
 using PelbeRex.AdminApi.Core.Comm;
 using PelbeRex.AdminApi.Core.Domin;
-using PelbeRex.LogisticsTracking.Api;
-using PelbeRex.LogisticsTracking.Api.Request.CrossBorder;
-using PelbeRex.LogisticsTracking.Api.Request.Inland;
-using PelbeRex.LogisticsTracking.Api.Request.Transnational;
-using PelbeRex.Wms.Core.Domain;
 using PelbeRex.Wms.Services;
 using Pelberex.Shop.Data.SqlClient;
-using Loda.Framework.Rabbit.Messaging;
-using LogisticsTrackingMessage;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Rabbit.Framework;
-using StockInGoodsMessage;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -27,9 +16,6 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Script.Serialization;
 using System.Web.UI.WebControls;
-using System.Web.WebPages;
-using System.Web.WebPages.Instrumentation;
-using System.Web.WebPages.Razor;
 using Mellatec;
 using Mellatec.Api;
 using Mellatec.Api.Domain;
@@ -37,13 +23,7 @@ using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Data.Passport.SqlClient;
 using Mellatec.Data.SqlClient;
-using Mellatec.DateTimeUtilities;
 using Mellatec.Portal.ApiClient.Helpers;
-using Mellatec.Portal.Utils;
-using Mellatec.Trace.ServerSide.Public;
-using Mellatec.Web;
-using FlatFileDefinition = Mellatec.Data.SqlClient.FlatFileDefinition;
-using message = LogisticsTrackingMessage.message;
 
 namespace PelbeRex.AdminApi.Core
 {

@@ -613,15 +613,15 @@ namespace PelbeRex.AdminApi.Core
         }
 
         /// <summary>
-        /// Throws when the right is missing. The overload below returns a bool instead.
+        /// Throws when the right is missing. The overload below returns false instead.
         /// </summary>
-        public void HasRights(
+        public bool HasRights(
           List<int> rights,
           int functionRight,
           string language)
         {
             if (rights.Contains(functionRight))
-                return;
+                return true;
             throw new MellatecException(300, 152, 17, language, Array.Empty<object>());
         }
 

@@ -66,6 +66,12 @@ CREATE TABLE Warehouses (
     WarehouseName nvarchar,
     WarehouseTypeId tinyint,
     UniqueId uniqueidentifier,
+    IsAbroad bit NOT NULL DEFAULT 0,
+    IsForTest bit NOT NULL DEFAULT 0,
+    IsNative bit NOT NULL DEFAULT 0,
+    IsAgent bit NOT NULL DEFAULT 0,
+    IsFenCang bit NOT NULL DEFAULT 0,
+    IsZongCang bit NOT NULL DEFAULT 0,
     DeletionStateCode int NOT NULL DEFAULT 0
 );
 CREATE TABLE CustomersProspectives (
@@ -82,6 +88,7 @@ CREATE TABLE Base_Dictionary (
     Type int NOT NULL,
     DataIndex int NOT NULL,
     Value int,
+    Code nvarchar,
     CnName nvarchar, EnName nvarchar, VNName nvarchar, THName nvarchar, IDName nvarchar, KHName nvarchar
 );
 CREATE TABLE AbroadTransportationRoutes (
@@ -350,4 +357,76 @@ CREATE TABLE SmsRecords (
     Content nvarchar,
     UserId bigint,
     CreatedOn datetime NOT NULL
+);
+
+-- AdminOrders: warehouses, storages, the collect bag and waiting packages
+CREATE TABLE User2Warehouses (
+    UserId bigint NOT NULL,
+    WarehouseId int NOT NULL,
+    PRIMARY KEY (UserId, WarehouseId)
+);
+CREATE TABLE Storages (
+    StorageId bigint PRIMARY KEY,
+    WarehouseId int NOT NULL,
+    StorageCode nvarchar,
+    StorageName nvarchar
+);
+CREATE TABLE StockOutBoxes (
+    BoxId bigint PRIMARY KEY,
+    UniqueId uniqueidentifier NOT NULL,
+    BoxSerialNo nvarchar NOT NULL,
+    TargetWarehouseId int,
+    CustomerCode nvarchar,
+    CreatedOn datetime NOT NULL,
+    IsNeedPayFreight bit NOT NULL DEFAULT 0,
+    PayFreightOn datetime,
+    InStockStatusId tinyint NOT NULL DEFAULT 0,
+    VerificationOn datetime,
+    VerificationCode nvarchar,
+    SynNotifiedOn datetime,
+    CalculateFreightTypeId tinyint NOT NULL,
+    OrderNo nvarchar,
+    Remark nvarchar,
+    CollectUniqueId uniqueidentifier,
+    BoxWeight decimal,
+    TranationalFreightTypeId tinyint,
+    BoxGoodTypeId tinyint,
+    BoxCategoryId int,
+    VipCode nvarchar,
+    AuditedById bigint,
+    AuditedByName nvarchar,
+    AuditedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar,
+    ModifiedOn datetime
+);
+CREATE TABLE StockInOrders (
+    StockInOrderId bigint PRIMARY KEY,
+    StockInSerialNo nvarchar,
+    BoxId bigint,
+    StockOutOrderId bigint
+);
+CREATE TABLE ShopPackages (
+    Id uniqueidentifier PRIMARY KEY,
+    ShopName nvarchar,
+    OrderNo nvarchar,
+    ExpressNo nvarchar NOT NULL,
+    WarehouseId int,
+    ChargeStateId tinyint NOT NULL DEFAULT 0,
+    ChargedById bigint,
+    ChargedByName nvarchar,
+    ChargedOn datetime,
+    CreatedOn datetime NOT NULL
+);
+CREATE TABLE ShopPackageItems (
+    Id uniqueidentifier PRIMARY KEY,
+    PackageId uniqueidentifier NOT NULL,
+    ItemId bigint NOT NULL,
+    Quantity int NOT NULL,
+    SignedQuantity int
+);
+CREATE TABLE OrderItems (
+    ItemId bigint PRIMARY KEY,
+    ProductName nvarchar,
+    ChargeStateId tinyint NOT NULL DEFAULT 0
 );

@@ -134,8 +134,9 @@ namespace Mellatec.Data.SqlClient
         }
 
         /// <summary>
-        /// Runs a script. The search strings @query_value and @para_list ("|KEY||VALUE|;", an exact
-        /// value ending in a comma) also give each KEY as a parameter @KEY.
+        /// Runs a script, with SQLite's JSON functions (json_each) loaded. The search strings
+        /// @query_value and @para_list ("|KEY||VALUE|;", an exact value ending in a comma) also give
+        /// each KEY as a parameter @KEY.
         /// </summary>
         private static DataSet Run(string sql, SqlParameter[] parameters)
         {
@@ -151,6 +152,8 @@ namespace Mellatec.Data.SqlClient
             using (var connection = CreateConnection())
             {
                 connection.Open();
+                connection.EnableExtensions(true);
+                connection.LoadExtension(Path.Combine(Path.GetDirectoryName(typeof(SQLiteConnection).Assembly.Location), "SQLite.Interop.dll"), "sqlite3_json_init");
                 using (var attach = connection.CreateCommand())
                 {
                     attach.CommandText = "ATTACH DATABASE @file AS SSO";

@@ -43,6 +43,7 @@ namespace Mellatec.Data.SqlClient
         public int Type { get; set; }
         public int DataIndex { get; set; }
         public int? Value { get; set; }
+        public string Code { get; set; }
         public string CnName { get; set; }
         public string EnName { get; set; }
         public string VNName { get; set; }

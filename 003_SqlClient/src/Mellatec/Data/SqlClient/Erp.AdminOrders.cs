@@ -36,6 +36,8 @@ namespace Mellatec.Data.SqlClient
         public ObjectSet<PurchaseItem> PurchaseItems => CreateSet<PurchaseItem>();
 
         public ObjectSet<PackageSignRecord> PackageSignRecords => CreateSet<PackageSignRecord>();
+
+        public ObjectSet<Storage> Storages => CreateSet<Storage>();
     }
 
     public class StockInOrder
@@ -81,6 +83,18 @@ namespace Mellatec.Data.SqlClient
         public byte CalculateFreightTypeId { get; set; }
         public string OrderNo { get; set; }
         public string Remark { get; set; }
+        public Guid? CollectUniqueId { get; set; }
+        public decimal? BoxWeight { get; set; }
+        public byte? TranationalFreightTypeId { get; set; }
+        public byte? BoxGoodTypeId { get; set; }
+        public int? BoxCategoryId { get; set; }
+        public string VipCode { get; set; }
+        public long? AuditedById { get; set; }
+        public string AuditedByName { get; set; }
+        public DateTime? AuditedOn { get; set; }
+        public long? ModifiedById { get; set; }
+        public string ModifiedByName { get; set; }
+        public DateTime? ModifiedOn { get; set; }
     }
 
     public class StockOutCollectBox
@@ -221,5 +235,14 @@ namespace Mellatec.Data.SqlClient
         public Guid UniqueId { get; set; }
         public string ExpressNo { get; set; }
         public long CompanyId { get; set; }
+    }
+
+    public class Storage
+    {
+        [Key]
+        public long StorageId { get; set; }
+        public int WarehouseId { get; set; }
+        public string StorageCode { get; set; }
+        public string StorageName { get; set; }
     }
 }
