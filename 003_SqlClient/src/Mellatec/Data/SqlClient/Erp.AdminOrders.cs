@@ -36,8 +36,6 @@ namespace Mellatec.Data.SqlClient
         public ObjectSet<PurchaseItem> PurchaseItems => CreateSet<PurchaseItem>();
 
         public ObjectSet<PackageSignRecord> PackageSignRecords => CreateSet<PackageSignRecord>();
-
-        public ObjectSet<Storage> Storages => CreateSet<Storage>();
     }
 
     public class StockInOrder
@@ -63,6 +61,19 @@ namespace Mellatec.Data.SqlClient
         [Key]
         public int WarehouseId { get; set; }
         public string WareHouseName { get; set; }
+        public string WarehouseEnName { get; set; }
+        public string WarehouseKhName { get; set; }
+        public byte? WarehouseTypeId { get; set; }
+        public int? WebsiteId { get; set; }
+        public Guid? RouteId { get; set; }
+        public bool IsAgent { get; set; }
+        public bool IsJinBian { get; set; }
+        public string Tel { get; set; }
+        public string Address { get; set; }
+        public string EnAddress { get; set; }
+        public string KhAddress { get; set; }
+        public decimal? LatSize { get; set; }
+        public decimal? LngSize { get; set; }
     }
 
     public class StockOutBox
@@ -71,6 +82,10 @@ namespace Mellatec.Data.SqlClient
         public long BoxId { get; set; }
         public Guid UniqueId { get; set; }
         public string BoxSerialNo { get; set; }
+        public int WarehouseId { get; set; }
+        public Guid? CollectUniqueId { get; set; }
+        public decimal? ShouldIncomeCN2THFreightAmount { get; set; }
+        public byte DeletionStateCode { get; set; }
         public int? TargetWarehouseId { get; set; }
         public string CustomerCode { get; set; }
         public DateTime CreatedOn { get; set; }
@@ -83,7 +98,6 @@ namespace Mellatec.Data.SqlClient
         public byte CalculateFreightTypeId { get; set; }
         public string OrderNo { get; set; }
         public string Remark { get; set; }
-        public Guid? CollectUniqueId { get; set; }
         public decimal? BoxWeight { get; set; }
         public byte? TranationalFreightTypeId { get; set; }
         public byte? BoxGoodTypeId { get; set; }
@@ -99,7 +113,12 @@ namespace Mellatec.Data.SqlClient
 
     public class StockOutCollectBox
     {
+        [Key]
+        public Guid UniqueId { get; set; }
         public string CollectSerialNo { get; set; }
+        public int WarehouseId { get; set; }
+        public int? TargetWarehouseId { get; set; }
+        public byte DeletionStateCode { get; set; }
         public string CTWOrderNo { get; set; }
         public decimal? TotalWeight { get; set; }
         public decimal? TotalVolume { get; set; }
@@ -139,6 +158,15 @@ namespace Mellatec.Data.SqlClient
         [Key]
         public long TransnationalId { get; set; }
         public string OrderNo { get; set; }
+        public Guid UniqueId { get; set; }
+        public DateTime CreatedOn { get; set; }
+        public int WarehouseId { get; set; }
+        public int? TargetWarehouseId { get; set; }
+        public int? ServiceTypeId { get; set; }
+        public decimal? ShouldCustomerAbroadFreight { get; set; }
+        public DateTime? PayFreightOn { get; set; }
+        public byte PickUpTypeId { get; set; }
+        public byte DeletionStateCode { get; set; }
         public byte StatuId { get; set; }
     }
 
@@ -160,6 +188,7 @@ namespace Mellatec.Data.SqlClient
         public DateTime OperationTime { get; set; }
         public long OperationById { get; set; }
         public string OperationByName { get; set; }
+        public string Remark { get; set; }
     }
 
     public class AsyncProcessingRecord
@@ -235,14 +264,5 @@ namespace Mellatec.Data.SqlClient
         public Guid UniqueId { get; set; }
         public string ExpressNo { get; set; }
         public long CompanyId { get; set; }
-    }
-
-    public class Storage
-    {
-        [Key]
-        public long StorageId { get; set; }
-        public int WarehouseId { get; set; }
-        public string StorageCode { get; set; }
-        public string StorageName { get; set; }
     }
 }

@@ -67,6 +67,7 @@ namespace Mellatec.Data.SqlClient
         public int? TranToolId { get; set; }
         public byte? PickupMethodId { get; set; }
         public bool? IsDeliverGoods { get; set; }
+        public bool? IsSpecial { get; set; }
         public int? BillingMethod { get; set; }
         public decimal? CodAmount { get; set; }
         public string CodCurrencyCode { get; set; }
