@@ -1,8 +1,13 @@
 using System;
 using System.Net.Http;
+using System.Text;
 using Mellatec;
+using Mellatec.Api;
+using Mellatec.Api.Eto;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Api.Response.Admin.Transfer;
+using Newtonsoft.Json;
+using RabbitMQ.Client;
 using Xunit;
 
 namespace PelbeRex.AdminApi.Tests
@@ -185,6 +190,147 @@ namespace PelbeRex.AdminApi.Tests
                 Assert.Equal("X1", removed.DetailsList[0].BusinessNo);
                 Assert.Equal("物流箱号", removed.DetailsList[0].BusinessTypeName);
                 Assert.Equal("错扫", removed.DetailsList[0].RemoveReason);
+            }
+        }
+        private static Guid SignRecord(string businessNo)
+        {
+            CollectBox(businessNo, 9);
+            return (Guid)TestHost.Scalar("SELECT UniqueId FROM TransferSignRecords WHERE BusinessOrderNo = @p0", businessNo);
+        }
+
+        [Fact]
+        public void TransferOfSendGoodSignsAReceivedBoxInAtAStorageArea()
+        {
+            using (var host = Host())
+            {
+                TestHost.Execute("INSERT INTO Storages (StorageId, WarehouseId, StorageCode) VALUES (1, 9, 'A-01'), (2, 6, 'B-01')");
+                TestHost.Execute("INSERT INTO StoragesMapAbilities (UniqueId, StorageId, StorageAbilityEnumValue) VALUES (@p0, 1, 6), (@p1, 2, 10)", Guid.NewGuid(), Guid.NewGuid());
+                var box = Guid.NewGuid();
+                TestHost.Execute("INSERT INTO StockOutCollectBoxes (UniqueId, CollectSerialNo, WarehouseId, TargetWarehouseId, CreatedOn) VALUES (@p0, 'C1', 9, 9, @p1)", box, DateTime.Now);
+                TestHost.Execute("INSERT INTO StockOutCollect2ReceiveRecords (UniqueId, CollectUniqueId, RecordId) VALUES (@p0, @p1, @p2)", Guid.NewGuid(), box, Guid.NewGuid());
+                Func<MellatecResponse> sign = () => host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfSendGood", TestHost.Signed(host, new { BusinessNo = "C1", StorageId = 1, IsShare = true }));
+                Assert.Null(sign().ErrCode);
+                Assert.Equal("C1已存在,请勿重复扫描", sign().ErrMsg);
+                Assert.Equal("6|2|5|1", TestHost.Scalar("SELECT TargetWarehouseId || '|' || TargetStorageId || '|' || CarTypeEnumValue || '|' || IsShare FROM TransferSignRecords WHERE BusinessUniqueId = @p0", box.ToString()));
+            }
+        }
+
+        [Fact]
+        public void TransferOfSendGoodListsTheUsersWaitingRecords()
+        {
+            using (var host = Host())
+            {
+                SignRecord("C1");
+                SignRecord("C2");
+                TestHost.Execute("UPDATE TransferSignRecords SET CreatedById = 2 WHERE BusinessOrderNo = 'C2'");
+                var list = host.Get<TransferOfSendGoodResponse>("api/TransferOfSendGood?" + Query(host, "PageSize=10&PageIndex=1&storageId=1&IsShare=false"));
+                Assert.Equal(1, list.Count);
+                Assert.Equal("暹粒仓", Assert.Single(list.DetailsList).TargetWarehouseName);
+                Assert.Equal("中转移库", list.DetailsList[0].TransferTypeName);
+            }
+        }
+
+        [Fact]
+        public void TransferOfSendGoodRemoveDeletesARecord()
+        {
+            using (var host = Host())
+            {
+                var record = SignRecord("C1");
+                var removed = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfSendGoodRemove", TestHost.Signed(host, new { RecordUniqueId = record }));
+                Assert.Null(removed.ErrCode);
+                Assert.True((bool)TestHost.Scalar("SELECT DeletionStateCode FROM TransferSignRecords"));
+            }
+        }
+
+        [Fact]
+        public void TransferOfMergeShowsARecordToMerge()
+        {
+            using (var host = Host())
+            {
+                var record = SignRecord("C1");
+                var shown = host.Get<TransferOfMergeResponse>("api/TransferOfMerge?" + Query(host, "BusinessNo=C1"));
+                Assert.Equal(record, shown.ModelInfo.UniqueId);
+                Assert.Equal(9, shown.ModelInfo.TargetWarehouseId);
+                Assert.Equal(1L, shown.ModelInfo.StorageId);
+            }
+        }
+
+        [Fact]
+        public void TransferOfMergeBundlesTwoRecords()
+        {
+            using (var host = Host())
+            {
+                var records = new[] { SignRecord("C1"), SignRecord("C2") };
+                var merged = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfMerge", TestHost.Signed(host, new { MergeModelList = Array.ConvertAll(records, m => new { UniqueId = m, TargetWarehouseId = 9, StorageId = 1, IsShare = false }) }));
+                Assert.Null(merged.ErrCode);
+                var parent = TestHost.Scalar("SELECT BusinessUniqueId FROM TransferSignRecords WHERE BusinessEnumValue = 16");
+                Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM TransferSignRecords WHERE MergeParentUniqueId = @p0", parent));
+            }
+        }
+
+        [Fact]
+        public void TransferOfCreatedMakesACardAndPublishesItsFee()
+        {
+            using (var host = Host())
+            using (var connection = new ConnectionFactory { HostName = "127.0.0.1" }.CreateConnection())
+            using (var channel = connection.CreateModel())
+            {
+                channel.QueueDeclare(RabbitMqExchangeAndKeyConst.CreateFeeService.Queue, true, false, false, null);
+                channel.QueuePurge(RabbitMqExchangeAndKeyConst.CreateFeeService.Queue);
+                TestHost.Execute("UPDATE Warehouses SET WarehouseTypeId = 10 WHERE WarehouseId = 9");
+                var records = new[] { SignRecord("C1"), SignRecord("C2") };
+                var created = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfCreated", TestHost.Signed(host, new { DetailUniqueIdList = records }));
+                Assert.Null(created.ErrCode);
+                var serialNo = (string)TestHost.Scalar("SELECT SerialNo FROM AbroadStockOutCardRecords WHERE StatuId = 4 AND TargetWarehouseId = 9");
+                Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutCollect2AbroadCardRecords"));
+                var message = channel.BasicGet(RabbitMqExchangeAndKeyConst.CreateFeeService.Queue, true);
+                var eto = JsonConvert.DeserializeObject<CreateFeeServiceEto>(Encoding.UTF8.GetString(message.Body.ToArray()));
+                Assert.Equal(serialNo, eto.StatusNodeValue.ValueString);
+                Assert.Equal("后台APP扫描入库", eto.SourceType);
+            }
+        }
+
+        [Fact]
+        public void TransferOfDetailRemoveTakesASentNumberOffOnlyWithItsRight()
+        {
+            using (var host = Host())
+            {
+                var card = Card("Z1", 9);
+                TestHost.Execute("UPDATE AbroadStockOutCardRecords SET StockOutOn = @p0", DateTime.Now);
+                Link(card, CollectBox("C1", 9), 1);
+                Func<MellatecResponse> remove = () => host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfDetailRemove", TestHost.Signed(host, new { BusinessNo = "C1", RemoveReason = "错扫" }));
+                Assert.Equal("已发货或已付款，无权限删除", remove().ErrMsg);
+                TestHost.Execute("INSERT INTO User2Rights (ID, UserID, RightId) VALUES (@p0, 1, 46)", Guid.NewGuid().ToString());
+                Assert.Equal("操作成功;当前是最后一条明细，对应中转单已删除", remove().Message);
+                Assert.Equal(0L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadStockOutCardRecords"));
+            }
+        }
+
+        [Fact]
+        public void TransferOfLocationExecptionSetsTheCardBackToReceived()
+        {
+            using (var host = Host())
+            {
+                var card = Card("Z1", 9, statuId: 2);
+                TestHost.Execute("UPDATE AbroadStockOutCardRecords SET StockOutOn = @p0, CarrierContact = 'Dara'", DateTime.Now);
+                var done = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfLocationExecption", TestHost.Signed(host, new { RecordUniqueId = card }));
+                Assert.Null(done.ErrCode);
+                Assert.Equal("3||", TestHost.Scalar("SELECT StatuId || '|' || IFNULL(StockOutOn, '') || '|' || IFNULL(CarrierContact, '') FROM AbroadStockOutCardRecords"));
+                Assert.Equal(1, Convert.ToInt32(TestHost.Scalar("SELECT OperationType FROM TransferOperationLogs")));
+            }
+        }
+
+        [Fact]
+        public void TransferOfReleaseHandsTheCardOverWithItsPhotos()
+        {
+            using (var host = Host())
+            {
+                var card = Card("Z1", 9, statuId: 2);
+                var released = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfRelease", TestHost.Signed(host, new { RecordUniqueId = card, ImageUrlList = new[] { "http://img/1.jpg" } }));
+                Assert.Null(released.ErrCode);
+                Assert.Equal(3, Convert.ToInt32(TestHost.Scalar("SELECT StatuId FROM AbroadStockOutCardRecords")));
+                Assert.Equal("http://img/1.jpg", TestHost.Scalar("SELECT ImageUrl FROM AbroadTransferReleaseImages WHERE BusinessUniqueId = @p0", card.ToString()));
+                Assert.Equal(2, Convert.ToInt32(TestHost.Scalar("SELECT OperationType FROM TransferOperationLogs")));
             }
         }
     }

@@ -1,7 +1,6 @@
 using System.Net.Http;
 using System.Web;
 using System.Web.Http;
-using PelbeRex.AdminApi.Core.Transfer;
 using PelbeRex.AdminApi.Server.Controllers.Transfer;
 using Mellatec;
 using Mellatec.Api.Request.Admin.Transfer;

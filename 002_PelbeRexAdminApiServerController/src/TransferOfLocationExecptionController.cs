@@ -1,4 +1,3 @@
-using PelbeRex.AdminApi.Core.Transfer;
 using PelbeRex.AdminApi.Server.Controllers.Transfer;
 using Mellatec;
 using Mellatec.Api.Request.Admin.Transfer;
