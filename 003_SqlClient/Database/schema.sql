@@ -71,7 +71,12 @@ CREATE TABLE Warehouses (
     WarehouseKhName nvarchar,
     WebsiteId int,
     RouteId uniqueidentifier,
+    IsAbroad bit NOT NULL DEFAULT 0,
+    IsForTest bit NOT NULL DEFAULT 0,
+    IsNative bit NOT NULL DEFAULT 0,
     IsAgent bit NOT NULL DEFAULT 0,
+    IsFenCang bit NOT NULL DEFAULT 0,
+    IsZongCang bit NOT NULL DEFAULT 0,
     IsJinBian bit NOT NULL DEFAULT 0,
     Tel nvarchar,
     Address nvarchar,
@@ -94,6 +99,7 @@ CREATE TABLE Base_Dictionary (
     Type int NOT NULL,
     DataIndex int NOT NULL,
     Value int,
+    Code nvarchar,
     CnName nvarchar, EnName nvarchar, VNName nvarchar, THName nvarchar, IDName nvarchar, KHName nvarchar
 );
 CREATE TABLE AbroadTransportationRoutes (
@@ -268,7 +274,18 @@ CREATE TABLE StockOutBoxes (
     SynNotifiedOn datetime,
     CalculateFreightTypeId tinyint NOT NULL DEFAULT 0,
     OrderNo nvarchar,
-    Remark nvarchar
+    Remark nvarchar,
+    BoxWeight decimal,
+    TranationalFreightTypeId tinyint,
+    BoxGoodTypeId tinyint,
+    BoxCategoryId int,
+    VipCode nvarchar,
+    AuditedById bigint,
+    AuditedByName nvarchar,
+    AuditedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar,
+    ModifiedOn datetime
 );
 CREATE TABLE TransnationalExpressOrders (
     TransnationalId integer PRIMARY KEY,
@@ -567,6 +584,43 @@ CREATE TABLE SmsRecords (
     Content nvarchar,
     UserId bigint,
     CreatedOn datetime NOT NULL
+);
+
+-- AdminOrders: the warehouses of a user, the collect bag and waiting packages
+CREATE TABLE User2Warehouses (
+    UserId bigint NOT NULL,
+    WarehouseId int NOT NULL,
+    PRIMARY KEY (UserId, WarehouseId)
+);
+CREATE TABLE StockInOrders (
+    StockInOrderId bigint PRIMARY KEY,
+    StockInSerialNo nvarchar,
+    BoxId bigint,
+    StockOutOrderId bigint
+);
+CREATE TABLE ShopPackages (
+    Id uniqueidentifier PRIMARY KEY,
+    ShopName nvarchar,
+    OrderNo nvarchar,
+    ExpressNo nvarchar NOT NULL,
+    WarehouseId int,
+    ChargeStateId tinyint NOT NULL DEFAULT 0,
+    ChargedById bigint,
+    ChargedByName nvarchar,
+    ChargedOn datetime,
+    CreatedOn datetime NOT NULL
+);
+CREATE TABLE ShopPackageItems (
+    Id uniqueidentifier PRIMARY KEY,
+    PackageId uniqueidentifier NOT NULL,
+    ItemId bigint NOT NULL,
+    Quantity int NOT NULL,
+    SignedQuantity int
+);
+CREATE TABLE OrderItems (
+    ItemId bigint PRIMARY KEY,
+    ProductName nvarchar,
+    ChargeStateId tinyint NOT NULL DEFAULT 0
 );
 
 -- LoadCar

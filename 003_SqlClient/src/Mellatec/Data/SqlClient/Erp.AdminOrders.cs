@@ -98,6 +98,17 @@ namespace Mellatec.Data.SqlClient
         public byte CalculateFreightTypeId { get; set; }
         public string OrderNo { get; set; }
         public string Remark { get; set; }
+        public decimal? BoxWeight { get; set; }
+        public byte? TranationalFreightTypeId { get; set; }
+        public byte? BoxGoodTypeId { get; set; }
+        public int? BoxCategoryId { get; set; }
+        public string VipCode { get; set; }
+        public long? AuditedById { get; set; }
+        public string AuditedByName { get; set; }
+        public DateTime? AuditedOn { get; set; }
+        public long? ModifiedById { get; set; }
+        public string ModifiedByName { get; set; }
+        public DateTime? ModifiedOn { get; set; }
     }
 
     public class StockOutCollectBox
