@@ -21,6 +21,7 @@ namespace PelbeRex.AdminApi.Server
         {
             Kernel.Register<ICenterCacheService>(new CenterCacheService());
             Kernel.Register<IMessageFormatService>(new MessageFormatService());
+            Kernel.Register<INotifyService>(new NotifyService());
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Net.Http;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Api.Response.Express;
 using Mellatec.Portal.ApiClient;
+using Mellatec.Server.Services;
 using Xunit;
 
 namespace PelbeRex.AdminApi.Tests
@@ -15,6 +16,8 @@ namespace PelbeRex.AdminApi.Tests
     {
         private const string E1 = "e0000000-0000-0000-0000-000000000001";
         private const string E3 = "e0000000-0000-0000-0000-000000000003";
+        private static readonly object Receiver = new { UserName = "Sok", Mobile = "011111111", Address = "St 2" };
+        private static readonly object Sender = new { UserName = "Dara", Mobile = "010000000", Address = "St 1" };
 
         private static TestHost Host()
         {
@@ -217,6 +220,145 @@ namespace PelbeRex.AdminApi.Tests
             {
                 DefaultApiClient.WmsApiUrl = null;
                 hub.Kill();
+            }
+        }
+
+        private static object Column(string column, string expressNo)
+        {
+            return TestHost.Scalar("SELECT " + column + " FROM BusinessExpresses WHERE ExpressNo = @p0", expressNo);
+        }
+
+        [Fact]
+        public void ExpressConfirmBillsTheParcelByCount()
+        {
+            using (var host = Host())
+            {
+                TestHost.Execute("UPDATE BusinessExpresses SET SourceId = 2 WHERE ExpressNo = 'LE002'; INSERT INTO TransportPackageFeeRates VALUES (1, 0.02);"
+                    + "INSERT INTO Base_Dictionary (UniqueId, Type, DataIndex, Value, CnName) VALUES ('ba000000-0000-0000-0000-000000000001', 154, 1, 1, '包裹')");
+                var result = Post<NullResponse>(host, "ExpressConfirm", new { ExpressId = "e0000000-0000-0000-0000-000000000002", TargetWarehouseId = 3, ExpressTypeId = 1, PayTypeId = 1, CurrencyCode = "USD", GoodAmount = 100, BillingMethod = 3, ExpressPackageItemsInput = new[] { new { PackageCount = 2, Weight = 10, Volume = 0.5, UnitPrice = 5 } }, Receiver, Sender });
+                Assert.Equal("200", result.ErrCode);
+                Assert.Equal(10m, Convert.ToDecimal(Column("FreightAmount", "LE002")));
+                Assert.Equal(2m, Convert.ToDecimal(TestHost.Scalar("SELECT Credit FROM PackageItem2FinanceDetails WHERE PackageNo = 'LE002' AND FeeItem = 17")));
+                Assert.Equal("LE002-2", TestHost.Scalar("SELECT MAX(SplitNo) FROM BusinessExpressSplitNoes WHERE ExpressId = 'e0000000-0000-0000-0000-000000000002'"));
+            }
+        }
+
+        [Fact]
+        public void ExpressHelpOrderCreatesACharterParcel()
+        {
+            using (var host = Host())
+            {
+                var result = Post<NullResponse>(host, "ExpressHelpOrder", new { CustomerCode = "KH0001", WarehouseId = 1, TargetWarehouseId = 2, PayTypeId = 1, BillingMethod = 4, FreightAmount = 30, Receiver, Sender });
+                Assert.Equal("200", result.ErrCode);
+                var expressNo = (string)TestHost.Scalar("SELECT ExpressNo FROM BusinessExpresses WHERE ExpressNo LIKE 'CN001%'");
+                Assert.Equal(30m, Convert.ToDecimal(Column("FreightAmount", expressNo)));
+                Assert.Equal(30m, Convert.ToDecimal(TestHost.Scalar("SELECT Credit FROM PackageItem2FinanceDetails WHERE PackageNo = @p0 AND FeeItem = 4", expressNo)));
+            }
+        }
+
+        [Fact]
+        public void ExpressCofirmSizeMeasuresTheBox()
+        {
+            using (var host = Host())
+            {
+                var result = Post<OperResultValueResponse>(host, "ExpressCofirmSize", new { ExpressId = "b0000000-0000-0000-0000-000000000002", BoxLength = 50, BoxWidth = 40, BoxHeight = 30, TotalWeight = 12 });
+                Assert.Equal(0, result.OkStaus);
+                Assert.Equal(0.06m, Convert.ToDecimal(TestHost.Scalar("SELECT TotalVolume FROM StockOutCollectBoxes WHERE CollectSerialNo = 'CB002'")));
+            }
+        }
+
+        [Fact]
+        public void ExpressNoConfirmFindsTheParcel()
+        {
+            using (var host = Host())
+            {
+                var result = Post<OperResultValueResponse>(host, "ExpressNoConfirm", new { ExpressNo = "LE002" });
+                Assert.Equal(0, result.OkStaus);
+                Assert.Equal(4, result.ExpressStatuId);
+            }
+        }
+
+        [Fact]
+        public void StockOutCollectBoxesConfirmBoxesTheParcel()
+        {
+            using (var host = Host())
+            {
+                var result = Post<OperResultValueResponse>(host, "StockOutCollectBoxesConfirm", new { Id = "b0000000-0000-0000-0000-000000000002", ExpressNo = "LE002", TargetWarehouseId = 3 });
+                Assert.Equal(5, result.ExpressStatuId);
+                Assert.Equal(2m, Convert.ToDecimal(TestHost.Scalar("SELECT TotalWeight FROM StockOutCollectBoxes WHERE CollectSerialNo = 'CB002'")));
+            }
+        }
+
+        [Fact]
+        public void StockOutCheckInfoConfirmPutsTheBoxOnANewNote()
+        {
+            using (var host = Host())
+            {
+                var result = Post<OperResultValueResponse>(host, "StockOutCheckInfoConfirm", new { Id = Guid.Empty, CollectSerialNo = "CB002", TargetWarehouseId = 3 });
+                Assert.Equal(0, result.OkStaus);
+                Assert.Equal(1, Convert.ToInt32(TestHost.Scalar("SELECT n.TotalPcs FROM StockOutCheckInfoes n JOIN StockOutCollectBoxes x ON x.CTWOrderNo = n.OrderNo AND x.CheckUniqueId = n.UniqueId WHERE x.CollectSerialNo = 'CB002'")));
+            }
+        }
+
+        [Fact]
+        public void PackageSignatureConfirmGivesPickupCodesAndNotices()
+        {
+            using (var host = Host())
+            {
+                var result = Post<OperResultValueResponse>(host, "PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 });
+                Assert.Equal(0, result.OkStaus);
+                Assert.Equal(6, ((string)Column("PickupCode", "LE001")).Length);
+                Assert.Contains("WarehouseLocalPackageIsGeneratedForPickup to 10 for e0000000-0000-0000-0000-000000000001", NotifyService.Sent);
+            }
+        }
+
+        [Fact]
+        public void PieceLabelConfimLabelsTheParcelAndNotifies()
+        {
+            using (var host = Host())
+            {
+                var result = Post<OperResultValueResponse>(host, "PieceLabelConfim", new { ExpressNo = "LE004", WarehouseId = 3, TargetWarehouseId = 2 });
+                Assert.Equal(16, result.ExpressStatuId);
+                Assert.Contains("WarehouseLocalPackageIsGeneratedForPickup to 10 for e0000000-0000-0000-0000-000000000004", NotifyService.Sent);
+            }
+        }
+
+        [Fact]
+        public void ExpressDeliveryHandsOverForThePickupCode()
+        {
+            using (var host = Host())
+            {
+                TestHost.Execute("UPDATE BusinessExpresses SET PickupCode = '123456' WHERE ExpressNo = 'LE003'");
+                var result = Post<OperResultValueResponse>(host, "ExpressDelivery", new { ExpressNo = "LE003", WarehouseId = 2, VerificationCode = "123456", VerificationType = 1 });
+                Assert.Equal(20, result.ExpressStatuId);
+                Assert.Equal(20, Convert.ToInt32(Column("ExpressStatuId", "LE003")));
+            }
+        }
+
+        [Fact]
+        public void ReleasePackageReleasesAPaidMallParcel()
+        {
+            using (var host = Host())
+            {
+                TestHost.Execute("UPDATE BusinessExpresses SET SourceId = 3, PayOn = '2026-01-08 09:00:00' WHERE ExpressNo = 'LE003'");
+                var result = Post<NullResponse>(host, "ReleasePackage", new { ExpressIds = new[] { E3 } });
+                Assert.Null(result.ErrCode);
+                Assert.Equal(25, Convert.ToInt32(Column("ExpressStatuId", "LE003")));
+                Assert.Equal(2, Convert.ToInt32(TestHost.Scalar("SELECT StateId FROM ChargeStates WHERE ExpressNo = 'LE003'")));
+            }
+        }
+
+        [Fact]
+        public void OperationsRefuseUnknownWrongAndRepeated()
+        {
+            using (var host = Host())
+            {
+                Assert.Equal("400.20.15", Post<OperResultValueResponse>(host, "ExpressNoConfirm", new { ExpressNo = "LE999" }).ErrCode);
+                Assert.Equal("400.20.52", Post<OperResultValueResponse>(host, "StockOutCollectBoxesConfirm", new { ExpressNo = "LE004", TargetWarehouseId = 2 }).ErrCode);
+                Assert.Equal("400.20.53", Post<OperResultValueResponse>(host, "StockOutCheckInfoConfirm", new { CollectSerialNo = "CB001", TargetWarehouseId = 2 }).ErrCode);
+                Assert.Equal("400.20.55", Post<OperResultValueResponse>(host, "ExpressDelivery", new { ExpressNo = "LE003", VerificationCode = "1" }).ErrCode);
+                Post<OperResultValueResponse>(host, "PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 });
+                Assert.Equal("400.20.53", Post<OperResultValueResponse>(host, "PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 }).ErrCode);
             }
         }
     }

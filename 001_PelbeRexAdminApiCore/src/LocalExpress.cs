@@ -1585,6 +1585,7 @@ namespace PelbeRex.AdminApi.Core
                                     express.ExpressStatuId = (byte)ExpressStatus.WaitSendOut;
                                     express.PayOn = DateTime.Now;
                                     express.PayByName = "sys";
+                                    dc.SaveChanges();
                                     var etoValue2 = new FlashDeliveryStatusNodeEto()
                                     {
                                         FlashDeliveryNO = express.ExpressNo,
@@ -2211,6 +2212,7 @@ namespace PelbeRex.AdminApi.Core
                                     express.ExpressStatuId = (byte)ExpressStatus.WaitSendOut;
                                     express.PayOn = DateTime.Now;
                                     express.PayByName = "sys";
+                                    dc.SaveChanges();
                                     var etoValue2 = new FlashDeliveryStatusNodeEto()
                                     {
                                         FlashDeliveryNO = express.ExpressNo,

@@ -120,7 +120,8 @@ CREATE TABLE BusinessExpresses (
     PayByName nvarchar,
     CreatedOn datetime NOT NULL,
     CreatedById bigint NOT NULL DEFAULT 0,
-    CreatedByName nvarchar
+    CreatedByName nvarchar,
+    PickupCode nvarchar
 );
 CREATE TABLE BusinessExpressExtends (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -231,13 +232,19 @@ CREATE TABLE StockOutCollectBoxes (
     CheckUniqueId uniqueidentifier,
     WarehouseId int NOT NULL,
     TargetWarehouseId int,
+    CTWOrderNo nvarchar,
     InStockStatusId tinyint NOT NULL DEFAULT 0,
     TotalPcs int NOT NULL DEFAULT 0,
     TotalWeight decimal,
     TotalVolume decimal,
+    BoxLength decimal,
+    BoxWidth decimal,
+    BoxHeight decimal,
     DeletionStateCode int NOT NULL DEFAULT 0,
     CreatedOn datetime NOT NULL,
-    CreatedByName nvarchar
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedByName nvarchar
 );
 CREATE TABLE Express2CollectBoxes (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -263,6 +270,17 @@ CREATE TABLE ExpressFreightPrices (
     VolumePrice decimal NOT NULL,
     MaxWeight decimal NOT NULL,
     MaxVolume decimal NOT NULL
+);
+CREATE TABLE TransportPackageFeeRates (
+    SourceId tinyint PRIMARY KEY,
+    Rate decimal NOT NULL
+);
+CREATE TABLE ChargeStates (
+    ExpressNo nvarchar PRIMARY KEY,
+    StateId int NOT NULL,
+    OperUserId bigint,
+    OperUserName nvarchar,
+    ModifiedOn datetime NOT NULL
 );
 
 -- Apps

@@ -7,17 +7,20 @@ using Mellatec.Api.Enums;
 using Mellatec.Api.Response.Express;
 using Mellatec.Data.Passport.SqlClient;
 using Mellatec.Data.SqlClient;
+using PelbeRex.Wms.Core;
 
 namespace PelbeRex.Wms.Services
 {
     public partial class ExpressService
     {
         /// <summary>
-        /// The fee on the declared goods value of a parcel for a payment-notice source.
+        /// The fee on the declared goods value of a parcel: the rate of its payment-notice source
+        /// (none when the source has no rate), rounded to the currency.
         /// </summary>
         public decimal GetTransportPackageFeeAmount(ErpEntities dc, byte sourceId, decimal goodAmount, string currencyCode)
         {
-            throw new NotImplementedException();
+            var rate = dc.TransportPackageFeeRates.Where(p => p.SourceId == sourceId).Select(p => (decimal?)p.Rate).FirstOrDefault();
+            return AmountCurrencyConvert.UnitPrice(goodAmount * rate.GetValueOrDefault(), currencyCode);
         }
 
         /// <summary>

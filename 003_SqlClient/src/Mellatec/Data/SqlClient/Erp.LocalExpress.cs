@@ -26,6 +26,8 @@ namespace Mellatec.Data.SqlClient
         public ObjectSet<Express2ImageInfos> Express2ImageInfos => CreateSet<Express2ImageInfos>();
 
         public ObjectSet<ExpressOperationTrace> ExpressOperationTraces => CreateSet<ExpressOperationTrace>();
+
+        public ObjectSet<TransportPackageFeeRate> TransportPackageFeeRates => CreateSet<TransportPackageFeeRate>();
     }
 
     public class BusinessExpress
@@ -179,5 +181,13 @@ namespace Mellatec.Data.SqlClient
         public int? TargetWarehouseId { get; set; }
         public DateTime OperationOn { get; set; }
         public string OperationName { get; set; }
+    }
+
+    public class TransportPackageFeeRate
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public byte SourceId { get; set; }
+        public decimal Rate { get; set; }
     }
 }

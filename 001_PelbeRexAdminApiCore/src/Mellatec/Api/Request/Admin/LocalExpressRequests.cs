@@ -266,4 +266,77 @@ namespace Mellatec.Api.Request.Admin
         [DataMember]
         public int WebsiteId { get; set; }
     }
+
+    [DataContract]
+    public class ExpressCofirmSizeRequest : MellatecRequest
+    {
+        [DataMember]
+        public Guid ExpressId { get; set; }
+
+        [DataMember]
+        public decimal? BoxLength { get; set; }
+
+        [DataMember]
+        public decimal? BoxWidth { get; set; }
+
+        [DataMember]
+        public decimal? BoxHeight { get; set; }
+
+        [DataMember]
+        public decimal? TotalWeight { get; set; }
+    }
+
+    [DataContract]
+    public class ExpressNoCofirmRequest : MellatecRequest
+    {
+        [DataMember]
+        public string ExpressNo { get; set; }
+
+        [DataMember]
+        public int WarehouseId { get; set; }
+    }
+
+    [DataContract]
+    public class PieceLabelConfimRequest : ExpressNoCofirmRequest
+    {
+        [DataMember]
+        public int TargetWarehouseId { get; set; }
+    }
+
+    [DataContract]
+    public class ExpressDeliveryRequest : PieceLabelConfimRequest
+    {
+        [DataMember]
+        public string VerificationCode { get; set; }
+
+        [DataMember]
+        public int VerificationType { get; set; }
+    }
+
+    [DataContract]
+    public class StockOutCollectBoxesConfirmRequest : PieceLabelConfimRequest
+    {
+        [DataMember]
+        public Guid Id { get; set; }
+    }
+
+    [DataContract]
+    public class PackageSignatureConfirmRequest : MellatecRequest
+    {
+        [DataMember]
+        public string CollectSerialNo { get; set; }
+
+        [DataMember]
+        public int WarehouseId { get; set; }
+
+        [DataMember]
+        public int TargetWarehouseId { get; set; }
+    }
+
+    [DataContract]
+    public class StockOutCheckInfoConfirmRequest : PackageSignatureConfirmRequest
+    {
+        [DataMember]
+        public Guid Id { get; set; }
+    }
 }
