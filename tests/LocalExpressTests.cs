@@ -4,10 +4,14 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text;
+using Mellatec.Api.Eto;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Api.Response.Express;
 using Mellatec.Portal.ApiClient;
 using Mellatec.Server.Services;
+using Newtonsoft.Json;
+using RabbitMQ.Client;
 using Xunit;
 
 namespace PelbeRex.AdminApi.Tests
@@ -229,10 +233,15 @@ namespace PelbeRex.AdminApi.Tests
         }
 
         [Fact]
-        public void ExpressConfirmBillsTheParcelByCount()
+        public void ExpressConfirmBillsTheParcelByCountAndQueuesItsQuote()
         {
             using (var host = Host())
+            using (var connection = new ConnectionFactory { HostName = "127.0.0.1" }.CreateConnection())
+            using (var channel = connection.CreateModel())
             {
+                const string queue = "DeliverOrder.UpdateOrderOfPaymentStatus250519";
+                channel.QueueDeclare(queue, true, false, false, null);
+                channel.QueuePurge(queue);
                 TestHost.Execute("UPDATE BusinessExpresses SET SourceId = 2 WHERE ExpressNo = 'LE002'; INSERT INTO TransportPackageFeeRates VALUES (1, 0.02);"
                     + "INSERT INTO Base_Dictionary (UniqueId, Type, DataIndex, Value, CnName) VALUES ('ba000000-0000-0000-0000-000000000001', 154, 1, 1, '包裹')");
                 var result = Post<NullResponse>(host, "ExpressConfirm", new { ExpressId = "e0000000-0000-0000-0000-000000000002", TargetWarehouseId = 3, ExpressTypeId = 1, PayTypeId = 1, CurrencyCode = "USD", GoodAmount = 100, BillingMethod = 3, ExpressPackageItemsInput = new[] { new { PackageCount = 2, Weight = 10, Volume = 0.5, UnitPrice = 5 } }, Receiver, Sender });
@@ -240,6 +249,9 @@ namespace PelbeRex.AdminApi.Tests
                 Assert.Equal(10m, Convert.ToDecimal(Column("FreightAmount", "LE002")));
                 Assert.Equal(2m, Convert.ToDecimal(TestHost.Scalar("SELECT Credit FROM PackageItem2FinanceDetails WHERE PackageNo = 'LE002' AND FeeItem = 17")));
                 Assert.Equal("LE002-2", TestHost.Scalar("SELECT MAX(SplitNo) FROM BusinessExpressSplitNoes WHERE ExpressId = 'e0000000-0000-0000-0000-000000000002'"));
+                var quote = JsonConvert.DeserializeObject<FlashDeliveryStatusNodeEto>(Encoding.UTF8.GetString(channel.BasicGet(queue, true).Body.ToArray()));
+                Assert.Equal("LE002", quote.FlashDeliveryNO);
+                Assert.Equal(2, quote.StatusNodeValue.ProductInfoItemDic["包裹"]);
             }
         }
 
@@ -340,11 +352,12 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                TestHost.Execute("UPDATE BusinessExpresses SET SourceId = 3, PayOn = '2026-01-08 09:00:00' WHERE ExpressNo = 'LE003'");
+                TestHost.Execute("UPDATE BusinessExpresses SET SourceId = 3, PayOn = '2026-01-08 09:00:00' WHERE ExpressNo = 'LE003';"
+                    + "INSERT INTO ShopPackages (Id, ExpressNo, CreatedOn) VALUES ('5a000000-0000-0000-0000-000000000003', 'LE003', '2026-01-07 09:00:00')");
                 var result = Post<NullResponse>(host, "ReleasePackage", new { ExpressIds = new[] { E3 } });
                 Assert.Null(result.ErrCode);
                 Assert.Equal(25, Convert.ToInt32(Column("ExpressStatuId", "LE003")));
-                Assert.Equal(2, Convert.ToInt32(TestHost.Scalar("SELECT StateId FROM ChargeStates WHERE ExpressNo = 'LE003'")));
+                Assert.Equal(2, Convert.ToInt32(TestHost.Scalar("SELECT ChargeStateId FROM ShopPackages WHERE ExpressNo = 'LE003'")));
             }
         }
 

@@ -66,7 +66,24 @@ CREATE TABLE Warehouses (
     WarehouseName nvarchar,
     WarehouseTypeId tinyint,
     UniqueId uniqueidentifier,
-    DeletionStateCode int NOT NULL DEFAULT 0
+    DeletionStateCode int NOT NULL DEFAULT 0,
+    WarehouseEnName nvarchar,
+    WarehouseKhName nvarchar,
+    WebsiteId int,
+    RouteId uniqueidentifier,
+    IsAbroad bit NOT NULL DEFAULT 0,
+    IsForTest bit NOT NULL DEFAULT 0,
+    IsNative bit NOT NULL DEFAULT 0,
+    IsAgent bit NOT NULL DEFAULT 0,
+    IsFenCang bit NOT NULL DEFAULT 0,
+    IsZongCang bit NOT NULL DEFAULT 0,
+    IsJinBian bit NOT NULL DEFAULT 0,
+    Tel nvarchar,
+    Address nvarchar,
+    EnAddress nvarchar,
+    KhAddress nvarchar,
+    LatSize decimal,
+    LngSize decimal
 );
 CREATE TABLE CustomersProspectives (
     ID uniqueidentifier PRIMARY KEY,
@@ -82,6 +99,7 @@ CREATE TABLE Base_Dictionary (
     Type int NOT NULL,
     DataIndex int NOT NULL,
     Value int,
+    Code nvarchar,
     CnName nvarchar, EnName nvarchar, VNName nvarchar, THName nvarchar, IDName nvarchar, KHName nvarchar
 );
 CREATE TABLE AbroadTransportationRoutes (
@@ -90,7 +108,207 @@ CREATE TABLE AbroadTransportationRoutes (
     RouteCnName nvarchar,
     RouteEnName nvarchar,
     WebsiteId int NOT NULL,
-    DeletionStateCode int NOT NULL DEFAULT 0
+    DeletionStateCode int NOT NULL DEFAULT 0,
+    IsSelf bit NOT NULL DEFAULT 0
+);
+
+-- Transfer
+CREATE TABLE Storages (
+    StorageId integer PRIMARY KEY,
+    WarehouseId int NOT NULL,
+    StorageCode nvarchar
+);
+CREATE TABLE StoragesMapAbilities (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    StorageId bigint NOT NULL,
+    StorageAbilityEnumValue int NOT NULL,
+    DeletionStateCode bit NOT NULL DEFAULT 0
+);
+CREATE TABLE AbroadStockOutCardRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    SerialNo nvarchar,
+    WarehouseId int NOT NULL,
+    StorageId bigint,
+    TargetWarehouseId int,
+    TargetStorageId bigint,
+    CardTypeId tinyint NOT NULL,
+    StatuId tinyint NOT NULL,
+    StockOutOn datetime,
+    StockOutByName nvarchar,
+    PayFreightOn datetime,
+    CarrierContact nvarchar,
+    CarrierMobile nvarchar,
+    CardOrderNo nvarchar,
+    RouteId uniqueidentifier,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar
+);
+CREATE TABLE StockOutCollect2AbroadCardRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    RecordId uniqueidentifier NOT NULL,
+    CollectUniqueId uniqueidentifier NOT NULL,
+    ParentId uniqueidentifier,
+    TypeId tinyint NOT NULL,
+    BusinessNo nvarchar,
+    MergeNO nvarchar,
+    DeviceId nvarchar,
+    RemoveReason nvarchar,
+    TransferSignUniqueId uniqueidentifier,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar
+);
+CREATE TABLE TransferSignRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    SignWarehouseId int NOT NULL,
+    SignStorageId bigint,
+    TargetWarehouseId int NOT NULL,
+    TargetStorageId bigint,
+    BusinessOrderNo nvarchar,
+    BusinessUniqueId uniqueidentifier NOT NULL,
+    BusinessEnumValue tinyint NOT NULL,
+    StatusEnumValue tinyint NOT NULL,
+    CarTypeEnumValue tinyint,
+    IsAloneCreated bit NOT NULL DEFAULT 0,
+    IsShare bit NOT NULL DEFAULT 0,
+    MergeParentUniqueId uniqueidentifier,
+    MappingCollectUniqueId uniqueidentifier,
+    DeletionStateCode bit NOT NULL DEFAULT 0,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    LastModifiedOn datetime,
+    LastModifiedById bigint,
+    LastModifiedByName nvarchar
+);
+CREATE TABLE TransferOperationLogs (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    BusinessUniqueId uniqueidentifier NOT NULL,
+    OperationType tinyint NOT NULL,
+    OperationOn datetime NOT NULL,
+    OperationById bigint NOT NULL,
+    OperationByName nvarchar,
+    Remark nvarchar
+);
+CREATE TABLE AbroadTransferLoadCarRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    SerialNo nvarchar,
+    RouteId uniqueidentifier NOT NULL,
+    CarTypeId tinyint NOT NULL,
+    StatuId tinyint NOT NULL,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int NOT NULL,
+    CarNumber nvarchar,
+    CarrierContact nvarchar,
+    CarrierMobile nvarchar,
+    DeliveryOn datetime,
+    DeliveryById bigint,
+    DeliveryByName nvarchar,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar
+);
+CREATE TABLE AbroadTransferLoadCarDetails (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    RecordUniqueId uniqueidentifier NOT NULL,
+    BusinessUniqueId uniqueidentifier NOT NULL,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    DeletionOn datetime,
+    DeletionById bigint,
+    DeletionByName nvarchar,
+    WarehouseName nvarchar,
+    TargetWarehouseName nvarchar,
+    CreatedOn datetime NOT NULL,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar
+);
+CREATE TABLE AbroadTransferReleaseImages (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    BusinessUniqueId uniqueidentifier NOT NULL,
+    ImageUrl nvarchar
+);
+CREATE TABLE StockOutCollect2ReceiveRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    CollectUniqueId uniqueidentifier NOT NULL,
+    RecordId uniqueidentifier
+);
+CREATE TABLE StockInOrderPrintBoxDetails (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    BoxSerialNo nvarchar,
+    PringBoxNo nvarchar,
+    PrintCollectNo nvarchar
+);
+CREATE TABLE StockOutBoxes (
+    BoxId integer PRIMARY KEY,
+    UniqueId uniqueidentifier NOT NULL,
+    BoxSerialNo nvarchar,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int,
+    CollectUniqueId uniqueidentifier,
+    InStockStatusId tinyint NOT NULL DEFAULT 0,
+    ShouldIncomeCN2THFreightAmount decimal,
+    PayFreightOn datetime,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0,
+    CustomerCode nvarchar,
+    CreatedOn datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    IsNeedPayFreight bit NOT NULL DEFAULT 0,
+    VerificationOn datetime,
+    VerificationCode nvarchar,
+    SynNotifiedOn datetime,
+    CalculateFreightTypeId tinyint NOT NULL DEFAULT 0,
+    OrderNo nvarchar,
+    Remark nvarchar,
+    BoxWeight decimal,
+    TranationalFreightTypeId tinyint,
+    BoxGoodTypeId tinyint,
+    BoxCategoryId int,
+    VipCode nvarchar,
+    AuditedById bigint,
+    AuditedByName nvarchar,
+    AuditedOn datetime,
+    ModifiedById bigint,
+    ModifiedByName nvarchar,
+    ModifiedOn datetime
+);
+CREATE TABLE TransnationalExpressOrders (
+    TransnationalId integer PRIMARY KEY,
+    UniqueId uniqueidentifier NOT NULL,
+    OrderNo nvarchar,
+    CreatedOn datetime NOT NULL,
+    WarehouseId int NOT NULL,
+    TargetWarehouseId int,
+    ServiceTypeId int,
+    ShouldCustomerAbroadFreight decimal,
+    PayFreightOn datetime,
+    StatuId tinyint NOT NULL DEFAULT 0,
+    PickUpTypeId tinyint NOT NULL DEFAULT 0,
+    DeletionStateCode tinyint NOT NULL DEFAULT 0
+);
+CREATE TABLE TransnationalExpressOrderItems (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    TransnationalId bigint NOT NULL,
+    BoxId bigint,
+    PickOn datetime
+);
+CREATE TABLE TransnationalOrderOperationRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    TransnationalId bigint NOT NULL,
+    TypeId tinyint NOT NULL,
+    OperationTime datetime NOT NULL,
+    OperationById bigint NOT NULL,
+    OperationByName nvarchar,
+    Remark nvarchar
 );
 
 -- LocalExpress
@@ -138,6 +356,7 @@ CREATE TABLE BusinessExpressExtends (
     FeeRate decimal,
     IsCodFreightDeduction bit,
     IsRefuse bit,
+    IsSpecial bit,
     CreatedOn datetime,
     CreatedByName nvarchar,
     ModifiedOn datetime,
@@ -229,10 +448,10 @@ CREATE TABLE ExpressOperationTraces (
 CREATE TABLE StockOutCollectBoxes (
     UniqueId uniqueidentifier PRIMARY KEY,
     CollectSerialNo nvarchar NOT NULL,
+    CTWOrderNo nvarchar,
     CheckUniqueId uniqueidentifier,
     WarehouseId int NOT NULL,
     TargetWarehouseId int,
-    CTWOrderNo nvarchar,
     InStockStatusId tinyint NOT NULL DEFAULT 0,
     TotalPcs int NOT NULL DEFAULT 0,
     TotalWeight decimal,
@@ -274,13 +493,6 @@ CREATE TABLE ExpressFreightPrices (
 CREATE TABLE TransportPackageFeeRates (
     SourceId tinyint PRIMARY KEY,
     Rate decimal NOT NULL
-);
-CREATE TABLE ChargeStates (
-    ExpressNo nvarchar PRIMARY KEY,
-    StateId int NOT NULL,
-    OperUserId bigint,
-    OperUserName nvarchar,
-    ModifiedOn datetime NOT NULL
 );
 
 -- Apps
@@ -368,4 +580,41 @@ CREATE TABLE SmsRecords (
     Content nvarchar,
     UserId bigint,
     CreatedOn datetime NOT NULL
+);
+
+-- AdminOrders: the warehouses of a user, the collect bag and waiting packages
+CREATE TABLE User2Warehouses (
+    UserId bigint NOT NULL,
+    WarehouseId int NOT NULL,
+    PRIMARY KEY (UserId, WarehouseId)
+);
+CREATE TABLE StockInOrders (
+    StockInOrderId bigint PRIMARY KEY,
+    StockInSerialNo nvarchar,
+    BoxId bigint,
+    StockOutOrderId bigint
+);
+CREATE TABLE ShopPackages (
+    Id uniqueidentifier PRIMARY KEY,
+    ShopName nvarchar,
+    OrderNo nvarchar,
+    ExpressNo nvarchar NOT NULL,
+    WarehouseId int,
+    ChargeStateId tinyint NOT NULL DEFAULT 0,
+    ChargedById bigint,
+    ChargedByName nvarchar,
+    ChargedOn datetime,
+    CreatedOn datetime NOT NULL
+);
+CREATE TABLE ShopPackageItems (
+    Id uniqueidentifier PRIMARY KEY,
+    PackageId uniqueidentifier NOT NULL,
+    ItemId bigint NOT NULL,
+    Quantity int NOT NULL,
+    SignedQuantity int
+);
+CREATE TABLE OrderItems (
+    ItemId bigint PRIMARY KEY,
+    ProductName nvarchar,
+    ChargeStateId tinyint NOT NULL DEFAULT 0
 );

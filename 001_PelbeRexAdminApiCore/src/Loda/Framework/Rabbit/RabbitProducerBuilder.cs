@@ -1,20 +1,27 @@
-using Mellatec.Trace.ServerSide;
+using System.Configuration;
+using System.Text;
+using RabbitMQ.Client;
 
 namespace Loda.Framework.Rabbit
 {
     /// <summary>
-    /// Builds a producer for an exchange, queue and routing key. Minimal form: the producer logs
-    /// what it is given (the transfer step brings the RabbitMQ one).
+    /// Builds a producer that publishes to an exchange of the RabbitMQ server named by the
+    /// appSetting "RabbitMQHost" (127.0.0.1 by default). The queue, or else a queue named after
+    /// the routing key, is declared and bound so that published messages wait for a consumer.
     /// </summary>
     public class RabbitProducerBuilder
     {
         private string exchange;
+        private string exchangeType;
+        private bool durable;
         private string queue;
         private string routingKey;
 
         public RabbitProducerBuilder SetExchange(string name, string type, bool durable = true)
         {
             exchange = name;
+            exchangeType = type;
+            this.durable = durable;
             return this;
         }
 
@@ -32,22 +39,45 @@ namespace Loda.Framework.Rabbit
 
         public RabbitProducer Build()
         {
-            return new RabbitProducer(exchange, queue, routingKey);
+            return new RabbitProducer(ConfigurationManager.AppSettings["RabbitMQHost"] ?? "127.0.0.1", exchange, exchangeType, durable, queue ?? routingKey, routingKey);
         }
     }
 
     public class RabbitProducer
     {
-        private readonly string target;
+        private readonly string host;
+        private readonly string exchange;
+        private readonly string exchangeType;
+        private readonly bool durable;
+        private readonly string queue;
+        private readonly string routingKey;
 
-        public RabbitProducer(string exchange, string queue, string routingKey)
+        public RabbitProducer(string host, string exchange, string exchangeType, bool durable, string queue, string routingKey)
         {
-            target = exchange + "/" + queue + "/" + routingKey;
+            this.host = host;
+            this.exchange = exchange;
+            this.exchangeType = exchangeType;
+            this.durable = durable;
+            this.queue = queue;
+            this.routingKey = routingKey ?? string.Empty;
         }
 
         public void PublishMessage(string message, int priority = 0)
         {
-            Instance.Info("Publish to " + target + ": " + message);
+            using (var connection = new ConnectionFactory { HostName = host }.CreateConnection())
+            using (var channel = connection.CreateModel())
+            {
+                channel.ExchangeDeclare(exchange, exchangeType, durable, false, null);
+                if (!string.IsNullOrEmpty(queue))
+                {
+                    channel.QueueDeclare(queue, durable, false, false, null);
+                    channel.QueueBind(queue, exchange, routingKey);
+                }
+                var properties = channel.CreateBasicProperties();
+                properties.Persistent = durable;
+                properties.Priority = (byte)priority;
+                channel.BasicPublish(exchange, routingKey, properties, Encoding.UTF8.GetBytes(message));
+            }
         }
     }
 }

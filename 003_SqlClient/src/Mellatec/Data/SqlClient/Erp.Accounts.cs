@@ -43,6 +43,7 @@ namespace Mellatec.Data.SqlClient
         public int Type { get; set; }
         public int DataIndex { get; set; }
         public int? Value { get; set; }
+        public string Code { get; set; }
         public string CnName { get; set; }
         public string EnName { get; set; }
         public string VNName { get; set; }
@@ -60,6 +61,7 @@ namespace Mellatec.Data.SqlClient
         public string RouteEnName { get; set; }
         public int WebsiteId { get; set; }
         public int DeletionStateCode { get; set; }
+        public bool IsSelf { get; set; }
     }
 
     public class InStockStatus
