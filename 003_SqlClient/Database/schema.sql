@@ -351,7 +351,8 @@ CREATE TABLE BusinessExpresses (
     PayByName nvarchar,
     CreatedOn datetime NOT NULL,
     CreatedById bigint NOT NULL DEFAULT 0,
-    CreatedByName nvarchar
+    CreatedByName nvarchar,
+    PickupCode nvarchar
 );
 CREATE TABLE BusinessExpressExtends (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -469,9 +470,14 @@ CREATE TABLE StockOutCollectBoxes (
     TotalPcs int NOT NULL DEFAULT 0,
     TotalWeight decimal,
     TotalVolume decimal,
+    BoxLength decimal,
+    BoxWidth decimal,
+    BoxHeight decimal,
     DeletionStateCode int NOT NULL DEFAULT 0,
     CreatedOn datetime NOT NULL,
-    CreatedByName nvarchar
+    CreatedByName nvarchar,
+    ModifiedOn datetime,
+    ModifiedByName nvarchar
 );
 CREATE TABLE Express2CollectBoxes (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -497,6 +503,10 @@ CREATE TABLE ExpressFreightPrices (
     VolumePrice decimal NOT NULL,
     MaxWeight decimal NOT NULL,
     MaxVolume decimal NOT NULL
+);
+CREATE TABLE TransportPackageFeeRates (
+    SourceId tinyint PRIMARY KEY,
+    Rate decimal NOT NULL
 );
 
 -- Apps
