@@ -2,30 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mellatec.Data.SqlClient;
-using Mellatec.Domain;
 using Mellatec.Api.Enums;
-using PelbeRex.AdminApi.Model;
 using Mellatec.Utilities;
 using PelbeRex.Wms.Core;
-using PelbeRex.Wms.Model;
 using Mellatec.Portal.ApiClient;
 using Newtonsoft.Json;
 using Mellatec.Data;
 using Mellatec.Data.Apps.SqlClient;
 using Pelberex.Shop.Data.SqlClient;
-using PelbeRex.Wms.Core.Messages;
 using System.Net.Mail;
-using Mellatec.Cloud;
-using Mellatec.Initialization;
-using Mellatec.Messages;
-using Mellatec.Organization.Contracts;
-using Mellatec.Organization.Domain;
 using Loda.Framework.Rabbit;
-using Pelberex.Shop.Model;
 
 namespace PelbeRex.AdminApi.Core
 {
-    public class AdminManage
+    public partial class AdminManage
     {
 
         /// <summary>

@@ -4,8 +4,6 @@ using System.Linq;
 using Mellatec.Api.Domain;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Data.SqlClient;
-using Mellatec.Service;
-using PelbeRex.AdminApi.Core.BLL;
 using System.Data.SqlClient;
 using System.Data;
 namespace PelbeRex.AdminApi.Core

@@ -1,48 +1,27 @@
 using System;
 using System.Data;
 using System.Data.Entity;
-using System.Data.Objects.SqlClient;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Net.Mail;
 using System.Xml;
 using PelbeRex.Wms.Services;
-using Pelberex.Shop.Model;
 using Newtonsoft.Json;
 using Mellatec;
 using Mellatec.Api.Constants;
-using Mellatec.Api.Contracts;
-using Mellatec.Api.Contracts.Admin;
 using Mellatec.Api.Domain;
 using Mellatec.Api.Request;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response;
 using Mellatec.Api.Response.Admin;
-using Mellatec.Api.Response.Base;
-using Mellatec.Cache;
-using Mellatec.Data.Apps.Services;
 using Mellatec.Data.Apps.SqlClient;
-using Mellatec.Data.Passport.Models;
 using Mellatec.Data.Passport.SqlClient;
 using Mellatec.Data.SqlClient;
-using Mellatec.Enums;
 using Mellatec.Portal.ApiClient;
 using Mellatec.Portal.ApiClient.Helpers;
-using Mellatec.Portal.ApiClient.Messaging.Admin;
-using Mellatec.Portal.ApiClient.Services;
-using Mellatec.Server.Logging;
 using Mellatec.Trace;
-using Client = Mellatec.Data.SqlClient.Client;
-using Mellatec.Api.Internals.Proxy;
-using static Mellatec.Api.Response.Admin.AdminBulkyGoodsQueryResponse;
-using Mellatec.Api.Contracts.Proxy;
-using Mellatec.Api.Contracts.Internals;
-using Mellatec.Portal.ApiClient.Messaging;
 using PelbeRex.Wms.Core;
-using Mellatec.Api.Response.Admin.Statistics;
-using Mellatec.Api.Response.Client;
 using Microsoft.SqlServer.Server;
-using Mellatec.Api.Response.International;
 
 namespace PelbeRex.AdminApi.Core
 {

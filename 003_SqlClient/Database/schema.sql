@@ -247,7 +247,11 @@ CREATE TABLE StockOutCollect2ReceiveRecords (
     CollectUniqueId uniqueidentifier NOT NULL,
     RecordId uniqueidentifier,
     SignInOn datetime,
-    PayFreightOn datetime
+    PayFreightOn datetime,
+    CTWOrderNo nvarchar,
+    Weight decimal NOT NULL DEFAULT 0,
+    Voulme decimal NOT NULL DEFAULT 0,
+    TargetWarehouseId int
 );
 CREATE TABLE StockInOrderPrintBoxDetails (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -285,7 +289,13 @@ CREATE TABLE StockOutBoxes (
     AuditedOn datetime,
     ModifiedById bigint,
     ModifiedByName nvarchar,
-    ModifiedOn datetime
+    ModifiedOn datetime,
+    AbroadBoxWeight decimal,
+    AbroadBoxVolume decimal,
+    CTWOrderNo nvarchar,
+    StockOutOn datetime,
+    StockOutById bigint,
+    StockOutByName nvarchar
 );
 CREATE TABLE TransnationalExpressOrders (
     TransnationalId integer PRIMARY KEY,
@@ -477,7 +487,11 @@ CREATE TABLE StockOutCollectBoxes (
     CreatedOn datetime NOT NULL,
     CreatedByName nvarchar,
     ModifiedOn datetime,
-    ModifiedByName nvarchar
+    ModifiedByName nvarchar,
+    TranationalFreightTypeId tinyint,
+    ParentId uniqueidentifier,
+    Remark nvarchar,
+    ModifiedById bigint
 );
 CREATE TABLE Express2CollectBoxes (
     UniqueId uniqueidentifier PRIMARY KEY,

@@ -5,6 +5,7 @@ namespace Mellatec.Data.SqlClient
     /// </summary>
     public enum InStockStatusEnum
     {
+        ChinaDelivery = 2,
         已支付 = 6,
         已回传 = 7
     }

@@ -109,6 +109,12 @@ namespace Mellatec.Data.SqlClient
         public long? ModifiedById { get; set; }
         public string ModifiedByName { get; set; }
         public DateTime? ModifiedOn { get; set; }
+        public decimal? AbroadBoxWeight { get; set; }
+        public decimal? AbroadBoxVolume { get; set; }
+        public string CTWOrderNo { get; set; }
+        public DateTime? StockOutOn { get; set; }
+        public long? StockOutById { get; set; }
+        public string StockOutByName { get; set; }
     }
 
     public class StockOutCollectBox
@@ -124,6 +130,14 @@ namespace Mellatec.Data.SqlClient
         public decimal? TotalWeight { get; set; }
         public decimal? TotalVolume { get; set; }
         public DateTime CreatedOn { get; set; }
+        public byte? TranationalFreightTypeId { get; set; }
+        public Guid? ParentId { get; set; }
+        public Guid? CheckUniqueId { get; set; }
+        public byte InStockStatusId { get; set; }
+        public string Remark { get; set; }
+        public long? ModifiedById { get; set; }
+        public string ModifiedByName { get; set; }
+        public DateTime? ModifiedOn { get; set; }
     }
 
     public class TransportPackage
@@ -264,6 +278,11 @@ namespace Mellatec.Data.SqlClient
     {
         [Key]
         public long PurchaseItemId { get; set; }
+        public long PurchaseOrderId { get; set; }
+        public int PurchaseQuantity { get; set; }
+        public decimal PurchasePrice { get; set; }
+        public Guid? StockOrderItemID { get; set; }
+        public virtual PurchaseOrder PurchaseOrder { get; set; }
     }
 
     public class PackageSignRecord

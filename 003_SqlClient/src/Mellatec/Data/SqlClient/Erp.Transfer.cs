@@ -199,6 +199,10 @@ namespace Mellatec.Data.SqlClient
         public Guid? RecordId { get; set; }
         public DateTime? SignInOn { get; set; }
         public DateTime? PayFreightOn { get; set; }
+        public string CTWOrderNo { get; set; }
+        public decimal Weight { get; set; }
+        public decimal Voulme { get; set; }
+        public int? TargetWarehouseId { get; set; }
     }
 
     public class StockInOrderPrintBoxDetail
