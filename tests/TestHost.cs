@@ -101,6 +101,14 @@ namespace PelbeRex.AdminApi.Tests
             return Read<T>(Send(new HttpRequestMessage(HttpMethod.Get, url)));
         }
 
+        /// <summary>
+        /// A signed POST of the given fields to a controller.
+        /// </summary>
+        public T Post<T>(string controller, object fields)
+        {
+            return Send<T>(HttpMethod.Post, "api/" + controller, Signed(this, fields));
+        }
+
         public T Send<T>(HttpMethod method, string url, object body)
         {
             var message = new HttpRequestMessage(method, url)

@@ -13,7 +13,7 @@ using Mellatec.Api.Enums;
 
 namespace PelbeRex.AdminApi.Core
 {
-    public class AdminManage
+    public partial class AdminManage
     {
         public GetTransnationalOrderDetailResponse GetTransnationalOrderDetail(string orderNo, string language)
         {  

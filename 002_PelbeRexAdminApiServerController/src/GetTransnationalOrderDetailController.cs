@@ -1,20 +1,14 @@
 using System;
 using System.Web.Http;
-using Mellatec.AdminApi.Request.Admin;
 using Mellatec.Api.Request;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
-using Mellatec.Api.Response.Sms;
 using Mellatec.Security;
 using Mellatec.Web.Http;
 using Mellatec.Web.Http.Filters;
 using PelbeRex.AdminApi.Core;
-using PelbeRex.Sms.Core;
-using Mellatec.ApiClient.Client;
 using Mellatec.Api.Response;
-using Mellatec.Api.Request.Sms;
 using Mellatec.Portal.ApiClient.Helpers;
-using Mellatec.Api.Request.Taobao;
 using System.Web;
 
 namespace PelbeRex.AdminApi.Server.Controllers

@@ -1,5 +1,4 @@
 using PelbeRex.AdminApi.Core;
-using PelbeRex.AdminApi.Server.Common;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Portal.ApiClient.Helpers;

@@ -276,6 +276,7 @@ CREATE TABLE StockOutBoxes (
     OrderNo nvarchar,
     Remark nvarchar,
     BoxWeight decimal,
+    BoxVolume decimal,
     TranationalFreightTypeId tinyint,
     BoxGoodTypeId tinyint,
     BoxCategoryId int,
@@ -302,7 +303,15 @@ CREATE TABLE TransnationalExpressOrders (
     DeletionStateCode tinyint NOT NULL DEFAULT 0,
     RecordId uniqueidentifier,
     CustomerCode nvarchar,
-    Mobile nvarchar
+    Mobile nvarchar,
+    RandomCode nvarchar,
+    ReceiverName nvarchar,
+    Address nvarchar,
+    LatSize decimal,
+    LngSize decimal,
+    RemindCount int NOT NULL DEFAULT 0,
+    LastRemindTime datetime,
+    DeliveryArriveTime datetime
 );
 CREATE TABLE TransnationalExpressOrderItems (
     UniqueId uniqueidentifier PRIMARY KEY,
@@ -660,3 +669,40 @@ CREATE TABLE ExpressPlatforms (
     CustomerCode nvarchar PRIMARY KEY,
     PlatformType int NOT NULL
 );
+
+-- AdminOrders: transnational orders, pick-up lists and operation records
+CREATE TABLE StockOutOrders (
+    StockOutOrderId bigint PRIMARY KEY,
+    StockOutSerialNo nvarchar,
+    TargetWarehouseId int NOT NULL,
+    CreatedOn datetime NOT NULL
+);
+CREATE TABLE LogisticsOperationRecords (
+    ID uniqueidentifier PRIMARY KEY,
+    WarehouseId int NOT NULL,
+    OperationOn datetime NOT NULL,
+    OperationById bigint NOT NULL,
+    OperationByName nvarchar,
+    OperationTypeId tinyint NOT NULL,
+    BoxTypeId tinyint,
+    IP nvarchar,
+    Remark nvarchar,
+    ExecutedOn datetime
+);
+-- The names of TransnationalExpressOrders.StatuId (the value table of ExpressOrderStatusEnum) and PickUpTypeId.
+CREATE VIEW TransnationalOrderStatuNames (StatuId, StatuName) AS VALUES
+    (1, '已创建'), (8, '已到达目的地'), (9, '部分到货'), (10, '待拣货'), (11, '已拣货'), (12, '已装车待派送'),
+    (13, '已派送'), (14, '已入柜'), (15, '已到柜'), (20, '已退回'), (21, '派送失败'), (22, '派送中'),
+    (23, '已自提'), (30, '已完成'), (31, '已签收'), (34, '中转出库'), (36, '中转完成');
+CREATE VIEW TransnationalOrderPickUpTypes (PickUpTypeId, TypeName) AS VALUES
+    (1, '送货上门'), (2, '快递柜自提'), (3, '网点自提');
+-- An order with the names of its status, pick-up type and warehouse, and its latest picker
+-- (operation 11) and loader (operation 12).
+CREATE VIEW TransnationalOrderInfos AS
+SELECT o.*, s.StatuName AS Status, p.TypeName AS PickUpType, w.WarehouseName,
+       (SELECT r.OperationByName FROM TransnationalOrderOperationRecords r WHERE r.TransnationalId = o.TransnationalId AND r.TypeId = 11 ORDER BY r.OperationTime DESC LIMIT 1) AS 拣货员,
+       (SELECT r.OperationByName FROM TransnationalOrderOperationRecords r WHERE r.TransnationalId = o.TransnationalId AND r.TypeId = 12 ORDER BY r.OperationTime DESC LIMIT 1) AS 派件员
+FROM TransnationalExpressOrders o
+LEFT JOIN TransnationalOrderStatuNames s ON s.StatuId = o.StatuId
+LEFT JOIN TransnationalOrderPickUpTypes p ON p.PickUpTypeId = o.PickUpTypeId
+LEFT JOIN Warehouses w ON w.WarehouseId = o.WarehouseId;

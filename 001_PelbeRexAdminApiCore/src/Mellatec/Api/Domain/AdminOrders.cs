@@ -35,6 +35,10 @@ namespace Mellatec.Api.Domain
         public byte CalculateTypeId { get; set; }
         public string CalculateBoxType { get; set; }
         public bool IsInvoices { get; set; }
+        public decimal AbroadVolume { get; set; }
+        public string PickByName { get; set; }
+        public DateTime? PickOn { get; set; }
+        public bool IsDelivery { get; set; }
     }
 
     public class OperationRecord

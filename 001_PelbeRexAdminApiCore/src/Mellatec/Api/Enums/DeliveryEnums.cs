@@ -39,6 +39,11 @@ namespace Mellatec.Api.Enums
         SelfPickUp = 3
     }
 
+    public enum TransnationalOrderPickUpType
+    {
+        PersonalPickUp = 3
+    }
+
     public enum CatalogType
     {
         TransnationalOrderPics = 1

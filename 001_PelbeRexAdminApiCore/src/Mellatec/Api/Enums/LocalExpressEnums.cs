@@ -74,7 +74,8 @@ namespace Mellatec.Api.Enums
     public enum SendNoticeType
     {
         WarehouseLocalPackageIsGeneratedForPickup = 1,
-        OverseasBoxVerificationCode = 2
+        OverseasBoxVerificationCode = 2,
+        OrderArrive = 3
     }
 
     public enum ErrorCode

@@ -172,6 +172,8 @@ namespace Mellatec.Data.SqlClient
         public Guid? RecordId { get; set; }
         public string CustomerCode { get; set; }
         public string Mobile { get; set; }
+        public string RandomCode { get; set; }
+        public DateTime? DeliveryArriveTime { get; set; }
     }
 
     public class TransnationalExpressOrderItem
