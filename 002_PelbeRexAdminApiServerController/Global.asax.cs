@@ -22,6 +22,9 @@ namespace PelbeRex.AdminApi.Server
             Kernel.Register<ICenterCacheService>(new CenterCacheService());
             Kernel.Register<IMessageFormatService>(new MessageFormatService());
             Kernel.Register<INotifyService>(new NotifyService());
+            Kernel.Register<ISmsService>(new SmsService());
+            Kernel.Register<IEmailSendService>(new EmailSendService());
+            SignPackageRecordWorker.Start();
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Mellatec.Api.Response.Admin;
 using Xunit;
@@ -10,9 +9,7 @@ namespace PelbeRex.AdminApi.Tests
     {
         private static TestHost Host(params int[] rights)
         {
-            var host = new TestHost().SignIn(rights);
-            TestHost.Execute(File.ReadAllText(Path.Combine(TestHost.Root, "tests", "AdminOrdersTransnationalData.sql")));
-            return host;
+            return new TestHost().SignIn(rights).Load("AdminOrdersTransnationalData.sql");
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -15,9 +14,7 @@ namespace PelbeRex.AdminApi.Tests
 
         private static TestHost Host(params AdminModuleEnum[] rights)
         {
-            var host = new TestHost().SignIn(rights.Select(p => (int)p).ToArray());
-            TestHost.Execute(File.ReadAllText(Path.Combine(TestHost.Root, "tests", "AdminOrdersWarehouseData.sql")));
-            return host;
+            return new TestHost().SignIn(rights.Select(p => (int)p).ToArray()).Load("AdminOrdersWarehouseData.sql");
         }
 
         private static User2CollectBoxResponse Scan(TestHost host, string boxSerialNo)

@@ -76,6 +76,15 @@ namespace PelbeRex.AdminApi.Tests
             return this;
         }
 
+        /// <summary>
+        /// Runs a data script of tests/ on the host's database.
+        /// </summary>
+        public TestHost Load(string dataFile)
+        {
+            Execute(File.ReadAllText(Path.Combine(Root, "tests", dataFile)));
+            return this;
+        }
+
         public string Sign => SignUtils<Mellatec.Api.MellatecRequest>.Sign(AppKey + Session + Language + "secret");
 
         /// <summary>

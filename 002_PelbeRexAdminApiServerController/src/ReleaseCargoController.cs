@@ -21,7 +21,7 @@ namespace PelbeRex.AdminApi.Server.Controllers {
             string cacheKey = "paisongfanghuo" + req.OrderNo;
             var isStarted = false;
             try {
-                manage.SettPaisongCache(cacheKey, req.OrderNo, ref isStarted);
+                manage.SettPaisongCache(cacheKey, req.OrderNo, out isStarted);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
 
                 long CreatedById = user.Employee.UserId;

@@ -3,18 +3,14 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 
-using Mellatec.Api.Common;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
-using Mellatec.Api.MellatecEntity.Admin;
 using Mellatec.Portal.ApiClient.Helpers;
 using PelbeRex.AdminApi.Core;
-using Mellatec.Entities.JsonData;
 using Mellatec.Security;
 using Mellatec.Web.Http;
 using Mellatec.Web.Http.Filters;
 using Mellatec.Api;
-using PelbeRex.AdminApi.Core.Helpers;
 
 namespace PelbeRex.AdminApi.Server.Controllers
 {

@@ -3,7 +3,6 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 
-using Mellatec.Api.MellatecEntity.Admin;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Portal.ApiClient.Helpers;

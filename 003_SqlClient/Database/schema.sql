@@ -296,7 +296,8 @@ CREATE TABLE StockOutBoxes (
     CTWOrderNo nvarchar,
     StockOutOn datetime,
     StockOutById bigint,
-    StockOutByName nvarchar
+    StockOutByName nvarchar,
+    StorageId bigint
 );
 CREATE TABLE TransnationalExpressOrders (
     TransnationalId integer PRIMARY KEY,
@@ -730,3 +731,26 @@ FROM TransnationalExpressOrders o
 LEFT JOIN TransnationalOrderStatuNames s ON s.StatuId = o.StatuId
 LEFT JOIN TransnationalOrderPickUpTypes p ON p.PickUpTypeId = o.PickUpTypeId
 LEFT JOIN Warehouses w ON w.WarehouseId = o.WarehouseId;
+
+-- AdminOrders: picking, signing and release
+CREATE TABLE AsyncProcessingRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    AsyncTypeId tinyint NOT NULL,
+    BussinessId uniqueidentifier NOT NULL,
+    FinishTime datetime,
+    CreatedById bigint NOT NULL,
+    CreatedByName nvarchar,
+    CreatedOn datetime NOT NULL,
+    ModifiedById bigint NOT NULL,
+    ModifiedByName nvarchar,
+    ModifiedOn datetime NOT NULL
+);
+CREATE TABLE PackageSignRecords (
+    UniqueId uniqueidentifier PRIMARY KEY,
+    ExpressNo nvarchar NOT NULL,
+    CompanyId bigint NOT NULL,
+    WarehouseId int NOT NULL,
+    UserId bigint NOT NULL,
+    UserName nvarchar,
+    OperationTime datetime NOT NULL
+);

@@ -5,6 +5,8 @@ namespace Mellatec.Security
     /// </summary>
     public static class RightIds
     {
+        public const int ExpressInquiries = 36;
+        public const int BillEnquiries = 37;
         public const int Transfered = 45;
         public const int TransferedDelete = 46;
         public const int TransferConfirmation = 48;

@@ -115,6 +115,7 @@ namespace Mellatec.Data.SqlClient
         public DateTime? StockOutOn { get; set; }
         public long? StockOutById { get; set; }
         public string StockOutByName { get; set; }
+        public long? StorageId { get; set; }
     }
 
     public class StockOutCollectBox
@@ -134,6 +135,7 @@ namespace Mellatec.Data.SqlClient
         public Guid? ParentId { get; set; }
         public Guid? CheckUniqueId { get; set; }
         public byte InStockStatusId { get; set; }
+        public int TotalPcs { get; set; }
         public string Remark { get; set; }
         public long? ModifiedById { get; set; }
         public string ModifiedByName { get; set; }
@@ -293,5 +295,9 @@ namespace Mellatec.Data.SqlClient
         public Guid UniqueId { get; set; }
         public string ExpressNo { get; set; }
         public long CompanyId { get; set; }
+        public int WarehouseId { get; set; }
+        public long UserId { get; set; }
+        public string UserName { get; set; }
+        public DateTime OperationTime { get; set; }
     }
 }
