@@ -68,7 +68,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = new TestHost().SignIn())
             {
-                var response = host.Send<UserLoginGetResponse>(HttpMethod.Post, "api/SetAdminUserLanguage", TestHost.Signed(host, new { SetLanguage = "EN" }));
+                var response = host.Post<UserLoginGetResponse>("SetAdminUserLanguage", new { SetLanguage = "EN" });
                 Assert.Null(response.ErrCode);
                 Assert.Equal(host.Session.ToString(), response.SessionKey);
                 Assert.Equal("en-US", TestHost.Scalar("SELECT CultureInfoName FROM Users"));
@@ -81,7 +81,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = new TestHost().SignIn())
             {
                 TestHost.Execute("INSERT INTO Base_Dictionary (UniqueId, Type, DataIndex, CnName, EnName) VALUES (@p0, 218, 2, '工厂', 'Factory')", Guid.NewGuid().ToString());
-                var created = host.Send<CustomersProspectiveCreateResponse>(HttpMethod.Post, "api/CustomersProspective", TestHost.Signed(host, new { CustomerName = "Acme", Mobile = "0812", CustomerType = 2, WorkingType = "w" }));
+                var created = host.Post<CustomersProspectiveCreateResponse>("CustomersProspective", new { CustomerName = "Acme", Mobile = "0812", CustomerType = 2, WorkingType = "w" });
                 Assert.True(created.Success);
 
                 var list = host.Get<CustomersProspectiveListResponse>("api/CustomersProspective?" + host.Query + "&customerName=Ac");

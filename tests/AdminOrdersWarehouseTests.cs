@@ -19,7 +19,7 @@ namespace PelbeRex.AdminApi.Tests
 
         private static User2CollectBoxResponse Scan(TestHost host, string boxSerialNo)
         {
-            return host.Send<User2CollectBoxResponse>(HttpMethod.Post, "api/User2CollectBox", TestHost.Signed(host, new { BoxSerialNo = boxSerialNo }));
+            return host.Post<User2CollectBoxResponse>("User2CollectBox", new { BoxSerialNo = boxSerialNo });
         }
 
         [Fact]
@@ -144,7 +144,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host(AdminModuleEnum.包裹签收))
             {
                 var items = new[] { new { PackageItemId = "5e000000-0000-0000-0000-000000000001", Quantity = 2 }, new { PackageItemId = "5e000000-0000-0000-0000-000000000002", Quantity = 0 } };
-                var signed = host.Send<SignWaitPackageResponse>(HttpMethod.Post, "api/WaitPackageList", TestHost.Signed(host, new { ExpressNo = "SP001", ItemList = items }));
+                var signed = host.Post<SignWaitPackageResponse>("WaitPackageList", new { ExpressNo = "SP001", ItemList = items });
                 Assert.Null(signed.ErrCode);
                 Assert.Equal("Rice cooker|2", TestHost.Scalar("SELECT group_concat(ItemName || '|' || PackageCount) FROM ExpressPackageItems"));
                 Assert.Equal(1, Convert.ToInt32(TestHost.Scalar("SELECT ChargeStateId FROM ShopPackages WHERE ExpressNo = 'SP001'")));

@@ -20,11 +20,6 @@ namespace PelbeRex.AdminApi.Tests
             return host;
         }
 
-        private static T Post<T>(TestHost host, string controller, object fields)
-        {
-            return host.Send<T>(HttpMethod.Post, "api/" + controller, TestHost.Signed(host, fields));
-        }
-
         private static Guid Card(string serialNo, int statuId = 3)
         {
             var id = Guid.NewGuid();
@@ -42,17 +37,17 @@ namespace PelbeRex.AdminApi.Tests
             {
                 Card(serialNo);
             }
-            var car = Guid.Parse(Post<LoadCarOfAddMainResponse>(host, "LoadCarOfAddMain", new { TransferNo = serialNos[0], CarNumName = "3A-1234", DriverName = "Dara", DriverTel = "012345" }).RecordUniqueId);
+            var car = Guid.Parse(host.Post<LoadCarOfAddMainResponse>("LoadCarOfAddMain", new { TransferNo = serialNos[0], CarNumName = "3A-1234", DriverName = "Dara", DriverTel = "012345" }).RecordUniqueId);
             for (var i = 1; i < serialNos.Length; i++)
             {
-                Assert.Null(Post<MellatecResponse>(host, "LoadCarOfAddDetail", new { RecordUniqueId = car, TransferNo = serialNos[i] }).ErrCode);
+                Assert.Null(host.Post<MellatecResponse>("LoadCarOfAddDetail", new { RecordUniqueId = car, TransferNo = serialNos[i] }).ErrCode);
             }
             return car;
         }
 
         private static MellatecResponse Send(TestHost host, Guid car)
         {
-            return Post<MellatecResponse>(host, "LoadCarOfSendGood", new { RecordUniqueId = car, CarNumName = "3A-1234", DriverName = "Dara", DriverTel = "012345", SendGoodTime = DateTime.Today.AddHours(8) });
+            return host.Post<MellatecResponse>("LoadCarOfSendGood", new { RecordUniqueId = car, CarNumName = "3A-1234", DriverName = "Dara", DriverTel = "012345", SendGoodTime = DateTime.Today.AddHours(8) });
         }
 
         private static Guid Order(string orderNo, int statuId, Guid? recordId = null)
@@ -77,7 +72,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host())
             {
                 var card = Card("Z1");
-                var added = Post<LoadCarOfAddMainResponse>(host, "LoadCarOfAddMain", new { TransferNo = "Z1", CarNumName = "3A-1234", DriverName = "Dara", DriverTel = "012345" });
+                var added = host.Post<LoadCarOfAddMainResponse>("LoadCarOfAddMain", new { TransferNo = "Z1", CarNumName = "3A-1234", DriverName = "Dara", DriverTel = "012345" });
                 Assert.Null(added.ErrCode);
                 Assert.Equal(Route, TestHost.Scalar("SELECT RouteId FROM AbroadTransferLoadCarRecords WHERE UniqueId = @p0 AND StatuId = 1", Guid.Parse(added.RecordUniqueId)));
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadStockOutCardRecords WHERE UniqueId = @p0 AND StatuId = 1 AND RouteId = @p1", card, Route));
@@ -91,8 +86,8 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var car = Car(host, "Z1");
                 Card("Z2");
-                Assert.Null(Post<LoadCarOfAddDetailResponse>(host, "LoadCarOfAddDetail", new { RecordUniqueId = car, TransferNo = "Z2" }).ErrCode);
-                Assert.Equal("已装车，无法操作", Post<MellatecResponse>(host, "LoadCarOfAddDetail", new { RecordUniqueId = car, TransferNo = "Z2" }).ErrMsg);
+                Assert.Null(host.Post<LoadCarOfAddDetailResponse>("LoadCarOfAddDetail", new { RecordUniqueId = car, TransferNo = "Z2" }).ErrCode);
+                Assert.Equal("已装车，无法操作", host.Post<MellatecResponse>("LoadCarOfAddDetail", new { RecordUniqueId = car, TransferNo = "Z2" }).ErrMsg);
                 Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadTransferLoadCarDetails WHERE RecordUniqueId = @p0 AND TargetWarehouseName = '暹粒仓'", car));
             }
         }
@@ -104,9 +99,9 @@ namespace PelbeRex.AdminApi.Tests
             {
                 Car(host, "Z1", "Z2");
                 Car(host, "Z3");
-                var all = Post<LoadCarOfQueryListResponse>(host, "LoadCarOfQueryList", new { PageSize = 10, PageIndex = 1 });
+                var all = host.Post<LoadCarOfQueryListResponse>("LoadCarOfQueryList", new { PageSize = 10, PageIndex = 1 });
                 Assert.Equal(2, all.Count);
-                var found = Assert.Single(Post<LoadCarOfQueryListResponse>(host, "LoadCarOfQueryList", new { TransferNo = "Z2", RouteId = Route.ToString() }).DetailsList);
+                var found = Assert.Single(host.Post<LoadCarOfQueryListResponse>("LoadCarOfQueryList", new { TransferNo = "Z2", RouteId = Route.ToString() }).DetailsList);
                 Assert.Equal("金边-暹粒", found.RouteName);
                 Assert.Equal("装车中", found.StatuName);
                 Assert.Equal("3A-1234", found.CarNumName);
@@ -119,7 +114,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host(105))
             {
                 var car = Car(host, "Z1", "Z2");
-                var detail = Post<LoadCarOfDetailResponse>(host, "LoadCarOfDetail", new { RecordUniqueId = car, PageIndex = 1, PageSize = 1 });
+                var detail = host.Post<LoadCarOfDetailResponse>("LoadCarOfDetail", new { RecordUniqueId = car, PageIndex = 1, PageSize = 1 });
                 Assert.Null(detail.ErrCode);
                 Assert.Equal("金边-暹粒", detail.RouteName);
                 Assert.Equal(2, detail.Count);
@@ -135,7 +130,7 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var car = Car(host, "Z1", "Z2");
                 var detail = TestHost.Scalar("SELECT d.UniqueId FROM AbroadTransferLoadCarDetails d JOIN AbroadStockOutCardRecords c ON c.UniqueId = d.BusinessUniqueId WHERE c.SerialNo = 'Z2'");
-                Assert.Equal("操作成功", Post<LoadCarOfRemoveResponse>(host, "LoadCarOfRemove", new { RecordUniqueId = detail }).Message);
+                Assert.Equal("操作成功", host.Post<LoadCarOfRemoveResponse>("LoadCarOfRemove", new { RecordUniqueId = detail }).Message);
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadStockOutCardRecords WHERE SerialNo = 'Z2' AND RouteId IS NULL"));
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadTransferLoadCarDetails WHERE RecordUniqueId = @p0 AND DeletionStateCode = 0", car));
             }
@@ -160,7 +155,7 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var car = Car(host, "Z1");
                 Send(host, car);
-                Assert.Null(Post<LoadCarOfEditResponse>(host, "LoadCarOfEdit", new { RecordUniqueId = car, CarNumName = "3B-9999", DriverName = "Sok", DriverTel = "099", SendGoodTime = DateTime.Today.AddHours(9) }).ErrCode);
+                Assert.Null(host.Post<LoadCarOfEditResponse>("LoadCarOfEdit", new { RecordUniqueId = car, CarNumName = "3B-9999", DriverName = "Sok", DriverTel = "099", SendGoodTime = DateTime.Today.AddHours(9) }).ErrCode);
                 Assert.Equal("Sok", TestHost.Scalar("SELECT CarrierContact FROM AbroadTransferLoadCarRecords WHERE CarNumber = '3B-9999'"));
                 Assert.Equal("3B-9999", TestHost.Scalar("SELECT CardOrderNo FROM AbroadStockOutCardRecords WHERE SerialNo = 'Z1'"));
             }
@@ -173,7 +168,7 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var car = Car(host, "Z1", "Z2");
                 Send(host, car);
-                Assert.Equal("操作成功", Post<LoadCarOfReturnResponse>(host, "LoadCarOfReturn", new { TransferNo = "Z1", ReturnReasonId = 2 }).Message);
+                Assert.Equal("操作成功", host.Post<LoadCarOfReturnResponse>("LoadCarOfReturn", new { TransferNo = "Z1", ReturnReasonId = 2 }).Message);
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadStockOutCardRecords WHERE SerialNo = 'Z1' AND StatuId = 3 AND CardOrderNo IS NULL"));
                 Assert.Equal("包裹破损", TestHost.Scalar("SELECT Remark FROM TransferOperationLogs WHERE OperationType = 3"));
             }
@@ -186,18 +181,18 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var car = Car(host, "Z1", "Z2");
                 Card("Z3");
-                Assert.Equal("非正在派送状态无法操作", Post<MellatecResponse>(host, "LoadCarOfEdit", new { RecordUniqueId = car, CarNumName = "3B", DriverName = "Sok", DriverTel = "099" }).ErrMsg);
-                Assert.Equal("非Delivery状态无法操作", Post<MellatecResponse>(host, "LoadCarOfReturn", new { TransferNo = "Z1", ReturnReasonId = 1 }).ErrMsg);
+                Assert.Equal("非正在派送状态无法操作", host.Post<MellatecResponse>("LoadCarOfEdit", new { RecordUniqueId = car, CarNumName = "3B", DriverName = "Sok", DriverTel = "099" }).ErrMsg);
+                Assert.Equal("非Delivery状态无法操作", host.Post<MellatecResponse>("LoadCarOfReturn", new { TransferNo = "Z1", ReturnReasonId = 1 }).ErrMsg);
                 Assert.Null(Send(host, car).ErrCode);
                 Assert.Equal("已装车，无法操作", Send(host, car).ErrMsg);
-                Assert.Equal("非等待派送状态，无法操作", Post<MellatecResponse>(host, "LoadCarOfAddDetail", new { RecordUniqueId = car, TransferNo = "Z3" }).ErrMsg);
-                Assert.Equal("操作成功", Post<MellatecResponse>(host, "LoadCarOfReturn", new { TransferNo = "Z1", ReturnReasonId = 1 }).Message);
-                Assert.Equal("操作成功;当前是最后一条明细，对应装车单已删除", Post<MellatecResponse>(host, "LoadCarOfReturn", new { TransferNo = "Z2", ReturnReasonId = 3 }).Message);
+                Assert.Equal("非等待派送状态，无法操作", host.Post<MellatecResponse>("LoadCarOfAddDetail", new { RecordUniqueId = car, TransferNo = "Z3" }).ErrMsg);
+                Assert.Equal("操作成功", host.Post<MellatecResponse>("LoadCarOfReturn", new { TransferNo = "Z1", ReturnReasonId = 1 }).Message);
+                Assert.Equal("操作成功;当前是最后一条明细，对应装车单已删除", host.Post<MellatecResponse>("LoadCarOfReturn", new { TransferNo = "Z2", ReturnReasonId = 3 }).Message);
                 Assert.Equal(0L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadTransferLoadCarRecords WHERE UniqueId = @p0", car));
 
                 var other = Car(host, "Z3");
                 var detail = TestHost.Scalar("SELECT UniqueId FROM AbroadTransferLoadCarDetails WHERE RecordUniqueId = @p0", other);
-                Assert.Equal("操作成功;当前是最后一条明细，对应装车单已删除", Post<MellatecResponse>(host, "LoadCarOfRemove", new { RecordUniqueId = detail }).Message);
+                Assert.Equal("操作成功;当前是最后一条明细，对应装车单已删除", host.Post<MellatecResponse>("LoadCarOfRemove", new { RecordUniqueId = detail }).Message);
                 Assert.Equal(0L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadTransferLoadCarRecords"));
             }
         }
@@ -212,13 +207,13 @@ namespace PelbeRex.AdminApi.Tests
                 TestHost.Execute("INSERT INTO DistributionServiceBoxes (BoxSerialNo) VALUES ('B1')");
                 TestHost.Execute("INSERT INTO StockOutBoxes (BoxId, UniqueId, BoxSerialNo, WarehouseId) VALUES (7, @p0, 'B1', 6)", Guid.NewGuid());
                 TestHost.Execute("INSERT INTO TransnationalExpressOrderItems (UniqueId, TransnationalId, BoxId) SELECT @p0, TransnationalId, 7 FROM TransnationalExpressOrders WHERE UniqueId = @p1", Guid.NewGuid(), order);
-                var loaded = Post<LoadCarResponse>(host, "LoadCar", new { OrderNo = "P100" });
+                var loaded = host.Post<LoadCarResponse>("LoadCar", new { OrderNo = "P100" });
                 Assert.Null(loaded.ErrCode);
                 Assert.Equal("P100", Assert.Single(loaded.OrderList).OrderNo);
-                var byBox = Post<LoadCarResponse>(host, "LoadCar", new { OrderNo = "B1", RecordId = loaded.RecordId });
+                var byBox = host.Post<LoadCarResponse>("LoadCar", new { OrderNo = "B1", RecordId = loaded.RecordId });
                 Assert.Equal(2, byBox.WaitOutCount);
                 Assert.Equal(loaded.SerialNo, byBox.SerialNo);
-                Assert.Equal("请勿重复扫描装车", Post<LoadCarResponse>(host, "LoadCar", new { OrderNo = "P100" }).ErrMsg);
+                Assert.Equal("请勿重复扫描装车", host.Post<LoadCarResponse>("LoadCar", new { OrderNo = "P100" }).ErrMsg);
                 Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM TransnationalOrderOperationRecords WHERE TypeId = 12"));
             }
         }
@@ -247,7 +242,7 @@ namespace PelbeRex.AdminApi.Tests
                 DeliveryRecord("L1");
                 DeliveryRecord("L2", 2);
                 TestHost.Execute("INSERT INTO AbroadStockOutCardRecords (UniqueId, SerialNo, WarehouseId, CardTypeId, StatuId, CreatedOn, CreatedById) VALUES (@p0, 'L3', 6, 1, 1, @p1, 2)", Guid.NewGuid(), DateTime.Now);
-                var list = Post<LoadCarListResponse>(host, "LoadCarList", new { PageSize = 1, PageIndex = 1, WarehouseId = 6, StartDate = DateTime.Today.ToString("yyyy-MM-dd") });
+                var list = host.Post<LoadCarListResponse>("LoadCarList", new { PageSize = 1, PageIndex = 1, WarehouseId = 6, StartDate = DateTime.Today.ToString("yyyy-MM-dd") });
                 Assert.Null(list.ErrCode);
                 Assert.Equal(2, list.Count);
                 Assert.Equal("金边仓", Assert.Single(list.List).WareHouseName);
@@ -267,11 +262,11 @@ namespace PelbeRex.AdminApi.Tests
                     TestHost.Execute("INSERT INTO TransnationalOrderOperationRecords (UniqueId, TransnationalId, TypeId, OperationTime, OperationById, BusinessId) SELECT @p0, TransnationalId, 11, @p1, 1, @p2 FROM TransnationalExpressOrders WHERE UniqueId = @p3",
                         Guid.NewGuid(), DateTime.Now, handOver, order);
                 }
-                var loaded = Post<LoadCarResponse>(host, "PickingLoadCar", new { OrderNo = "H1" });
+                var loaded = host.Post<LoadCarResponse>("PickingLoadCar", new { OrderNo = "H1" });
                 Assert.Null(loaded.ErrCode);
                 Assert.Equal(2, loaded.OrderList.Count);
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM TransnationalOrder2PickingHandOvers WHERE StatuId = 3"));
-                Assert.Equal("300.255.119", Post<LoadCarResponse>(host, "PickingLoadCar", new { OrderNo = "H1" }).ErrCode);
+                Assert.Equal("300.255.119", host.Post<LoadCarResponse>("PickingLoadCar", new { OrderNo = "H1" }).ErrCode);
             }
         }
 
@@ -282,9 +277,9 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var record = DeliveryRecord("L1");
                 var time = DateTime.Today.AddDays(1).AddHours(10);
-                Assert.Null(Post<LoadCarResponse>(host, "SetLoadCarExpectSendTime", new { RecordId = record, ExpectTime = time.ToString("yyyy-MM-dd HH:mm") }).ErrCode);
+                Assert.Null(host.Post<LoadCarResponse>("SetLoadCarExpectSendTime", new { RecordId = record, ExpectTime = time.ToString("yyyy-MM-dd HH:mm") }).ErrCode);
                 Assert.Equal(time, Convert.ToDateTime(TestHost.Scalar("SELECT ExpectSendTime FROM AbroadStockOutCardRecords WHERE ExpectSendByName = 'Admin'")));
-                Assert.Equal("已设置预计派送时间，请勿重复设置", Post<LoadCarResponse>(host, "SetLoadCarExpectSendTime", new { RecordId = record, ExpectTime = time.ToString("yyyy-MM-dd HH:mm") }).ErrMsg);
+                Assert.Equal("已设置预计派送时间，请勿重复设置", host.Post<LoadCarResponse>("SetLoadCarExpectSendTime", new { RecordId = record, ExpectTime = time.ToString("yyyy-MM-dd HH:mm") }).ErrMsg);
             }
         }
     }

@@ -25,14 +25,7 @@ namespace PelbeRex.AdminApi.Tests
 
         private static TestHost Host()
         {
-            var host = new TestHost().SignIn();
-            TestHost.Execute(File.ReadAllText(Path.Combine(TestHost.Root, "tests", "LocalExpressData.sql")));
-            return host;
-        }
-
-        private static T Post<T>(TestHost host, string controller, object fields)
-        {
-            return host.Send<T>(HttpMethod.Post, "api/" + controller, TestHost.Signed(host, fields));
+            return new TestHost().SignIn().Load("LocalExpressData.sql");
         }
 
         [Fact]
@@ -54,7 +47,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var bill = Post<ExpressModelResponse>(host, "GetBusinessExpress", new { Id = E1 });
+                var bill = host.Post<ExpressModelResponse>("GetBusinessExpress", new { Id = E1 });
                 Assert.Equal("KH0001", bill.CustomerCode);
                 Assert.Equal("Sok", bill.ReceiverName);
                 Assert.Equal(30m, bill.CodAmount);
@@ -68,7 +61,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var log = Post<ExpressLogModelResponse>(host, "GetBusinessExpressOperLog", new { Id = E1 });
+                var log = host.Post<ExpressLogModelResponse>("GetBusinessExpressOperLog", new { Id = E1 });
                 Assert.Equal(new byte[] { 1, 3 }, log.ExpressLoglist.Select(p => p.ExpressStatuId));
                 Assert.Equal("Siem Reap", log.ExpressLoglist[0].TargetWarehouseName);
             }
@@ -79,7 +72,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var card = Post<CustomerIdentityInfoesForExpressIdResponse>(host, "GetCustomerIdentityInfoesForExpressId", new { Id = E1 });
+                var card = host.Post<CustomerIdentityInfoesForExpressIdResponse>("GetCustomerIdentityInfoesForExpressId", new { Id = E1 });
                 Assert.Equal("ID-1", card.IdentityNo);
                 Assert.Equal("LE001", card.ExpressNo);
             }
@@ -90,7 +83,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var note = Post<StockOutCheckInfoModelResponse>(host, "GetStockOutCheckInfo", new { Id = "d0000000-0000-0000-0000-000000000001" });
+                var note = host.Post<StockOutCheckInfoModelResponse>("GetStockOutCheckInfo", new { Id = "d0000000-0000-0000-0000-000000000001" });
                 Assert.Equal("SN001", note.OrderNo);
                 Assert.Equal("CB001", note.StockOutCollectBoxesList.Single().CollectSerialNo);
             }
@@ -101,7 +94,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var box = Post<StockOutCollectBoxesModelResponse>(host, "GetStockOutCollectBoxes", new { Id = "b0000000-0000-0000-0000-000000000001" });
+                var box = host.Post<StockOutCollectBoxesModelResponse>("GetStockOutCollectBoxes", new { Id = "b0000000-0000-0000-0000-000000000001" });
                 Assert.Equal("CB001", box.CollectSerialNo);
                 Assert.Equal("LE001", box.BusinessExpressList.Single().ExpressNo);
             }
@@ -147,9 +140,9 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var price = Post<GetBusinessExpressPriceResponse>(host, "GetBusinessExpressPrice", new { WarehouseId = 1, TargetWarehouseId = 2, Weight = 10, Volume = 0.5 });
+                var price = host.Post<GetBusinessExpressPriceResponse>("GetBusinessExpressPrice", new { WarehouseId = 1, TargetWarehouseId = 2, Weight = 10, Volume = 0.5 });
                 Assert.Equal(20m, price.FreightAmount);
-                var none = Post<GetBusinessExpressPriceResponse>(host, "GetBusinessExpressPrice", new { WarehouseId = 2, TargetWarehouseId = 1, Weight = 10, Volume = 0.5 });
+                var none = host.Post<GetBusinessExpressPriceResponse>("GetBusinessExpressPrice", new { WarehouseId = 2, TargetWarehouseId = 1, Weight = 10, Volume = 0.5 });
                 Assert.Equal("300.160.75", none.ErrCode);
             }
         }
@@ -159,7 +152,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var price = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 1, CustomerCode = "KH0001", PackageItem = new[] { new { PackageCount = 2, PackageLength = 50, PackageWidth = 40, PackageHeight = 30, Weight = 3, UnitPrice = 100 } } });
+                var price = host.Post<GetLocalExpressPriceResponse>("GetLocalExpressPrice", new { BillingMethod = 1, CustomerCode = "KH0001", PackageItem = new[] { new { PackageCount = 2, PackageLength = 50, PackageWidth = 40, PackageHeight = 30, Weight = 3, UnitPrice = 100 } } });
                 Assert.Equal(12m, price.FreightAmount);
                 Assert.Equal(0.12m, price.TotalVolume);
                 Assert.Equal(6m, price.TotalWeight);
@@ -171,14 +164,14 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var byWeight = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 2, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 40 } } });
+                var byWeight = host.Post<GetLocalExpressPriceResponse>("GetLocalExpressPrice", new { BillingMethod = 2, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 40 } } });
                 Assert.Equal(100m, byWeight.FreightAmount);
                 Assert.Equal(30m, byWeight.TotalWeight);
-                var byCount = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 3, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 15 } } });
+                var byCount = host.Post<GetLocalExpressPriceResponse>("GetLocalExpressPrice", new { BillingMethod = 3, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 15 } } });
                 Assert.Equal(45m, byCount.FreightAmount);
-                var noPrice = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 3, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 0 } } });
+                var noPrice = host.Post<GetLocalExpressPriceResponse>("GetLocalExpressPrice", new { BillingMethod = 3, PackageItem = new[] { new { PackageCount = 3, Weight = 30, Volume = 2.5, UnitPrice = 0 } } });
                 Assert.Equal("按件计费和按方计费必须填写单价！", noPrice.ErrMsg);
-                var charter = Post<GetLocalExpressPriceResponse>(host, "GetLocalExpressPrice", new { BillingMethod = 4, PackageItem = new object[0] });
+                var charter = host.Post<GetLocalExpressPriceResponse>("GetLocalExpressPrice", new { BillingMethod = 4, PackageItem = new object[0] });
                 Assert.Equal("包车不用计算运费！", charter.ErrMsg);
             }
         }
@@ -244,7 +237,7 @@ namespace PelbeRex.AdminApi.Tests
                 channel.QueuePurge(queue);
                 TestHost.Execute("UPDATE BusinessExpresses SET SourceId = 2 WHERE ExpressNo = 'LE002'; INSERT INTO TransportPackageFeeRates VALUES (1, 0.02);"
                     + "INSERT INTO Base_Dictionary (UniqueId, Type, DataIndex, Value, CnName) VALUES ('ba000000-0000-0000-0000-000000000001', 154, 1, 1, '包裹')");
-                var result = Post<NullResponse>(host, "ExpressConfirm", new { ExpressId = "e0000000-0000-0000-0000-000000000002", TargetWarehouseId = 3, ExpressTypeId = 1, PayTypeId = 1, CurrencyCode = "USD", GoodAmount = 100, BillingMethod = 3, ExpressPackageItemsInput = new[] { new { PackageCount = 2, Weight = 10, Volume = 0.5, UnitPrice = 5 } }, Receiver, Sender });
+                var result = host.Post<NullResponse>("ExpressConfirm", new { ExpressId = "e0000000-0000-0000-0000-000000000002", TargetWarehouseId = 3, ExpressTypeId = 1, PayTypeId = 1, CurrencyCode = "USD", GoodAmount = 100, BillingMethod = 3, ExpressPackageItemsInput = new[] { new { PackageCount = 2, Weight = 10, Volume = 0.5, UnitPrice = 5 } }, Receiver, Sender });
                 Assert.Equal("200", result.ErrCode);
                 Assert.Equal(10m, Convert.ToDecimal(Column("FreightAmount", "LE002")));
                 Assert.Equal(2m, Convert.ToDecimal(TestHost.Scalar("SELECT Credit FROM PackageItem2FinanceDetails WHERE PackageNo = 'LE002' AND FeeItem = 17")));
@@ -260,7 +253,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var result = Post<NullResponse>(host, "ExpressHelpOrder", new { CustomerCode = "KH0001", WarehouseId = 1, TargetWarehouseId = 2, PayTypeId = 1, BillingMethod = 4, FreightAmount = 30, Receiver, Sender });
+                var result = host.Post<NullResponse>("ExpressHelpOrder", new { CustomerCode = "KH0001", WarehouseId = 1, TargetWarehouseId = 2, PayTypeId = 1, BillingMethod = 4, FreightAmount = 30, Receiver, Sender });
                 Assert.Equal("200", result.ErrCode);
                 var expressNo = (string)TestHost.Scalar("SELECT ExpressNo FROM BusinessExpresses WHERE ExpressNo LIKE 'CN001%'");
                 Assert.Equal(30m, Convert.ToDecimal(Column("FreightAmount", expressNo)));
@@ -273,7 +266,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var result = Post<OperResultValueResponse>(host, "ExpressCofirmSize", new { ExpressId = "b0000000-0000-0000-0000-000000000002", BoxLength = 50, BoxWidth = 40, BoxHeight = 30, TotalWeight = 12 });
+                var result = host.Post<OperResultValueResponse>("ExpressCofirmSize", new { ExpressId = "b0000000-0000-0000-0000-000000000002", BoxLength = 50, BoxWidth = 40, BoxHeight = 30, TotalWeight = 12 });
                 Assert.Equal(0, result.OkStaus);
                 Assert.Equal(0.06m, Convert.ToDecimal(TestHost.Scalar("SELECT TotalVolume FROM StockOutCollectBoxes WHERE CollectSerialNo = 'CB002'")));
             }
@@ -284,7 +277,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var result = Post<OperResultValueResponse>(host, "ExpressNoConfirm", new { ExpressNo = "LE002" });
+                var result = host.Post<OperResultValueResponse>("ExpressNoConfirm", new { ExpressNo = "LE002" });
                 Assert.Equal(0, result.OkStaus);
                 Assert.Equal(4, result.ExpressStatuId);
             }
@@ -295,7 +288,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var result = Post<OperResultValueResponse>(host, "StockOutCollectBoxesConfirm", new { Id = "b0000000-0000-0000-0000-000000000002", ExpressNo = "LE002", TargetWarehouseId = 3 });
+                var result = host.Post<OperResultValueResponse>("StockOutCollectBoxesConfirm", new { Id = "b0000000-0000-0000-0000-000000000002", ExpressNo = "LE002", TargetWarehouseId = 3 });
                 Assert.Equal(5, result.ExpressStatuId);
                 Assert.Equal(2m, Convert.ToDecimal(TestHost.Scalar("SELECT TotalWeight FROM StockOutCollectBoxes WHERE CollectSerialNo = 'CB002'")));
             }
@@ -306,7 +299,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var result = Post<OperResultValueResponse>(host, "StockOutCheckInfoConfirm", new { Id = Guid.Empty, CollectSerialNo = "CB002", TargetWarehouseId = 3 });
+                var result = host.Post<OperResultValueResponse>("StockOutCheckInfoConfirm", new { Id = Guid.Empty, CollectSerialNo = "CB002", TargetWarehouseId = 3 });
                 Assert.Equal(0, result.OkStaus);
                 Assert.Equal(1, Convert.ToInt32(TestHost.Scalar("SELECT n.TotalPcs FROM StockOutCheckInfoes n JOIN StockOutCollectBoxes x ON x.CTWOrderNo = n.OrderNo AND x.CheckUniqueId = n.UniqueId WHERE x.CollectSerialNo = 'CB002'")));
             }
@@ -317,7 +310,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var result = Post<OperResultValueResponse>(host, "PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 });
+                var result = host.Post<OperResultValueResponse>("PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 });
                 Assert.Equal(0, result.OkStaus);
                 Assert.Equal(6, ((string)Column("PickupCode", "LE001")).Length);
                 Assert.Contains("WarehouseLocalPackageIsGeneratedForPickup to 10 for e0000000-0000-0000-0000-000000000001", NotifyService.Sent);
@@ -329,7 +322,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                var result = Post<OperResultValueResponse>(host, "PieceLabelConfim", new { ExpressNo = "LE004", WarehouseId = 3, TargetWarehouseId = 2 });
+                var result = host.Post<OperResultValueResponse>("PieceLabelConfim", new { ExpressNo = "LE004", WarehouseId = 3, TargetWarehouseId = 2 });
                 Assert.Equal(16, result.ExpressStatuId);
                 Assert.Contains("WarehouseLocalPackageIsGeneratedForPickup to 10 for e0000000-0000-0000-0000-000000000004", NotifyService.Sent);
             }
@@ -341,7 +334,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host())
             {
                 TestHost.Execute("UPDATE BusinessExpresses SET PickupCode = '123456' WHERE ExpressNo = 'LE003'");
-                var result = Post<OperResultValueResponse>(host, "ExpressDelivery", new { ExpressNo = "LE003", WarehouseId = 2, VerificationCode = "123456", VerificationType = 1 });
+                var result = host.Post<OperResultValueResponse>("ExpressDelivery", new { ExpressNo = "LE003", WarehouseId = 2, VerificationCode = "123456", VerificationType = 1 });
                 Assert.Equal(20, result.ExpressStatuId);
                 Assert.Equal(20, Convert.ToInt32(Column("ExpressStatuId", "LE003")));
             }
@@ -354,7 +347,7 @@ namespace PelbeRex.AdminApi.Tests
             {
                 TestHost.Execute("UPDATE BusinessExpresses SET SourceId = 3, PayOn = '2026-01-08 09:00:00' WHERE ExpressNo = 'LE003';"
                     + "INSERT INTO ShopPackages (Id, ExpressNo, CreatedOn) VALUES ('5a000000-0000-0000-0000-000000000003', 'LE003', '2026-01-07 09:00:00')");
-                var result = Post<NullResponse>(host, "ReleasePackage", new { ExpressIds = new[] { E3 } });
+                var result = host.Post<NullResponse>("ReleasePackage", new { ExpressIds = new[] { E3 } });
                 Assert.Null(result.ErrCode);
                 Assert.Equal(25, Convert.ToInt32(Column("ExpressStatuId", "LE003")));
                 Assert.Equal(2, Convert.ToInt32(TestHost.Scalar("SELECT ChargeStateId FROM ShopPackages WHERE ExpressNo = 'LE003'")));
@@ -366,12 +359,12 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
-                Assert.Equal("400.20.15", Post<OperResultValueResponse>(host, "ExpressNoConfirm", new { ExpressNo = "LE999" }).ErrCode);
-                Assert.Equal("400.20.52", Post<OperResultValueResponse>(host, "StockOutCollectBoxesConfirm", new { ExpressNo = "LE004", TargetWarehouseId = 2 }).ErrCode);
-                Assert.Equal("400.20.53", Post<OperResultValueResponse>(host, "StockOutCheckInfoConfirm", new { CollectSerialNo = "CB001", TargetWarehouseId = 2 }).ErrCode);
-                Assert.Equal("400.20.55", Post<OperResultValueResponse>(host, "ExpressDelivery", new { ExpressNo = "LE003", VerificationCode = "1" }).ErrCode);
-                Post<OperResultValueResponse>(host, "PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 });
-                Assert.Equal("400.20.53", Post<OperResultValueResponse>(host, "PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 }).ErrCode);
+                Assert.Equal("400.20.15", host.Post<OperResultValueResponse>("ExpressNoConfirm", new { ExpressNo = "LE999" }).ErrCode);
+                Assert.Equal("400.20.52", host.Post<OperResultValueResponse>("StockOutCollectBoxesConfirm", new { ExpressNo = "LE004", TargetWarehouseId = 2 }).ErrCode);
+                Assert.Equal("400.20.53", host.Post<OperResultValueResponse>("StockOutCheckInfoConfirm", new { CollectSerialNo = "CB001", TargetWarehouseId = 2 }).ErrCode);
+                Assert.Equal("400.20.55", host.Post<OperResultValueResponse>("ExpressDelivery", new { ExpressNo = "LE003", VerificationCode = "1" }).ErrCode);
+                host.Post<OperResultValueResponse>("PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 });
+                Assert.Equal("400.20.53", host.Post<OperResultValueResponse>("PackageSignatureConfirm", new { CollectSerialNo = "CB001", WarehouseId = 1, TargetWarehouseId = 2 }).ErrCode);
             }
         }
     }

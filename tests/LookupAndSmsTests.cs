@@ -28,7 +28,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = new TestHost().SignIn())
             {
                 TestHost.Execute("INSERT INTO InStockStatus (ID, CnName, DeletionStateCode) VALUES (5, '已入库', 0), (6, '作废', 1)");
-                var response = host.Send<GetStatusResponse>(HttpMethod.Post, "api/GetStatus", TestHost.Signed(host, new { }));
+                var response = host.Post<GetStatusResponse>("GetStatus", new { });
                 Assert.Equal(new[] { "100 请选择", "5 已入库" }, response.StatusList.Select(s => s.StatusId + " " + s.StatusName));
             }
         }
@@ -68,7 +68,7 @@ namespace PelbeRex.AdminApi.Tests
             {
                 TestHost.Execute("INSERT INTO Companies (CompanyId, CnName, DeletionStateCode) VALUES (1, '顺丰速运', 0), (2, 'EMS邮政', 0), (3, '中通', 1), (4, '仓库', 0)");
                 TestHost.Execute("INSERT INTO Company2CompanyTypes (CompanyId, TypeId) VALUES (1, 1), (2, 1), (3, 1), (4, 2)");
-                var companies = host.Send<GetCompanyResponse>(HttpMethod.Post, "api/GetCompany", TestHost.Signed(host, new { })).CompanyList.OrderBy(c => c.CompanyId);
+                var companies = host.Post<GetCompanyResponse>("GetCompany", new { }).CompanyList.OrderBy(c => c.CompanyId);
                 Assert.Equal(new[] { "1 SHUNFENGSUYUN SFSY S", "2 EMSYOUZHENG EMSYZ E" }, companies.Select(c => c.CompanyId + " " + c.AllPinYin + " " + c.FirstPinYin + " " + c.OnePinYin));
             }
         }

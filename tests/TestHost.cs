@@ -135,22 +135,15 @@ namespace PelbeRex.AdminApi.Tests
 
         public static void Execute(string sql, params object[] values)
         {
-            using (var connection = DB.CreateConnection())
-            {
-                connection.Open();
-                using (var command = connection.CreateCommand())
-                {
-                    command.CommandText = sql;
-                    for (var i = 0; i < values.Length; i++)
-                    {
-                        command.Parameters.AddWithValue("@p" + i, values[i]);
-                    }
-                    command.ExecuteNonQuery();
-                }
-            }
+            Run(sql, values, command => command.ExecuteNonQuery());
         }
 
         public static object Scalar(string sql, params object[] values)
+        {
+            return Run(sql, values, command => command.ExecuteScalar());
+        }
+
+        private static object Run(string sql, object[] values, Func<SQLiteCommand, object> run)
         {
             using (var connection = DB.CreateConnection())
             {
@@ -162,7 +155,7 @@ namespace PelbeRex.AdminApi.Tests
                     {
                         command.Parameters.AddWithValue("@p" + i, values[i]);
                     }
-                    return command.ExecuteScalar();
+                    return run(command);
                 }
             }
         }

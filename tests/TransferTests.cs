@@ -60,7 +60,7 @@ namespace PelbeRex.AdminApi.Tests
                 Card("Z2", 9);
                 Card("Z3", 6);
                 Card("Z4", 9, createdById: 2);
-                var page = host.Send<TransferOfQueryListResponse>(HttpMethod.Post, "api/TransferOfQueryList", TestHost.Signed(host, new { TargetWarehouseId = 9, PageIndex = 2, PageSize = 1 }));
+                var page = host.Post<TransferOfQueryListResponse>("TransferOfQueryList", new { TargetWarehouseId = 9, PageIndex = 2, PageSize = 1 });
                 Assert.Null(page.ErrCode);
                 Assert.Equal(2, page.Count);
                 Assert.Equal("Z1", Assert.Single(page.DetailsList).TransferNo);
@@ -75,7 +75,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host(44))
             {
-                var refused = host.Send<TransferOfQueryListResponse>(HttpMethod.Post, "api/TransferOfQueryList", TestHost.Signed(host, new { }));
+                var refused = host.Post<TransferOfQueryListResponse>("TransferOfQueryList", new { });
                 Assert.Equal("300.152.17", refused.ErrCode);
             }
         }
@@ -87,7 +87,7 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var card = Card("Z1", 9);
                 var box = CollectBox("C1", 9);
-                var scanned = host.Send<TransferOfMoveWarehouseResponse>(HttpMethod.Post, "api/TransferOfMoveWarehouse", TestHost.Signed(host, new { TransferType = 5, BusinessNo = "C1", RecordUniqueId = card }));
+                var scanned = host.Post<TransferOfMoveWarehouseResponse>("TransferOfMoveWarehouse", new { TransferType = 5, BusinessNo = "C1", RecordUniqueId = card });
                 Assert.Null(scanned.ErrCode);
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutCollect2AbroadCardRecords WHERE RecordId = @p0 AND CollectUniqueId = @p1", card, box));
                 Assert.Equal(1, Convert.ToInt32(TestHost.Scalar("SELECT StatusEnumValue FROM TransferSignRecords")));
@@ -102,7 +102,7 @@ namespace PelbeRex.AdminApi.Tests
                 var card = Card("Z1", 9);
                 CollectBox("C1", 9);
                 CollectBox("C2", 6);
-                Func<object, MellatecResponse> scan = body => host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfMoveWarehouse", TestHost.Signed(host, body));
+                Func<object, MellatecResponse> scan = body => host.Post<MellatecResponse>("TransferOfMoveWarehouse", body);
                 Assert.Null(scan(new { TransferType = 5, BusinessNo = "C1", RecordUniqueId = card }).ErrCode);
                 Assert.Equal("已存在,请勿重复扫描", scan(new { TransferType = 5, BusinessNo = "C1", RecordUniqueId = card }).ErrMsg);
                 Assert.Equal("目标仓不一致，无法操作", scan(new { TransferType = 5, BusinessNo = "C2", RecordUniqueId = card }).ErrMsg);
@@ -208,7 +208,7 @@ namespace PelbeRex.AdminApi.Tests
                 var box = Guid.NewGuid();
                 TestHost.Execute("INSERT INTO StockOutCollectBoxes (UniqueId, CollectSerialNo, WarehouseId, TargetWarehouseId, CreatedOn) VALUES (@p0, 'C1', 9, 9, @p1)", box, DateTime.Now);
                 TestHost.Execute("INSERT INTO StockOutCollect2ReceiveRecords (UniqueId, CollectUniqueId, RecordId) VALUES (@p0, @p1, @p2)", Guid.NewGuid(), box, Guid.NewGuid());
-                Func<MellatecResponse> sign = () => host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfSendGood", TestHost.Signed(host, new { BusinessNo = "C1", StorageId = 1, IsShare = true }));
+                Func<MellatecResponse> sign = () => host.Post<MellatecResponse>("TransferOfSendGood", new { BusinessNo = "C1", StorageId = 1, IsShare = true });
                 Assert.Null(sign().ErrCode);
                 Assert.Equal("C1已存在,请勿重复扫描", sign().ErrMsg);
                 Assert.Equal("6|2|5|1", TestHost.Scalar("SELECT TargetWarehouseId || '|' || TargetStorageId || '|' || CarTypeEnumValue || '|' || IsShare FROM TransferSignRecords WHERE BusinessUniqueId = @p0", box.ToString()));
@@ -236,7 +236,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host())
             {
                 var record = SignRecord("C1");
-                var removed = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfSendGoodRemove", TestHost.Signed(host, new { RecordUniqueId = record }));
+                var removed = host.Post<MellatecResponse>("TransferOfSendGoodRemove", new { RecordUniqueId = record });
                 Assert.Null(removed.ErrCode);
                 Assert.True((bool)TestHost.Scalar("SELECT DeletionStateCode FROM TransferSignRecords"));
             }
@@ -261,7 +261,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host())
             {
                 var records = new[] { SignRecord("C1"), SignRecord("C2") };
-                var merged = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfMerge", TestHost.Signed(host, new { MergeModelList = Array.ConvertAll(records, m => new { UniqueId = m, TargetWarehouseId = 9, StorageId = 1, IsShare = false }) }));
+                var merged = host.Post<MellatecResponse>("TransferOfMerge", new { MergeModelList = Array.ConvertAll(records, m => new { UniqueId = m, TargetWarehouseId = 9, StorageId = 1, IsShare = false }) });
                 Assert.Null(merged.ErrCode);
                 var parent = TestHost.Scalar("SELECT BusinessUniqueId FROM TransferSignRecords WHERE BusinessEnumValue = 16");
                 Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM TransferSignRecords WHERE MergeParentUniqueId = @p0", parent));
@@ -279,7 +279,7 @@ namespace PelbeRex.AdminApi.Tests
                 channel.QueuePurge(RabbitMqExchangeAndKeyConst.CreateFeeService.Queue);
                 TestHost.Execute("UPDATE Warehouses SET WarehouseTypeId = 10 WHERE WarehouseId = 9");
                 var records = new[] { SignRecord("C1"), SignRecord("C2") };
-                var created = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfCreated", TestHost.Signed(host, new { DetailUniqueIdList = records }));
+                var created = host.Post<MellatecResponse>("TransferOfCreated", new { DetailUniqueIdList = records });
                 Assert.Null(created.ErrCode);
                 var serialNo = (string)TestHost.Scalar("SELECT SerialNo FROM AbroadStockOutCardRecords WHERE StatuId = 4 AND TargetWarehouseId = 9");
                 Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutCollect2AbroadCardRecords"));
@@ -298,7 +298,7 @@ namespace PelbeRex.AdminApi.Tests
                 var card = Card("Z1", 9);
                 TestHost.Execute("UPDATE AbroadStockOutCardRecords SET StockOutOn = @p0", DateTime.Now);
                 Link(card, CollectBox("C1", 9), 1);
-                Func<MellatecResponse> remove = () => host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfDetailRemove", TestHost.Signed(host, new { BusinessNo = "C1", RemoveReason = "错扫" }));
+                Func<MellatecResponse> remove = () => host.Post<MellatecResponse>("TransferOfDetailRemove", new { BusinessNo = "C1", RemoveReason = "错扫" });
                 Assert.Equal("已发货或已付款，无权限删除", remove().ErrMsg);
                 TestHost.Execute("INSERT INTO User2Rights (ID, UserID, RightId) VALUES (@p0, 1, 46)", Guid.NewGuid().ToString());
                 Assert.Equal("操作成功;当前是最后一条明细，对应中转单已删除", remove().Message);
@@ -313,7 +313,7 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var card = Card("Z1", 9, statuId: 2);
                 TestHost.Execute("UPDATE AbroadStockOutCardRecords SET StockOutOn = @p0, CarrierContact = 'Dara'", DateTime.Now);
-                var done = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfLocationExecption", TestHost.Signed(host, new { RecordUniqueId = card }));
+                var done = host.Post<MellatecResponse>("TransferOfLocationExecption", new { RecordUniqueId = card });
                 Assert.Null(done.ErrCode);
                 Assert.Equal("3||", TestHost.Scalar("SELECT StatuId || '|' || IFNULL(StockOutOn, '') || '|' || IFNULL(CarrierContact, '') FROM AbroadStockOutCardRecords"));
                 Assert.Equal(1, Convert.ToInt32(TestHost.Scalar("SELECT OperationType FROM TransferOperationLogs")));
@@ -326,7 +326,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host())
             {
                 var card = Card("Z1", 9, statuId: 2);
-                var released = host.Send<MellatecResponse>(HttpMethod.Post, "api/TransferOfRelease", TestHost.Signed(host, new { RecordUniqueId = card, ImageUrlList = new[] { "http://img/1.jpg" } }));
+                var released = host.Post<MellatecResponse>("TransferOfRelease", new { RecordUniqueId = card, ImageUrlList = new[] { "http://img/1.jpg" } });
                 Assert.Null(released.ErrCode);
                 Assert.Equal(3, Convert.ToInt32(TestHost.Scalar("SELECT StatuId FROM AbroadStockOutCardRecords")));
                 Assert.Equal("http://img/1.jpg", TestHost.Scalar("SELECT ImageUrl FROM AbroadTransferReleaseImages WHERE BusinessUniqueId = @p0", card.ToString()));
