@@ -36,24 +36,28 @@ namespace Mellatec
 
         public bool Coded { get; }
 
-        public override string Message
+        private string message;
+
+        /// <summary>
+        /// The coded form's text, looked up once.
+        /// </summary>
+        public override string Message => message ?? (message = Format());
+
+        private string Format()
         {
-            get
+            if (!Coded)
             {
-                if (!Coded)
-                {
-                    return base.Message;
-                }
-                try
-                {
-                    var format = Kernel.GetService<IMessageFormatService>().GetMessageFormats().FirstOrDefault(p => p.Code == ErrorCode);
-                    var text = format?.GetFormat(Language);
-                    return string.IsNullOrEmpty(text) ? ErrorCode : string.Format(text, Args);
-                }
-                catch (Exception)
-                {
-                    return ErrorCode;
-                }
+                return base.Message;
+            }
+            try
+            {
+                var format = Kernel.GetService<IMessageFormatService>().GetMessageFormats().FirstOrDefault(p => p.Code == ErrorCode);
+                var text = format?.GetFormat(Language);
+                return string.IsNullOrEmpty(text) ? ErrorCode : string.Format(text, Args);
+            }
+            catch (Exception)
+            {
+                return ErrorCode;
             }
         }
     }
