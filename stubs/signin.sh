@@ -10,6 +10,7 @@ SESSION="$(cat /proc/sys/kernel/random/uuid)"
 NEW_KEY="$(cat /proc/sys/kernel/random/uuid)"
 NEW_SECRET="$(head -c 16 /dev/urandom | md5sum | cut -d' ' -f1)"
 OUT="$(sqlite3 -batch "$DATABASE" <<SQL
+.timeout 10000
 .parameter set @login '$(printf '%s' "$LOGIN" | sed "s/'/''/g")'
 .parameter set @session '$SESSION'
 .parameter set @key '$NEW_KEY'

@@ -55,12 +55,14 @@ namespace PelbeRex.AdminApi.Tests
         }
 
         [Fact]
-        public void GetWorkWarehousFailsWithoutTheIdentityNoFilterSets()
+        public void GetWorkWarehousListsTheSignedInUsersWarehouses()
         {
             using (var host = Host())
             {
-                var response = host.Send(new HttpRequestMessage(HttpMethod.Get, "api/GetWorkWarehous?" + host.Query));
-                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                var warehouses = host.Get<AdminUserWarehouseResponse>("api/GetWorkWarehous?" + host.Query);
+                Assert.Contains("Phnom Penh", warehouses.WarehouseList.Select(p => p.WarehouseName));
+                var unknown = host.Send(new HttpRequestMessage(HttpMethod.Get, "api/GetWorkWarehous?" + host.Query.Replace(host.Session.ToString(), Guid.NewGuid().ToString())));
+                Assert.Equal(HttpStatusCode.Unauthorized, unknown.StatusCode);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using Mellatec;
 using Mellatec.Api.Response.Admin;
@@ -226,11 +227,16 @@ namespace PelbeRex.AdminApi.Tests
                 var record = DeliveryRecord("L1");
                 Order("P100", 12, record);
                 Order("P101", 13, record);
+                var reminded = DateTime.Today.AddHours(9);
+                TestHost.Execute("UPDATE TransnationalExpressOrders SET RemindCount = 2, LastRemindTime = @p0 WHERE OrderNo = 'P100'", reminded);
                 var detail = host.Get<LoadCarResponse>("api/LoadCar?" + host.Query + "&record_id=" + record);
                 Assert.Equal("L1", detail.SerialNo);
                 Assert.Equal(1, detail.HasOutCount);
                 Assert.Equal(1, detail.WaitOutCount);
                 Assert.Equal(2, detail.OrderList.Count);
+                var order = detail.OrderList.Single(p => p.OrderNo == "P100");
+                Assert.Equal(2, order.RemindCount);
+                Assert.Equal(reminded, order.LastRemindTime);
             }
         }
 

@@ -85,7 +85,9 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var note = host.Post<StockOutCheckInfoModelResponse>("GetStockOutCheckInfo", new { Id = "d0000000-0000-0000-0000-000000000001" });
                 Assert.Equal("SN001", note.OrderNo);
-                Assert.Equal("CB001", note.StockOutCollectBoxesList.Single().CollectSerialNo);
+                var box = note.StockOutCollectBoxesList.Single();
+                Assert.Equal("CB001", box.CollectSerialNo);
+                Assert.Equal(new[] { "Phnom Penh", "Siem Reap" }, new[] { box.WarehouseName, box.TargetWarehouseName });
             }
         }
 
@@ -96,7 +98,10 @@ namespace PelbeRex.AdminApi.Tests
             {
                 var box = host.Post<StockOutCollectBoxesModelResponse>("GetStockOutCollectBoxes", new { Id = "b0000000-0000-0000-0000-000000000001" });
                 Assert.Equal("CB001", box.CollectSerialNo);
-                Assert.Equal("LE001", box.BusinessExpressList.Single().ExpressNo);
+                var parcel = box.BusinessExpressList.Single();
+                Assert.Equal("LE001", parcel.ExpressNo);
+                Assert.Equal(new[] { "KH0001", "Phnom Penh", "Siem Reap", "Sok", "011111111" },
+                    new[] { parcel.CustomerCode, parcel.WarehouseName, parcel.TargetWarehouseName, parcel.ReceiverName, parcel.ReceiverMobile });
             }
         }
 
@@ -191,7 +196,9 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
+                TestHost.Execute("INSERT INTO Express2ContactInfoes (UniqueId, ExpressId, ReceiverName) VALUES ('00000000-0000-0000-0000-0000000000c1', @p0, 'Vanna')", E1);
                 var label = host.Get<ExpressPrintDataRequest>("api/ExpressPrintData?" + host.Query + "&ExpressNo=LE001");
+                Assert.Equal("Vanna", label.ReceiverName);
                 Assert.Equal("Siem Reap", label.TargetWarehouseName);
                 Assert.Equal(2, label.PackageCount);
                 Assert.Equal(new[] { "LE001-1", "LE001-2" }, label.SplitNoList);

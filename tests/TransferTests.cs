@@ -6,6 +6,7 @@ using Mellatec.Api;
 using Mellatec.Api.Eto;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Api.Response.Admin.Transfer;
+using Mellatec.Data.SqlClient;
 using Newtonsoft.Json;
 using RabbitMQ.Client;
 using Xunit;
@@ -287,6 +288,15 @@ namespace PelbeRex.AdminApi.Tests
                 var eto = JsonConvert.DeserializeObject<CreateFeeServiceEto>(Encoding.UTF8.GetString(message.Body.ToArray()));
                 Assert.Equal(serialNo, eto.StatusNodeValue.ValueString);
                 Assert.Equal("后台APP扫描入库", eto.SourceType);
+            }
+        }
+
+        [Fact]
+        public void TransferAndDeliveryCardsDrawTheirSerialNumbersFromOneCounter()
+        {
+            using (new TestHost())
+            {
+                Assert.NotEqual(DB.GetSequenceNo<string>("AbroadStockOutCardRecords", "ZhuanSerialNo"), DB.GetSequenceNo<string>("AbroadStockOutCardRecords", "SerialNo"));
             }
         }
 

@@ -5,10 +5,12 @@ using PelbeRex.AdminApi.Core;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Security;
 using Mellatec.Web.Http;
+using Mellatec.Web.Http.Filters;
 
 namespace PelbeRex.AdminApi.Server.Controllers
 {
     [Obsolete("暂时没用，先保留")]
+    [WebApiAuthFilter]
     public class GetWorkWarehousController : MellatecApiController
     {
         public AdminUserWarehouseResponse Get()

@@ -85,7 +85,7 @@ namespace PelbeRex.Wms.Services
                     throw new MellatecException("该ExpressNo单号不存在,请联系总部。");
                 }
                 var customer = dc.Customers.FirstOrDefault(p => p.CustomerId == express.CustomerId);
-                var contact = dc.Express2ContactInfoes.FirstOrDefault(p => p.ExpressId == express.ExpressId) ?? new Express2ContactInfoes();
+                var contact = dc.Database.SqlQuery<Express2ContactInfoes>("SELECT * FROM Express2ContactInfoes WHERE ExpressId = @p0 ORDER BY rowid DESC LIMIT 1", express.ExpressId).FirstOrDefault() ?? new Express2ContactInfoes();
                 var extend = dc.BusinessExpressExtends.FirstOrDefault(p => p.ExpressId == express.ExpressId);
                 using (var passport = new PassportEntities())
                 {

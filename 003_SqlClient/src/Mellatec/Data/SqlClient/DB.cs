@@ -80,12 +80,13 @@ namespace Mellatec.Data.SqlClient
         }
 
         /// <summary>
-        /// The next number of a table's column, unique and increasing: the date and a counter.
+        /// The next number of a table's column, unique and increasing: the date and a counter, one
+        /// counter per table whichever column name the caller gives.
         /// </summary>
         public static T GetSequenceNo<T>(string table, string column, DataBase db = DataBase.Erp)
         {
             var set = Run("INSERT INTO SequenceNumbers (Name, Value) VALUES (@Name, 1) ON CONFLICT(Name) DO UPDATE SET Value = Value + 1; SELECT Value FROM SequenceNumbers WHERE Name = @Name;",
-                new[] { new SqlParameter("@Name", table + "." + column) });
+                new[] { new SqlParameter("@Name", table) });
             var value = DateTime.Now.ToString("yyyyMMdd") + Convert.ToInt64(set.Tables[0].Rows[0][0]).ToString("D6");
             return (T)Convert.ChangeType(value, typeof(T));
         }
