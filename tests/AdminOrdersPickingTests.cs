@@ -106,6 +106,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host())
             {
+                Assert.Equal("403", host.PostUnsigned<ReleaseCargoResponse>("ReleaseCargo", new { OrderNo = "Q005", ImgUrlList = new[] { "q005.jpg" } }).ErrCode);
                 Assert.Null(host.Post<ReleaseCargoResponse>("ReleaseCargo", new { OrderNo = "Q005", ImgUrlList = new[] { "q005-door.jpg", "https://img.example/q005.jpg" } }).ErrCode);
                 Assert.Equal(13, Convert.ToInt32(Statu("Q005")));
                 Assert.Equal("https://img.example/q005.jpg", TestHost.Scalar("SELECT MAX(ImageUrl) FROM TransnationalExpressOrder2ImgageInfos WHERE TypeId = 8"));

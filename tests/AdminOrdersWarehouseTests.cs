@@ -93,6 +93,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host(AdminModuleEnum.我的集包袋))
             {
+                Assert.Equal("403", host.Get<User2CollectBoxResponse>("api/User2CollectBox?" + host.Query.Replace("sign=", "sign=0") + "&boxserialno=B010").ErrCode);
                 Assert.Equal(1, host.Get<User2CollectBoxResponse>("api/User2CollectBox?" + host.Query + "&boxserialno=B010").TipCode);
                 Assert.Equal(DBNull.Value, TestHost.Scalar("SELECT AuditedById FROM StockOutBoxes WHERE BoxSerialNo = 'B010'"));
                 Assert.Equal(1L, TestHost.Scalar("SELECT ModifiedById FROM StockOutBoxes WHERE BoxSerialNo = 'B010'"));
@@ -146,6 +147,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host(AdminModuleEnum.包裹签收))
             {
                 var items = new[] { new { PackageItemId = "5e000000-0000-0000-0000-000000000001", Quantity = 2 }, new { PackageItemId = "5e000000-0000-0000-0000-000000000002", Quantity = 0 } };
+                Assert.Equal("403", host.PostUnsigned<SignWaitPackageResponse>("WaitPackageList", new { ExpressNo = "SP001", ItemList = items }).ErrCode);
                 var signed = host.Post<SignWaitPackageResponse>("WaitPackageList", new { ExpressNo = "SP001", ItemList = items });
                 Assert.Null(signed.ErrCode);
                 Assert.Equal("Rice cooker|2", TestHost.Scalar("SELECT group_concat(ItemName || '|' || PackageCount) FROM ExpressPackageItems"));

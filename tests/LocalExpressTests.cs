@@ -341,6 +341,7 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host())
             {
                 TestHost.Execute("UPDATE BusinessExpresses SET PickupCode = '123456' WHERE ExpressNo = 'LE003'");
+                Assert.Equal("403", host.PostUnsigned<OperResultValueResponse>("ExpressDelivery", new { ExpressNo = "LE003", WarehouseId = 2, VerificationCode = "123456", VerificationType = 1 }).ErrCode);
                 var result = host.Post<OperResultValueResponse>("ExpressDelivery", new { ExpressNo = "LE003", WarehouseId = 2, VerificationCode = "123456", VerificationType = 1 });
                 Assert.Equal(20, result.ExpressStatuId);
                 Assert.Equal(20, Convert.ToInt32(Column("ExpressStatuId", "LE003")));

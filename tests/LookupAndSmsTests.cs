@@ -88,10 +88,12 @@ namespace PelbeRex.AdminApi.Tests
         [Fact]
         public void SmsStoresEachMessage()
         {
-            using (var host = new TestHost())
+            using (var host = new TestHost().SignIn())
             {
                 var infos = new List<object> { new { SendNumber = "10086", SendDate = new DateTime(2026, 3, 1), Content = "first" } };
-                var response = host.Send<SmsResponse>(HttpMethod.Post, "api/Sms", new { Infos = infos, SendNumber = "10010", SendDate = new DateTime(2026, 3, 2), Content = "second", UserId = 7 });
+                Assert.Equal("401", host.Send<SmsResponse>(HttpMethod.Post, "api/Sms", new { Infos = infos, UserId = 7 }).ErrCode);
+                Assert.Equal("403", host.PostUnsigned<SmsResponse>("Sms", new { Infos = infos, UserId = 7 }).ErrCode);
+                var response = host.Post<SmsResponse>("Sms", new { Infos = infos, SendNumber = "10010", SendDate = new DateTime(2026, 3, 2), Content = "second", UserId = 7 });
                 Assert.True(response.Success);
                 Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM SmsRecords WHERE UserId = 7 AND SendNumber IN ('10086', '10010')"));
             }
@@ -114,9 +116,11 @@ namespace PelbeRex.AdminApi.Tests
         [Fact]
         public void ImportSmsStoresTheCardCheckMessage()
         {
-            using (var host = new TestHost())
+            using (var host = new TestHost().SignIn())
             {
-                var response = host.Send<ImportSmsResponse>(HttpMethod.Post, "api/ImportSms", new { ICCID = "8986001", IMSI = "460001", Content = "check", SendNumber = "10086", SendDate = new DateTime(2026, 3, 1), SCode = "S1" });
+                Assert.Equal("401", host.Send<ImportSmsResponse>(HttpMethod.Post, "api/ImportSms", new { ICCID = "8986001", Content = "forged", SCode = "S1" }).ErrCode);
+                Assert.Equal("403", host.PostUnsigned<ImportSmsResponse>("ImportSms", new { ICCID = "8986001", Content = "forged", SCode = "S1" }).ErrCode);
+                var response = host.Post<ImportSmsResponse>("ImportSms", new { ICCID = "8986001", IMSI = "460001", Content = "check", SendNumber = "10086", SendDate = new DateTime(2026, 3, 1), SCode = "S1" });
                 Assert.True(response.Success);
                 Assert.Equal("check", TestHost.Scalar("SELECT Content FROM SmsRecords WHERE ICCID = '8986001' AND SCode = 'S1'"));
             }
@@ -125,11 +129,13 @@ namespace PelbeRex.AdminApi.Tests
         [Fact]
         public void ImportDevInfoRegistersAndUpdatesTheDevice()
         {
-            using (var host = new TestHost())
+            using (var host = new TestHost().SignIn())
             {
-                host.Send<ImportDevInfoResponse>(HttpMethod.Post, "api/ImportDevInfo", new { ICCID = "8986001", IMSI = "460001", SCode = "S1", SIMNum = "13800" });
-                var response = host.Send<ImportDevInfoResponse>(HttpMethod.Post, "api/ImportDevInfo", new { ICCID = "8986001", IMSI = "460002", SCode = "S2", SIMNum = "13900" });
+                host.Post<ImportDevInfoResponse>("ImportDevInfo", new { ICCID = "8986001", IMSI = "460001", SCode = "S1", SIMNum = "13800" });
+                var response = host.Post<ImportDevInfoResponse>("ImportDevInfo", new { ICCID = "8986001", IMSI = "460002", SCode = "S2", SIMNum = "13900" });
                 Assert.True(response.Success);
+                Assert.Equal("401", host.Send<ImportDevInfoResponse>(HttpMethod.Post, "api/ImportDevInfo", new { ICCID = "8986001", IMSI = "1", SCode = "S3", SIMNum = "1" }).ErrCode);
+                Assert.Equal("403", host.PostUnsigned<ImportDevInfoResponse>("ImportDevInfo", new { ICCID = "8986001", IMSI = "1", SCode = "S3", SIMNum = "1" }).ErrCode);
                 Assert.Equal("460002 S2 13900", TestHost.Scalar("SELECT IMSI || ' ' || SCode || ' ' || SIMNum FROM SmsDevInfos WHERE ICCID = '8986001'"));
             }
         }

@@ -118,6 +118,16 @@ namespace PelbeRex.AdminApi.Tests
             return Send<T>(HttpMethod.Post, "api/" + controller, Signed(this, fields));
         }
 
+        /// <summary>
+        /// A POST of the given fields for the host's session, without a sign.
+        /// </summary>
+        public T PostUnsigned<T>(string controller, object fields)
+        {
+            var body = (Newtonsoft.Json.Linq.JObject)Signed(this, fields);
+            body.Remove("Sign");
+            return Send<T>(HttpMethod.Post, "api/" + controller, body);
+        }
+
         public T Send<T>(HttpMethod method, string url, object body)
         {
             var message = new HttpRequestMessage(method, url)

@@ -51,7 +51,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
             }
             search += CommDataDealResult.SearchSplicingForSting("MQ2", warehouseId.ToString(), 1);
             search += CommDataDealResult.SearchSplicingForSting("AQ8", warehouseTypeId.ToString(), 0);
-            return localExpress.GetExpressList(model.PageSize.ToString(), model.PageIndex.ToString(), search, "", model.Language.ToString());
+            return localExpress.GetExpressList(model.PageSize.ToString(), model.PageIndex.ToString(), search, "", model.Language);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Web.Http;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Web.Http;
+using Mellatec.Web.Http.Filters;
 using PelbeRex.AdminApi.Core;
 using Mellatec.Portal.ApiClient.Helpers;
 
@@ -10,6 +11,7 @@ using System.Transactions;
 
 namespace PelbeRex.AdminApi.Server.Controllers
 {
+    [WebApiAuthFilter]
     public class ImportDevInfoController : MellatecApiController
     {
         /// <summary>
@@ -21,6 +23,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
+                SignUtils<ImportDevInfoRequest> ss = new SignUtils<ImportDevInfoRequest>(req);
+                ss.VerificationReq(req.Sign);
                 return new SmsManage().ImportDevInfo(req.ICCID, req.IMSI, req.SCode,req.SIMNum);
             }
             catch (Exception ex)

@@ -3,6 +3,7 @@ using System.Web.Http;
 using Mellatec.Api.Request.Admin;
 using Mellatec.Api.Response.Admin;
 using Mellatec.Web.Http;
+using Mellatec.Web.Http.Filters;
 using PelbeRex.AdminApi.Core;
 using Mellatec.Portal.ApiClient.Helpers;
 
@@ -10,6 +11,7 @@ using System.Transactions;
 
 namespace PelbeRex.AdminApi.Server.Controllers
 {
+    [WebApiAuthFilter]
     public class ImportSmsController : MellatecApiController
     {
         /// <summary>
@@ -21,6 +23,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
+                SignUtils<ImportSmsRequest> ss = new SignUtils<ImportSmsRequest>(req);
+                ss.VerificationReq(req.Sign);
                 return new SmsManage().ImportSms(req.ICCID, req.IMSI, req.Content, req.SendNumber, req.SendDate,req.SCode);
             }
             catch (Exception ex)

@@ -22,6 +22,7 @@ namespace PelbeRex.AdminApi.Server.Controllers {
             var isStarted = false;
             try {
                 manage.SettPaisongCache(cacheKey, req.OrderNo, out isStarted);
+                new SignUtils<ReleaseCargoRequest>(req).VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
 
                 long CreatedById = user.Employee.UserId;

@@ -15,6 +15,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
     /// <summary>
     /// 接收短信
     /// </summary>
+    [WebApiAuthFilter]
     public class SmsController : MellatecApiController
     {
         /// <summary>
@@ -26,6 +27,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
+                SignUtils<SmsRequest> ss = new SignUtils<SmsRequest>(req);
+                ss.VerificationReq(req.Sign);
                 SmsManage manage = new SmsManage();
                 return manage.SaveSmsInfo(req.Infos, req.SendNumber, req.SendDate, req.Content, req.UserId);
             }

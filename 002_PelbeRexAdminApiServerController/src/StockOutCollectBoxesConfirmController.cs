@@ -39,7 +39,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 string CreatedByName = identity.DisplayName;
                 LocalExpress localExpress = new LocalExpress();
 
-                string optionValue = OptionValue(req, identity.CustomerId, CreatedByName, "", warehouseTypeId);
+                string optionValue = OptionValue(req, identity.Employee.UserId, CreatedByName, "", warehouseTypeId);
                 Guid? id = null;
                 if (req.Id != Guid.Empty)
                 {

@@ -9,6 +9,7 @@ using System.Web;
 using System.Web.Http;
 using Mellatec.Web.Http.Filters;
 using Mellatec;
+using Mellatec.Api;
 
 namespace PelbeRex.AdminApi.Server.Controllers
 {
@@ -79,6 +80,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
+                var hasRight = new SignUtils<MellatecRequest>(new MellatecRequest { App_Key = app_key, UniqueId = Guid.Parse(uniqueid), Language = language });
+                hasRight.VerificationReq(sign);
                 //拿到用户id
                 var ag = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //获取用户id

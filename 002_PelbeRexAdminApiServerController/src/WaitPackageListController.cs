@@ -86,6 +86,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
+                var hasRight = new SignUtils<WaitPackageSignRequest>(req);
+                hasRight.VerificationReq(req.Sign);
                 //拿到用户id
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //获取用户id
