@@ -156,6 +156,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host(36))
             {
+                Assert.Equal("403", host.PostUnsigned<SignForPackageResponse>("ScanExpressNoSign", new { CompanyId = 7, ExpressNo = "YT200", WarehouseId = 6 }).ErrCode);
                 Assert.Equal(1, host.Post<SignForPackageResponse>("ScanExpressNoSign", new { CompanyId = 7, ExpressNo = "YT200", WarehouseId = 6 }).TipCode);
                 for (var i = 0; i < 50 && (long)TestHost.Scalar("SELECT COUNT(*) FROM PackageSignRecords WHERE ExpressNo = 'YT200'") == 0; i++)
                 {
@@ -170,6 +171,7 @@ namespace PelbeRex.AdminApi.Tests
         {
             using (var host = Host(RightIds.ExpressInquiries))
             {
+                Assert.Equal("403", host.PostUnsigned<SignForPackageResponse>("SignForPackage", new { CompanyId = 8, ExpressNo = "YT100", WarehouseId = 6 }).ErrCode);
                 Assert.Equal(3, host.Post<SignForPackageResponse>("SignForPackage", new { CompanyId = 7, ExpressNo = "YT100", WarehouseId = 6 }).TipCode);
                 Assert.Equal(1, host.Post<SignForPackageResponse>("SignForPackage", new { CompanyId = 8, ExpressNo = "YT100", WarehouseId = 6 }).TipCode);
             }

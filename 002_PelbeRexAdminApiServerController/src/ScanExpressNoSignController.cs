@@ -20,6 +20,8 @@ namespace PelbeRex.AdminApi.Server.Controllers {
         {
             try
             {
+                SignUtils<SignForPackageRequest> ss = new SignUtils<SignForPackageRequest>(req);
+                ss.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //签收： SingForParcelLog
                 long CreatedById = user.Employee.UserId;
