@@ -32,6 +32,11 @@ namespace PelbeRex.AdminApi.Tests
                 Assert.Equal(ok.ComputerID, TestHost.Scalar("SELECT ID FROM User2Computer WHERE IsEnabled = 1"));
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM User2MacAddress WHERE MacAddress = '10.0.0.9'"));
                 Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM User2LoginInfoCollection"));
+                Assert.Equal(0, Convert.ToInt32(TestHost.Scalar("SELECT PasswordErrorTimes FROM Users")));
+
+                host.Send<ToolsLoginResponse>(HttpMethod.Post, "api/ToolLogin", Login("bad"));
+                Assert.Equal(ok.ComputerID, host.Send<ToolsLoginResponse>(HttpMethod.Post, "api/ToolLogin", Login("pw")).ComputerID);
+                Assert.Equal(0, Convert.ToInt32(TestHost.Scalar("SELECT PasswordErrorTimes FROM Users")));
             }
         }
 

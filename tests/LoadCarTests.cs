@@ -102,6 +102,9 @@ namespace PelbeRex.AdminApi.Tests
                 Car(host, "Z3");
                 var all = host.Post<LoadCarOfQueryListResponse>("LoadCarOfQueryList", new { PageSize = 10, PageIndex = 1 });
                 Assert.Equal(2, all.Count);
+                var page = host.Post<LoadCarOfQueryListResponse>("LoadCarOfQueryList", new { PageSize = 1, PageIndex = 1 });
+                Assert.Equal(2, page.Count);
+                Assert.Single(page.DetailsList);
                 var found = Assert.Single(host.Post<LoadCarOfQueryListResponse>("LoadCarOfQueryList", new { TransferNo = "Z2", RouteId = Route.ToString() }).DetailsList);
                 Assert.Equal("金边-暹粒", found.RouteName);
                 Assert.Equal("装车中", found.StatuName);
@@ -132,7 +135,7 @@ namespace PelbeRex.AdminApi.Tests
                 var car = Car(host, "Z1", "Z2");
                 var detail = TestHost.Scalar("SELECT d.UniqueId FROM AbroadTransferLoadCarDetails d JOIN AbroadStockOutCardRecords c ON c.UniqueId = d.BusinessUniqueId WHERE c.SerialNo = 'Z2'");
                 Assert.Equal("操作成功", host.Post<LoadCarOfRemoveResponse>("LoadCarOfRemove", new { RecordUniqueId = detail }).Message);
-                Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadStockOutCardRecords WHERE SerialNo = 'Z2' AND RouteId IS NULL"));
+                Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadStockOutCardRecords WHERE SerialNo = 'Z2' AND RouteId IS NULL AND StatuId = 3"));
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadTransferLoadCarDetails WHERE RecordUniqueId = @p0 AND DeletionStateCode = 0", car));
             }
         }

@@ -199,8 +199,7 @@ namespace PelbeRex.AdminApi.Core
                     var customer = db.CustomersProspectives.FirstOrDefault(x => x.ID == req.ID);
                     if (customer == null)
                     {
-                        // The outer catch wraps this not-found error too, so callers receive
-                        // 500.255.3 with this text in the message.
+                        // The not-found error passes the outer catch with its own code.
                         throw new Mellatec.MellatecException("404.255.6", "要更新的客户不存在");
                     }
 
@@ -226,6 +225,10 @@ namespace PelbeRex.AdminApi.Core
                 
                 return response;
             }
+            catch (Mellatec.MellatecException ex) when (ex.ErrorCode == "404.255.6")
+            {
+                throw;
+            }
             catch (Exception ex)
             {
                 Mellatec.Trace.ServerSide.Instance.Error($"更新潜在客户异常",ex);
@@ -250,8 +253,7 @@ namespace PelbeRex.AdminApi.Core
                     var customer = db.CustomersProspectives.FirstOrDefault(x => x.ID == id);
                     if (customer == null)
                     {
-                        // Wrapped by the outer catch into 500.255.4, like every other error raised
-                        // in this method.
+                        // The not-found error passes the outer catch with its own code.
                         throw new Mellatec.MellatecException("404.255.8", "要删除的客户不存在");
                     }
 
@@ -270,6 +272,10 @@ namespace PelbeRex.AdminApi.Core
                 }
                 
                 return response;
+            }
+            catch (Mellatec.MellatecException ex) when (ex.ErrorCode == "404.255.8")
+            {
+                throw;
             }
             catch (Exception ex)
             {

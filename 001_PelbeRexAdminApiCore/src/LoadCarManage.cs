@@ -63,12 +63,11 @@ namespace PelbeRex.AdminApi.Core
                 new SqlParameter("@UserId",_user.UserId)
             };
             var result = DB.GetDataSet(db, storedProName, pms);
-            // Only the second result set is read, and Count is the size of the page returned, not
-            // the total number of matching records.
+            // The first result set holds the total number of matching records, the second the page.
             var list = result.Tables[1].ToEntityList<LoadCarOfQueryListResponse.DetailList>();
             return new LoadCarOfQueryListResponse
             {
-                Count = list.Count(),
+                Count = Convert.ToInt32(result.Tables[0].Rows[0][0]),
                 DetailsList = list
             };
 
@@ -172,8 +171,9 @@ namespace PelbeRex.AdminApi.Core
                 loadCarMain.CarNumber = dto.CarNumName;
                 loadCarMain.CarrierContact = dto.DriverName;
                 loadCarMain.CarrierMobile = dto.DriverTel;
-                // SendGoodTime is required here in practice: .Value throws if it is null, because
-                // this method does not check it as the dispatch call does.
+                // SendGoodTime is required, as in the dispatch call.
+                if (dto.SendGoodTime == null)
+                    throw new ArgumentNullException("输入参数值不能为空", nameof(dto.SendGoodTime));
                 loadCarMain.DeliveryOn = dto.SendGoodTime.Value;
                 // Only details that are not soft-deleted are copied onto their transfer orders, so
                 // removed or returned orders keep their cleared carrier fields.
@@ -422,8 +422,9 @@ namespace PelbeRex.AdminApi.Core
                 var mainInfo = entities.AbroadStockOutCardRecords.FirstOrDefault(p => p.UniqueId == loadCarDetail.BusinessUniqueId);
                 if (mainInfo != null)
                 {
-                    // The order's carrier fields and route are cleared, but its status is left
-                    // unchanged.
+                    // The order's carrier fields and route are cleared, and it goes back to
+                    // received, as on return, so it can be loaded again.
+                    mainInfo.StatuId = (byte)TransferStatus.Received;
                     mainInfo.CardOrderNo = string.Empty;
                     mainInfo.CarrierContact = string.Empty;
                     mainInfo.CarrierMobile = string.Empty;

@@ -103,6 +103,7 @@ namespace PelbeRex.AdminApi.Core
                     return response;
                 }
 
+                user.PasswordErrorTimes = 0;
                 var computers = db.User2Computer.Where(p => p.UserID == user.UserID).ToList();
                 if (computers.Count == 0)
                 {
