@@ -252,6 +252,16 @@ namespace PelbeRex.AdminApi.Tests
                 var quote = JsonConvert.DeserializeObject<FlashDeliveryStatusNodeEto>(Encoding.UTF8.GetString(channel.BasicGet(queue, true).Body.ToArray()));
                 Assert.Equal("LE002", quote.FlashDeliveryNO);
                 Assert.Equal(2, quote.StatusNodeValue.ProductInfoItemDic["包裹"]);
+
+                // A free flash parcel confirmed in another currency: its tariff is rounded to riel
+                // and booked in riel, and it is stored as paid.
+                TestHost.Execute("UPDATE BusinessExpresses SET SourceId = 2, ExpressStatuId = 4 WHERE ExpressNo = 'LE001'");
+                var free = host.Post<NullResponse>("ExpressConfirm", new { ExpressId = E1, TargetWarehouseId = 2, ExpressTypeId = 1, PayTypeId = 1, CurrencyCode = "KHR", GoodAmount = 1234, BillingMethod = 1, ExpressPackageItemsInput = new[] { new { PackageCount = 1, PackageLength = 50, PackageWidth = 40, PackageHeight = 30, Weight = 3, UnitPrice = 0 } }, Receiver, Sender });
+                Assert.Equal("200", free.ErrCode);
+                Assert.Equal(25m, Convert.ToDecimal(TestHost.Scalar("SELECT Credit FROM PackageItem2FinanceDetails WHERE PackageNo = 'LE001' AND FeeItem = 17")));
+                Assert.Equal("KHR", TestHost.Scalar("SELECT CurrencyCode FROM PackageItem2FinanceDetails WHERE PackageNo = 'LE001' AND FeeItem = 17"));
+                Assert.Equal(6, Convert.ToInt32(Column("ExpressStatuId", "LE001")));
+                Assert.Equal("sys", Column("PayByName", "LE001"));
             }
         }
 

@@ -1005,16 +1005,17 @@ namespace PelbeRex.AdminApi.Core
                             sourceId = PelbeRexNoticeOfPatmentSourceEumns.WCBRBRKZT.Value;
                         }
 
-                        transportPackageFee = service.GetTransportPackageFeeAmount(dc, sourceId, express.GoodAmount.Value, express.CurrencyCode);
+                        transportPackageFee = service.GetTransportPackageFeeAmount(dc, sourceId, express.GoodAmount.Value, req.CurrencyCode);
                         var express2FinanceDetails = dc.PackageItem2FinanceDetails.FirstOrDefault(p => p.FeeItem == 17 && p.PackageId == express.ExpressId);
                         if (express2FinanceDetails != null)
                         {
                             express2FinanceDetails.GoodAmount = express.GoodAmount;
                             express2FinanceDetails.Credit = transportPackageFee;
+                            express2FinanceDetails.CurrencyCode = req.CurrencyCode;
                         }
                         else
                         {
-                            service.CreatePackageItem2FinanceDetails(dc, express.ExpressId, express.ExpressNo, (byte)FeeItem.Tariff, express.GoodAmount, transportPackageFee, express.CurrencyCode);
+                            service.CreatePackageItem2FinanceDetails(dc, express.ExpressId, express.ExpressNo, (byte)FeeItem.Tariff, express.GoodAmount, transportPackageFee, req.CurrencyCode);
                         }
                         // Each fee key is added to feeDictionary at most once per call.
                         // Dictionary.Add would throw on a second add of the same key.
@@ -2615,6 +2616,7 @@ namespace PelbeRex.AdminApi.Core
             }
             catch (Exception)
             {
+                throw;
             }
             return ds;
         }
