@@ -31,6 +31,9 @@ namespace PelbeRex.AdminApi.Tests
                 Assert.Equal("Phnom Penh", abroad.WarehouseList.Single().WarehouseName);
                 var native = host.Get<AdminUserWarehouseResponse>("api/User2Warehouse?" + host.Query + "&Type_Id=1");
                 Assert.Equal(new Guid("57000000-0000-0000-0000-000000000001"), native.WarehouseList.Single().UniqueId);
+                TestHost.Execute("INSERT INTO Warehouses (WarehouseId, WarehouseName, WarehouseTypeId, IsAbroad) VALUES (5, 'Siem Reap', 2, 1); INSERT INTO User2Warehouses (UserId, WarehouseId) VALUES (1, 5)");
+                var unreadable = host.Get<AdminUserWarehouseResponse>("api/User2Warehouse?" + host.Query + "&Type_Id=2");
+                Assert.Equal("500", unreadable.ErrCode);
             }
         }
 
@@ -109,6 +112,8 @@ namespace PelbeRex.AdminApi.Tests
                 Assert.Equal("该箱子已经集包，请勿重复集包", collected.ErrMsg);
                 Assert.Equal("该箱子还未确认尺寸，请勿集包", Scan(host, "B003").ErrMsg);
                 Assert.Equal("目标仓储不一致，当前箱子不能一起集包", Scan(host, "B004").ErrMsg);
+                TestHost.Execute("UPDATE StockOutBoxes SET VipCode = 'VIP0001-01' WHERE BoxSerialNo = 'B010'");
+                Assert.Equal("vip客户的货只能单独集包", Scan(host, "B001").ErrMsg);
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutBoxes WHERE AuditedById IS NOT NULL"));
             }
         }

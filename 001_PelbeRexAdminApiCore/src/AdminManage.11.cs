@@ -275,10 +275,12 @@ namespace PelbeRex.AdminApi.Core
                     if (imgUrlList.Count() > 0)
                     {
                         var t = new AliYunBasicOssUploadFile(Mellatec.Api.Enums.CatalogType.TransnationalOrderPics);
+                        var imgCount = 0;
                         foreach (var img in imgUrlList)
                         {
                             // Each photo is converted on its own. One that fails to resolve is
-                            // skipped, and the others are still attached with image type 8.
+                            // skipped, and the others are still attached with image type 8; when
+                            // none resolves, error 111 is raised as for an empty list.
                             try
                             {
                                 var imgUrl = t.GetOssUrl(img);
@@ -288,10 +290,15 @@ namespace PelbeRex.AdminApi.Core
                                 orderImg.TransnationaUniquelId = expressOrder.UniqueId;
                                 orderImg.ImageUrl = imgUrl;
                                 context.TransnationalExpressOrder2ImgageInfos.AddObject(orderImg);
+                                imgCount++;
                             }
                             catch (Exception e)
                             {
                             }
+                        }
+                        if (imgCount == 0)
+                        {
+                            throw new MellatecException(300, 255, 111, language);
                         }
                     }
                     // This is queued on the same context before SaveChanges, so it is persisted
@@ -440,8 +447,8 @@ namespace PelbeRex.AdminApi.Core
             try
             {
                 List<Mellatec.Api.Domain.Admin.WaitTransnationalOrder> waitTransnationalOrderList = new List<Mellatec.Api.Domain.Admin.WaitTransnationalOrder>();
-                // page_index must be numeric. If parsing fails, the empty catch below returns the
-                // response with nothing filled in.
+                // page_index must be numeric. If parsing fails, the catch below returns an error
+                // response.
                 int indexPage = int.Parse(page_index);
                 System.Data.SqlClient.SqlParameter[] paras = new System.Data.SqlClient.SqlParameter[]
                 {
@@ -479,12 +486,12 @@ namespace PelbeRex.AdminApi.Core
                     response.WaitTransnationalOrderList = waitTransnationalOrderList;
                 }
                 // The second result table must hold the total count row. Without it, the catch
-                // returns whatever list was already set.
+                // returns an error response.
                 response.TotalCount = int.Parse(ds.Tables[1].Rows[0][0].ToString());
             }
             catch (Exception ex)
             {
-
+                return ex.FollowException<Response.Admin.GetWaitTransnationalOrderListResponse>();
             }
             return response;
         }

@@ -493,10 +493,11 @@ namespace PelbeRex.AdminApi.Core
                     new SqlParameter("@StartDate", startDate),
                     new SqlParameter("@EndDate", endDate),
                     new SqlParameter("@UserId",user_id),
+                    new SqlParameter("@StatuId", statu_id),
               };
 
-                // Reuses the loading record procedure without a warehouse parameter and with the
-                // caller's id always set; statu_id is not passed.
+                // Reuses the loading record procedure without a warehouse parameter, with the
+                // caller's id always set and filtered by statu_id.
                 var stocklist = DB.GetDataSet(DB.DataBase.GxWDB, "dbo.GetAbroadStockOutCardRecordList", param);
                 response.Count = Convert.ToInt32(stocklist.Tables[1].Rows[0][0]);
 

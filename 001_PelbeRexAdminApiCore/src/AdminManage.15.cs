@@ -184,6 +184,7 @@ namespace PelbeRex.AdminApi.Core
                             }
                             catch
                             {
+                                throw;
                             }
                         }
                     }
@@ -314,6 +315,10 @@ namespace PelbeRex.AdminApi.Core
                                     throw new Exception("只有同一个vip的货才能集包在一起");
                                 }
                             }
+                            else if (!string.IsNullOrEmpty(stockBo.VipCode))
+                            {
+                                throw new Exception("vip客户的货只能单独集包");
+                            }
                         }
 
                         box.AuditedById = userId;
@@ -326,6 +331,7 @@ namespace PelbeRex.AdminApi.Core
                     }
                     else
                     {
+                        noBox = true;
                         throw new Exception("未找到箱子信息");
                     }
                 }

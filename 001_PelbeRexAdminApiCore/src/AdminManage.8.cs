@@ -125,11 +125,12 @@ namespace PelbeRex.AdminApi.Core
                 }
                 checkInfoListResponse.StockOutCheckInfoList = checkInfoList1;
                 // TotalCount comes from table 0 and rows from table 1. An exception returns an
-                // empty or partial response with no error.
+                // error response.
                 checkInfoListResponse.TotalCount = int.Parse(dataSet.Tables[0].Rows[0]["TotalCount"].ToString());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                return ApiUtils.FollowException<StockOutCheckInfoListResponse>(ex);
             }
             return checkInfoListResponse;
         }
@@ -332,18 +333,19 @@ namespace PelbeRex.AdminApi.Core
 
                 boxListResponse.TransportBoxList = transportBoxList;
                 // Table 0 holds the total row count and table 1 the page rows. Any failure is
-                // swallowed, and a partly filled response is returned.
+                // returned as an error response.
                 boxListResponse.Count = int.Parse(dataSet.Tables[0].Rows[0]["TotalCount"].ToString());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                return ApiUtils.FollowException<BoxListResponse>(ex);
             }
             return boxListResponse;
         }
 
         /// <summary>
-        /// Sends the pickup verification code for an overseas box by email and in-site notice, then
-        /// saves the code. An unknown uniqueId does nothing and returns an empty success response.
+        /// Saves the pickup verification code for an overseas box, then sends it by email and
+        /// in-site notice. An unknown uniqueId does nothing and returns an empty success response.
         /// </summary>
         public SendVerifyCodeResponse SendVerifyCode(Guid uniqueId, string language)
         {
@@ -434,8 +436,12 @@ namespace PelbeRex.AdminApi.Core
                                 }
                                 break;
                         }
-                        // A mail failure is logged and swallowed, so the in-site notice and the
-                        // save still go ahead.
+                        // The code and status are saved before the mail and in-site notice go out,
+                        // so the customer is only told a code that is stored.
+                        if (context.SaveChanges() <= 0)
+                            throw new MellatecException(300, 255, 136, language, Array.Empty<object>());
+                        // A mail failure is logged and swallowed, so the in-site notice still goes
+                        // ahead.
                         try
                         {
                             // Email goes only to customers whose FrontWebsiteId is in list1 and
@@ -469,11 +475,6 @@ namespace PelbeRex.AdminApi.Core
                         {
                             Mellatec.Trace.ServerSide.Instance.Fatal("海外箱子发送提货码，站内信通知失败", ex);
                         }
-                        // Mail and in-site notice go out before this save. If the save fails the
-                        // customer has already been told the code, but the stored code and status
-                        // are not updated.
-                        if (context.SaveChanges() <= 0)
-                            throw new MellatecException(300, 255, 136, language, Array.Empty<object>());
                     }
                 }
             }
@@ -539,8 +540,9 @@ namespace PelbeRex.AdminApi.Core
                     operationListResponse.OperationRecordList = operationRecordList.Skip<OperationRecord>((pageIndex - 1) * pageSize).Take<OperationRecord>(pageSize).ToList<OperationRecord>();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                return ApiUtils.FollowException<OperationListResponse>(ex);
             }
             return operationListResponse;
         }
@@ -560,7 +562,7 @@ namespace PelbeRex.AdminApi.Core
                 {
                     IPHostEntry hostEntry = Dns.GetHostEntry(Dns.GetHostName());
                     // Takes the first IPv4 address of this server, not of the client. A host with
-                    // no IPv4 address throws here, and the catch silently drops the record.
+                    // no IPv4 address throws here, and the caller gets the error.
                     string ipv4Address = hostEntry.AddressList.FirstOrDefault<IPAddress>(o => o.AddressFamily.ToString() == "InterNetwork").ToString();
                     LogisticsOperationRecord operationRecord = new LogisticsOperationRecord()
                     {
@@ -578,8 +580,9 @@ namespace PelbeRex.AdminApi.Core
                     context.SaveChanges();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                return ApiUtils.FollowException<CreateOperationResponse>(ex);
             }
             return operationResponse;
         }
@@ -606,8 +609,9 @@ namespace PelbeRex.AdminApi.Core
                     getStatusResponse.StatusList = list;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                return ApiUtils.FollowException<GetStatusResponse>(ex);
             }
             return getStatusResponse;
         }

@@ -230,9 +230,9 @@ namespace PelbeRex.AdminApi.Core
             }
             catch (Exception ex)
             {
-                // The failure is only logged, so the caller gets the response as built so far,
-                // usually with no list, instead of an exception.
+                // The failure is logged and passed on, so the caller reports it as an error.
                 ServerSide.Instance.Info(string.Format(" 获取用户仓库异常，失败原因：{0}", ex.Message));
+                throw;
             }
             return response;
         }

@@ -1,12 +1,14 @@
 -- Delivery loading records (card types 1 by order, 2 by picking hand-over) of warehouse
 -- @WarehouseId (NULL: all) created by @UserId (NULL: anyone) between the days @StartDate and
--- @EndDate (ISO; empty: open), newest first. T0: the page (@PageIndex from 1), T1: the total.
+-- @EndDate (ISO; empty: open), in status @StatuId (NULL: any), newest first. T0: the page
+-- (@PageIndex from 1), T1: the total.
 CREATE TEMP TABLE Found AS
 SELECT c.UniqueId AS Id
 FROM AbroadStockOutCardRecords c
 WHERE c.CardTypeId IN (1, 2)
   AND (@WarehouseId IS NULL OR c.WarehouseId = @WarehouseId)
   AND (@UserId IS NULL OR c.CreatedById = @UserId)
+  AND (@StatuId IS NULL OR c.StatuId = @StatuId)
   AND (IFNULL(@StartDate, '') = '' OR date(c.CreatedOn) >= date(@StartDate))
   AND (IFNULL(@EndDate, '') = '' OR date(c.CreatedOn) <= date(@EndDate));
 
