@@ -215,6 +215,14 @@ namespace PelbeRex.AdminApi.Core
                             {
                                 CheckVipCollect(erpContext, collect.UniqueId, isVipWarehouse);
                             }
+                            // Duplicate check for printed boxes: any link with TypeId 2 for this
+                            // printed box blocks a second load.
+                            var printCard = erpContext.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => p.CollectUniqueId == printBox.UniqueId && p.TypeId == (byte)StockOutCollectTypeEnum.WuLiuPrintBox);
+                            if (printCard != null)
+                            {
+                                haved = true;
+                                throw new Exception("该物流件已装车,请勿重复装车");
+                            }
                             var collect2AbroadCardRecord = new StockOutCollect2AbroadCardRecords()
                             {
                                 UniqueId = Guid.NewGuid(),

@@ -26,7 +26,7 @@ namespace PelbeRex.AdminApi.Core
         private void UpdateApplyOrderStockByNew(ErpEntities db, List<long> ids, int wareId, long userId, string userName, string language)
         {
             // Adds each box's quantities to warehouse stock and writes an outbound notice with one
-            // record line per item. Every failure is caught and logged here, never rethrown.
+            // record line per item. Every failure is logged here and rethrown to the caller.
             try
             {
                 // An empty list does nothing and saves nothing.
@@ -137,7 +137,8 @@ namespace PelbeRex.AdminApi.Core
                                                 outStock.IsNormal = true;
                                                 db.OutOfStorageRecords.AddObject(outStock);
                                                 //更新库存
-                                                var stock = db.ProductStocks.FirstOrDefault(p => p.WarehouseId == wareId && p.ProductUniqueId == appItem.ProductUniqueId && (appItem.SkuID != null ? p.SkuID == appItem.SkuID.Value : p.SkuID == null));
+                                                var stock = db.ProductStocks.FirstOrDefault(p => p.WarehouseId == wareId && p.ProductUniqueId == appItem.ProductUniqueId && (appItem.SkuID != null ? p.SkuID == appItem.SkuID.Value : p.SkuID == null))
+                                                    ?? db.Set<ProductStock>().Local.FirstOrDefault(p => p.WarehouseId == wareId && p.ProductUniqueId == appItem.ProductUniqueId && p.SkuID == appItem.SkuID);
                                                 if (stock != null)
                                                 {
                                                     //更新采购价格及运费
@@ -267,15 +268,15 @@ namespace PelbeRex.AdminApi.Core
                                     outStock.ModifiedById = userId;
                                     outStock.ModifiedByName = userName;
                                     outStock.DeletionStateCode = (byte)EnumSoftStatus.SoftEnabled;
-                                    // Here the item reference takes the copied record's own ID.
-                                    // The first branch uses the stocking order item ID instead.
-                                    outStock.StockingOrderItemId = record.ID;
+                                    // The item reference is carried over from the copied record.
+                                    outStock.StockingOrderItemId = record.StockingOrderItemId;
                                     outStock.Price = record.Price;
                                     outStock.FreightCost = record.FreightCost;
                                     outStock.IsNormal = true;
                                     db.OutOfStorageRecords.AddObject(outStock);
                                     //更新库存
-                                    var stock = db.ProductStocks.FirstOrDefault(p => p.WarehouseId == wareId && p.ProductUniqueId == record.ProductUniqueId && (record.SkuID != null ? p.SkuID == record.SkuID.Value : p.SkuID == null));
+                                    var stock = db.ProductStocks.FirstOrDefault(p => p.WarehouseId == wareId && p.ProductUniqueId == record.ProductUniqueId && (record.SkuID != null ? p.SkuID == record.SkuID.Value : p.SkuID == null))
+                                        ?? db.Set<ProductStock>().Local.FirstOrDefault(p => p.WarehouseId == wareId && p.ProductUniqueId == record.ProductUniqueId && p.SkuID == record.SkuID);
                                     if (stock != null)
                                     {
                                         //更新采购价格及运费
@@ -332,9 +333,10 @@ namespace PelbeRex.AdminApi.Core
             }
             catch (Exception ex)
             {
-                // Only the message is logged. The caller gets no exception or result, so a failed
-                // batch cannot be told apart from a successful one.
+                // The message is logged and the exception passed on, so the caller sees a failed
+                // batch.
                 Mellatec.Trace.ServerSide.Instance.Info(string.Format("更新库存明细失败,失败原因：{0}", ex.Message));
+                throw;
             }
         }
 

@@ -98,8 +98,10 @@ namespace PelbeRex.AdminApi.Core
                 response.TotalCount = int.Parse(ds.Tables[1].Rows[0]["TotalCount"].ToString());
 
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                return Mellatec.Portal.ApiClient.Helpers.ApiUtils.FollowException<AdminAbroadReceiveRecordListResponse>(ex);
+            }
             response.AdminAbroadReceiveRecordList = list;
             return response;
         }

@@ -190,10 +190,12 @@ namespace PelbeRex.AdminApi.Core
                                 }
                                 else
                                 {
-                                    // This match is on CollectUniqueId alone, so it can pick up
-                                    // the row the parent-with-children step has just reused. In
-                                    // that case no extra row is created for the collect box.
-                                    var defaultWhRecord = a.StockOutCollect2ReceiveRecords.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId);
+                                    // This match is on CollectUniqueId alone, in the database and
+                                    // among the rows not yet saved, so it picks up the row the
+                                    // parent-with-children step has just reused or added. In that
+                                    // case no extra row is created for the collect box.
+                                    var defaultWhRecord = a.StockOutCollect2ReceiveRecords.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId)
+                                        ?? a.Set<StockOutCollect2ReceiveRecords>().Local.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId);
                                     if (defaultWhRecord != null)
                                     {
                                         defaultWhRecord.RecordId = record.RecordId;
@@ -386,7 +388,8 @@ namespace PelbeRex.AdminApi.Core
                                 }
                                 else
                                 {
-                                    var defaultWhRecord = a.StockOutCollect2ReceiveRecords.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId);
+                                    var defaultWhRecord = a.StockOutCollect2ReceiveRecords.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId)
+                                        ?? a.Set<StockOutCollect2ReceiveRecords>().Local.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId);
                                     if (defaultWhRecord != null)
                                     {
                                         defaultWhRecord.RecordId = record.RecordId;

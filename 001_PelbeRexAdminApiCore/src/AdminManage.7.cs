@@ -296,6 +296,11 @@ namespace PelbeRex.AdminApi.Core
                             ckboxWeigth = entity.TotalWeight.Value;
                         }
                         stockOutCheck.TotalWeight = stockOutCheck.TotalWeight == null ? ckboxWeigth : stockOutCheck.TotalWeight.Value + ckboxWeigth;
+                        // The parcel leaves the old shipment, so its count, volume and weight come
+                        // off there. A move onto the same shipment leaves the totals as they were.
+                        oldStock.TotalPcs = oldStock.TotalPcs - 1;
+                        oldStock.TotalVolume = oldStock.TotalVolume - ckboxVolume;
+                        oldStock.TotalWeight = oldStock.TotalWeight - ckboxWeigth;
 
 
                         var StockOutBoxes = ctx.StockOutBoxes.Where(p => p.CollectUniqueId == entity.UniqueId && p.DeletionStateCode == 0).ToList();
@@ -307,12 +312,12 @@ namespace PelbeRex.AdminApi.Core
                             {
                                 foreach (var item in subCollects)
                                 {
-                                    // For each sub-parcel, only the first linked receive record is
+                                    // For each sub-parcel, every linked receive record is
                                     // repointed.
-                                    var receivesByCollects = ctx.StockOutCollect2ReceiveRecords.Where(p => p.CollectUniqueId == item.UniqueId).FirstOrDefault();
-                                    if (receivesByCollects != null)
+                                    var receivesByCollects = ctx.StockOutCollect2ReceiveRecords.Where(p => p.CollectUniqueId == item.UniqueId).ToList();
+                                    foreach (var receive in receivesByCollects)
                                     {
-                                        receivesByCollects.CTWOrderNo = stockOutCheck.OrderNo;
+                                        receive.CTWOrderNo = stockOutCheck.OrderNo;
                                     }
                                     // In a move, sub-parcels are relinked but their
                                     // InStockStatusId is left unchanged. Only the parent parcel is
