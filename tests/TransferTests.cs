@@ -92,6 +92,11 @@ namespace PelbeRex.AdminApi.Tests
                 Assert.Null(scanned.ErrCode);
                 Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutCollect2AbroadCardRecords WHERE RecordId = @p0 AND CollectUniqueId = @p1", card, box));
                 Assert.Equal(1, Convert.ToInt32(TestHost.Scalar("SELECT StatusEnumValue FROM TransferSignRecords")));
+                var loose = Guid.NewGuid();
+                TestHost.Execute("INSERT INTO StockOutBoxes (BoxId, UniqueId, BoxSerialNo, WarehouseId) VALUES (1, @p0, 'B1', 9)", loose);
+                TestHost.Execute("INSERT INTO TransferSignRecords (UniqueId, SignWarehouseId, TargetWarehouseId, BusinessOrderNo, BusinessUniqueId, BusinessEnumValue, StatusEnumValue, CarTypeEnumValue, CreatedOn, CreatedById) VALUES (@p0, 6, 9, 'B1', @p1, 3, 0, 5, @p2, 1)", Guid.NewGuid(), loose, DateTime.Now);
+                Assert.Null(host.Post<MellatecResponse>("TransferOfMoveWarehouse", new { TransferType = 5, BusinessNo = "B1", RecordUniqueId = card }).ErrCode);
+                Assert.Equal(1L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutCollect2AbroadCardRecords WHERE RecordId = @p0 AND CollectUniqueId = @p1", card, loose));
             }
         }
 
@@ -109,6 +114,14 @@ namespace PelbeRex.AdminApi.Tests
                 Assert.Equal("目标仓不一致，无法操作", scan(new { TransferType = 5, BusinessNo = "C2", RecordUniqueId = card }).ErrMsg);
                 Assert.Equal("100.245.23", scan(new { TransferType = 5, BusinessNo = "NONE", RecordUniqueId = card }).ErrCode);
                 Assert.Equal("请选择正确的中转类型", scan(new { TransferType = 7, BusinessNo = "C1", RecordUniqueId = card }).ErrMsg);
+                var bagOut = Card("Z2", 9);
+                TestHost.Execute("UPDATE AbroadStockOutCardRecords SET CardTypeId = 10 WHERE UniqueId = @p0", bagOut);
+                Assert.Equal("未找到记录", scan(new { TransferType = 10, BusinessNo = "T1", RecordUniqueId = bagOut }).ErrMsg);
+                var collect = Guid.NewGuid();
+                Link(bagOut, collect, 1);
+                TestHost.Execute("INSERT INTO TransferSignRecords (UniqueId, SignWarehouseId, SignStorageId, TargetWarehouseId, TargetStorageId, BusinessOrderNo, BusinessUniqueId, BusinessEnumValue, StatusEnumValue, CarTypeEnumValue, CreatedOn, CreatedById) VALUES (@p0, 6, 1, 9, 2, 'C3', @p1, 1, 1, 10, @p2, 1)", Guid.NewGuid(), collect, DateTime.Now);
+                TestHost.Execute("INSERT INTO TransnationalExpressOrders (TransnationalId, UniqueId, OrderNo, CreatedOn, WarehouseId, TargetWarehouseId) VALUES (1, @p0, 'T1', @p1, 6, 9)", Guid.NewGuid(), DateTime.Now);
+                Assert.Equal("未找到物流件信息", scan(new { TransferType = 10, BusinessNo = "T1", RecordUniqueId = bagOut }).ErrMsg);
             }
         }
 
@@ -152,12 +165,14 @@ namespace PelbeRex.AdminApi.Tests
             using (var host = Host())
             {
                 var loaded = Guid.NewGuid();
-                TestHost.Execute("INSERT INTO StockInOrderPrintBoxDetails (UniqueId, BoxSerialNo, PringBoxNo, PrintCollectNo) VALUES (@p0, 'B01', 'W1', 'L1'), (@p1, 'B01', 'W2', 'L2')", loaded, Guid.NewGuid());
+                var removed = Guid.NewGuid();
+                TestHost.Execute("INSERT INTO StockInOrderPrintBoxDetails (UniqueId, BoxSerialNo, PringBoxNo, PrintCollectNo) VALUES (@p0, 'B01', 'W1', 'L1'), (@p1, 'B01', 'W2', 'L2'), (@p2, 'B01', 'W3', 'L3')", loaded, Guid.NewGuid(), removed);
                 Link(Card("Z1", 9), loaded, 2);
+                Link(Card("Z2", 9), removed, 2, 1);
                 var detail = host.Get<TransferOfLogisticDetailResponse>("api/TransferOfLogisticDetail?" + Query(host, "PageSize=10&PageIndex=1&DetailUniqueId=B01_1"));
-                Assert.Equal(2, detail.Count);
+                Assert.Equal(3, detail.Count);
                 Assert.Equal("已装车", detail.DetailsList.Find(m => m.UniqueId == loaded).IsLoadCar);
-                Assert.Equal("未装车", detail.DetailsList.Find(m => m.UniqueId != loaded).IsLoadCar);
+                Assert.All(detail.DetailsList.FindAll(m => m.UniqueId != loaded), m => Assert.Equal("未装车", m.IsLoadCar));
             }
         }
 
@@ -279,14 +294,19 @@ namespace PelbeRex.AdminApi.Tests
                 channel.QueueDeclare(RabbitMqExchangeAndKeyConst.CreateFeeService.Queue, true, false, false, null);
                 channel.QueuePurge(RabbitMqExchangeAndKeyConst.CreateFeeService.Queue);
                 TestHost.Execute("UPDATE Warehouses SET WarehouseTypeId = 10 WHERE WarehouseId = 9");
-                var records = new[] { SignRecord("C1"), SignRecord("C2") };
+                var records = new[] { SignRecord("C1"), SignRecord("C2"), SignRecord("C3") };
+                TestHost.Execute("UPDATE TransferSignRecords SET IsAloneCreated = 1 WHERE BusinessOrderNo = 'C3'");
                 var created = host.Post<MellatecResponse>("TransferOfCreated", new { DetailUniqueIdList = records });
                 Assert.Null(created.ErrCode);
-                var serialNo = (string)TestHost.Scalar("SELECT SerialNo FROM AbroadStockOutCardRecords WHERE StatuId = 4 AND TargetWarehouseId = 9");
-                Assert.Equal(2L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutCollect2AbroadCardRecords"));
+                Assert.Equal(0L, TestHost.Scalar("SELECT COUNT(*) FROM AbroadStockOutCardRecords WHERE StatuId <> 4 OR TargetWarehouseId <> 9"));
+                var serialNos = (string)TestHost.Scalar("SELECT group_concat(SerialNo) FROM (SELECT SerialNo FROM AbroadStockOutCardRecords ORDER BY SerialNo)");
+                Assert.Equal(3L, TestHost.Scalar("SELECT COUNT(*) FROM StockOutCollect2AbroadCardRecords"));
                 var message = channel.BasicGet(RabbitMqExchangeAndKeyConst.CreateFeeService.Queue, true);
                 var eto = JsonConvert.DeserializeObject<CreateFeeServiceEto>(Encoding.UTF8.GetString(message.Body.ToArray()));
-                Assert.Equal(serialNo, eto.StatusNodeValue.ValueString);
+                var sent = eto.StatusNodeValue.ValueString.Split(',');
+                Array.Sort(sent, StringComparer.Ordinal);
+                Assert.Equal(2, sent.Length);
+                Assert.Equal(serialNos, string.Join(",", sent));
                 Assert.Equal("后台APP扫描入库", eto.SourceType);
             }
         }

@@ -14,7 +14,7 @@ namespace PelbeRex.AdminApi.Core
         public Mellatec.Api.Response.Admin.Transfer.TransferOfMoveWarehouseResponse AddTransferOfDetail(Mellatec.Api.Request.Admin.Transfer.TransferOfMoveWarehouseRequest dto)
         {
             if (string.IsNullOrEmpty(dto.BusinessNo))
-                throw new System.ArgumentNullException("输入参数值不能为空", "BusinessNo");
+                throw new System.ArgumentNullException("BusinessNo", "输入参数值不能为空");
             if (!System.Guid.TryParse(dto.RecordUniqueId, out System.Guid recordUniqueId))
                 throw new System.ArgumentException("输入参数值错误", "RecordUniqueId");
             var res = new Mellatec.Api.Response.Admin.Transfer.TransferOfMoveWarehouseResponse();
@@ -77,8 +77,8 @@ namespace PelbeRex.AdminApi.Core
                                 throw new Mellatec.MellatecException("已存在,请勿重复扫描");
                             // A box whose collection bag was already scanned into a record for
                             // this target is rejected, so the same goods are not loaded twice.
-                            // CollectUniqueId must be set or this throws.
-                            if (CheckIsExistByCarRecord(ctx, (byte)Mellatec.Api.Enums.OutboundBoundType.收集包号, targetWarehouseId.Value, bo.CollectUniqueId.Value))
+                            // A box in no collection bag skips this check.
+                            if (bo.CollectUniqueId != null && CheckIsExistByCarRecord(ctx, (byte)Mellatec.Api.Enums.OutboundBoundType.收集包号, targetWarehouseId.Value, bo.CollectUniqueId.Value))
                                 throw new Mellatec.MellatecException("已存在,请勿重复扫描");
 
                             InsertStockOut2CardRecord(ctx, card.UniqueId, bo.UniqueId, (byte)Mellatec.Api.Enums.OutboundBoundType.箱子号, dto.DeviceId, Mellatec.Api.Enums.CardType.TransferOfDetail);

@@ -33,7 +33,7 @@ namespace PelbeRex.AdminApi.Core
             // 检查 MergeModelList 是否至少包含一个元素
             if (dto.MergeModelList.Count == 0)
             {
-                throw new ArgumentNullException("输入参数值不能为空", "MergeModelList");
+                throw new ArgumentNullException("MergeModelList", "输入参数值不能为空");
             }
             //拆分的连个数组不是由同一网点数据组成，则无法操作
             var groupByWebId = dto.MergeModelList.GroupBy(m => m.TargetWarehouseId);
@@ -59,7 +59,7 @@ namespace PelbeRex.AdminApi.Core
                 var query = context.TransferSignRecords.Where(m=> tempUniqueIdList.Contains(m.UniqueId));
                 // A record that has a transfer order, is deleted or is already merged cannot be
                 // merged again. Ids not found in the database are not reported and are simply left
-                // out of the merge.
+                // out of the merge; when none is found, the request is refused.
                 if (query.Any(m=>m.StatusEnumValue == (byte)1 || m.DeletionStateCode || m.MergeParentUniqueId != null))
                 {
                     throw new MellatecException("存在【已删除】或者【已生成中转单】或者【已和包】记录，无法操作");
@@ -67,7 +67,7 @@ namespace PelbeRex.AdminApi.Core
                 var date = DateTime.Now;
                 // The parent copies its warehouse, storage and share values from any one child;
                 // this is valid only because the checks above made those values equal.
-                var tempModel = query.First();
+                var tempModel = query.FirstOrDefault() ?? throw new MellatecException("未找到记录");
                 // This id becomes the parent's BusinessUniqueId and each child's
                 // MergeParentUniqueId, linking children to the merged bundle. The parent's own
                 // UniqueId is a different, separate Guid.
@@ -161,7 +161,7 @@ namespace PelbeRex.AdminApi.Core
         {
             if (string.IsNullOrEmpty(dto.BusinessNo))
             {
-                throw new ArgumentNullException("输入参数值不能为空", "BusinessNo");
+                throw new ArgumentNullException("BusinessNo", "输入参数值不能为空");
             }
             if (dto.StorageId <= 0)
             {

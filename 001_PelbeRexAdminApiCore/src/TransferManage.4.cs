@@ -38,7 +38,7 @@ namespace PelbeRex.AdminApi.Core
         {
             // A null or empty id list is rejected before any database work starts.
             if (dto.DetailUniqueIdList == null || dto.DetailUniqueIdList.Count <= 0)
-                throw new ArgumentNullException("输入参数值不能为空", "DetailUniqueIdList");
+                throw new ArgumentNullException("DetailUniqueIdList", "输入参数值不能为空");
 
 
            
@@ -145,6 +145,14 @@ namespace PelbeRex.AdminApi.Core
                             abroadStockOutCardDic.TryAdd(key, card);
                         }
                         stockOutCollect2AbroadCardRecords.RecordId = card.UniqueId;
+                        // Like the shared cards below, a card headed for a transit warehouse or a
+                        // domestic distribution centre is finished at once and queued for fees.
+                        if (xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
+                            xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
+                        {
+                            card.StatuId = (byte)AbroadCardStatusEnums.SingerComplete;
+                            pushSerialNoList.Add(card.SerialNo);
+                        }
                     }
                     else
                     {

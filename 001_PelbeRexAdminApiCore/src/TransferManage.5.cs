@@ -29,7 +29,7 @@ namespace PelbeRex.AdminApi.Core
         public TransferOfLogisticDetailResponse TransferOfLogisticDetail(TransferOfLogisticDetailRequest dto)
         {
             if (string.IsNullOrWhiteSpace(dto.DetailUniqueId))
-                throw new ArgumentNullException("输入参数值不能为空", "DetailUniqueId");
+                throw new ArgumentNullException("DetailUniqueId", "输入参数值不能为空");
 
             // The box number is the part before the first "_". An id with no "_" is used whole, so
             // "B01_7" queries box "B01".
@@ -50,10 +50,10 @@ namespace PelbeRex.AdminApi.Core
                     return new TransferOfLogisticDetailResponse();
 
                 var sourceUniques = collectBoxNoList.Select(m => m.UniqueId).ToList();
-                // An item counts as loaded only when a logistics-transfer card record points to
-                // its UniqueId; the deletion state of that record is not checked.
+                // An item counts as loaded only when a live logistics-transfer card record points
+                // to its UniqueId.
                 var existUniques = db.StockOutCollect2AbroadCardRecords.Where(m => sourceUniques.Contains(m.CollectUniqueId)
-                    && m.TypeId == (byte)TransferSignEnum.物流件转运).Select(m => m.CollectUniqueId).ToList();
+                    && m.TypeId == (byte)TransferSignEnum.物流件转运 && m.DeletionStateCode == (byte)DeletionStateCode.NoDeleted).Select(m => m.CollectUniqueId).ToList();
                 var noExistList = sourceUniques.Except(existUniques).ToList();
                 collectBoxNoList.ForEach(M =>
                 {
@@ -124,7 +124,7 @@ namespace PelbeRex.AdminApi.Core
         public TransferOfDetailRemoveListResponse DeleteTransferOfDetailRemove(TransferOfDetailRemoveRequest dto)
         {
             if (string.IsNullOrWhiteSpace(dto.BusinessNo))
-                throw new ArgumentNullException("输入参数值不能为空", "BusinessNo");
+                throw new ArgumentNullException("BusinessNo", "输入参数值不能为空");
             // Trim() is called before the empty check, so a null RemoveReason throws here instead
             // of being treated as empty.
             if (!string.IsNullOrEmpty(dto.RemoveReason.Trim()) && dto.RemoveReason.Trim().Length > 200)

@@ -204,7 +204,7 @@ namespace PelbeRex.AdminApi.Core
                 }
                 signRecord.SerialNo = transferRecord.SerialNo;
                 //找到中转记录
-                var tempBusinessUniqueId = context.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.RecordId == transferRecord.UniqueId && m.DeletionStateCode == (int)GeneralEnum.False).CollectUniqueId;
+                var tempBusinessUniqueId = (context.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.RecordId == transferRecord.UniqueId && m.DeletionStateCode == (int)GeneralEnum.False) ?? throw new MellatecException("未找到记录")).CollectUniqueId;
                 var sign1 = context.TransferSignRecords.FirstOrDefault(m => !m.DeletionStateCode && m.StatusEnumValue == (int)TranferEnum.TransferSignOfMoveCar && m.BusinessUniqueId == tempBusinessUniqueId);
                 if (sign1?.SignStorageId == null)
                 {
@@ -289,8 +289,8 @@ namespace PelbeRex.AdminApi.Core
                             {
                                 var boxIds2 = context.TransnationalExpressOrderItems.Where(p => p.TransnationalId == sign6.TransnationalId && p.BoxId != null).Select(p => p.BoxId).ToList();
                                 // The collect id is taken from the stock-out box of the first item
-                                // on the order that has a box.
-                                var sign7 = context.StockOutBoxes.FirstOrDefault(p => p.BoxId == boxIds2.FirstOrDefault());
+                                // on the order that has a box; an order without one is refused.
+                                var sign7 = context.StockOutBoxes.FirstOrDefault(p => p.BoxId == boxIds2.FirstOrDefault()) ?? throw new MellatecException("未找到物流件信息");
                                 // The final argument is false here and true in the other branches.
                                 BaseCheck(context, (byte)CollectionBoxType.StockIn, sign6.UniqueId, signStorageId, targetWarehouseId, targetStorageId, sign7.CollectUniqueId, false);
                                 //插入关联表
