@@ -150,11 +150,11 @@ namespace PelbeRex.AdminApi.Core
                 throw new ArgumentException("输入参数值错误", nameof(dto.RecordUniqueId));
 
             if (string.IsNullOrEmpty(dto.CarNumName))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.CarNumName));
+                throw new ArgumentNullException(nameof(dto.CarNumName), "输入参数值不能为空");
             if (string.IsNullOrEmpty(dto.DriverName))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.DriverName));
+                throw new ArgumentNullException(nameof(dto.DriverName), "输入参数值不能为空");
             if (string.IsNullOrEmpty(dto.DriverTel))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.DriverTel));
+                throw new ArgumentNullException(nameof(dto.DriverTel), "输入参数值不能为空");
 
             using (var entities = new ErpEntities())
             {
@@ -173,7 +173,7 @@ namespace PelbeRex.AdminApi.Core
                 loadCarMain.CarrierMobile = dto.DriverTel;
                 // SendGoodTime is required, as in the dispatch call.
                 if (dto.SendGoodTime == null)
-                    throw new ArgumentNullException("输入参数值不能为空", nameof(dto.SendGoodTime));
+                    throw new ArgumentNullException(nameof(dto.SendGoodTime), "输入参数值不能为空");
                 loadCarMain.DeliveryOn = dto.SendGoodTime.Value;
                 // Only details that are not soft-deleted are copied onto their transfer orders, so
                 // removed or returned orders keep their cleared carrier fields.
@@ -207,7 +207,7 @@ namespace PelbeRex.AdminApi.Core
                 throw new ArgumentException("输入参数值错误", nameof(dto.RecordUniqueId));
 
             if (string.IsNullOrEmpty(dto.TransferNo))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.TransferNo));
+                throw new ArgumentNullException(nameof(dto.TransferNo), "输入参数值不能为空");
 
             var opTime = DateTime.Now; //本次操作的统一时间； 
             var orderNo = dto.TransferNo;
@@ -293,7 +293,7 @@ namespace PelbeRex.AdminApi.Core
             // is taken from the target warehouse below.
             Guid.TryParse(dto.RouteId, out Guid routeId);
             if (string.IsNullOrEmpty(dto.TransferNo))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.TransferNo));
+                throw new ArgumentNullException(nameof(dto.TransferNo), "输入参数值不能为空");
             var orderNo = dto.TransferNo;
             var opTime = DateTime.Now; //本次操作的统一时间，
 
@@ -456,13 +456,13 @@ namespace PelbeRex.AdminApi.Core
                 throw new ArgumentException("输入参数值错误", nameof(dto.RecordUniqueId));
 
             if (string.IsNullOrEmpty(dto.CarNumName))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.CarNumName));
+                throw new ArgumentNullException(nameof(dto.CarNumName), "输入参数值不能为空");
             if (string.IsNullOrEmpty(dto.DriverName))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.DriverName));
+                throw new ArgumentNullException(nameof(dto.DriverName), "输入参数值不能为空");
             if (string.IsNullOrEmpty(dto.DriverTel))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.DriverTel));
+                throw new ArgumentNullException(nameof(dto.DriverTel), "输入参数值不能为空");
             if (dto.SendGoodTime == null)
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.SendGoodTime));
+                throw new ArgumentNullException(nameof(dto.SendGoodTime), "输入参数值不能为空");
             using (var entities = new ErpEntities())
             {
                 var loadCarMain = entities.AbroadTransferLoadCarRecords.FirstOrDefault(p => p.UniqueId == uniqueId) ?? throw new MellatecException("未找到记录");
@@ -513,7 +513,7 @@ namespace PelbeRex.AdminApi.Core
         public LoadCarOfReturnResponse LoadCarOfReturn(LoadCarOfReturnRequest dto)
         {
             if (string.IsNullOrEmpty(dto.TransferNo))
-                throw new ArgumentNullException("输入参数值不能为空", nameof(dto.TransferNo));
+                throw new ArgumentNullException(nameof(dto.TransferNo), "输入参数值不能为空");
 
             // The reason id is checked through its string form, so any number parses;
             // Enum.TryParse does not reject numbers that no reason is defined for.
