@@ -15,7 +15,7 @@ dotnet build "$WEB/002_PelbeRexAdminApiServerController.csproj" -nologo -v q
 DATABASE="$WEB/App_Data/PelbeRex.db"
 if [ ! -f "$DATABASE" ]; then
     mkdir -p "$WEB/App_Data"
-    sqlite3 "$DATABASE" < "$ROOT/003_SqlClient/Database/schema.sql"
+    sqlite3 "$DATABASE" < "$ROOT/Mellatec.Data.SqlClient/Database/schema.sql"
 fi
 
 cat > "$RUN/nginx.conf" <<CONF

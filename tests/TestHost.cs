@@ -42,7 +42,7 @@ namespace PelbeRex.AdminApi.Tests
             Directory.CreateDirectory(directory);
             AppDomain.CurrentDomain.SetData("DataDirectory", directory);
             DB.ConnectionString = "Data Source=" + Path.Combine(directory, "PelbeRex.db") + ";BinaryGUID=False";
-            Execute(File.ReadAllText(Path.Combine(Root, "003_SqlClient", "Database", "schema.sql")));
+            Execute(File.ReadAllText(Path.Combine(Root, "Mellatec.Data.SqlClient", "Database", "schema.sql")));
             WebApiApplication.RegisterServices();
             var config = new HttpConfiguration();
             WebApiConfig.Register(config);
