@@ -7,10 +7,10 @@ ROOT="$(pwd)"
 HTTP_PORT="${HTTP_PORT:-8080}"
 FASTCGI_PORT="${FASTCGI_PORT:-9000}"
 RUN="$ROOT/.run"
-WEB="$ROOT/002_PelbeRexAdminApiServerController"
+WEB="$ROOT/PelbeRex.AdminApi.Server"
 mkdir -p "$RUN"
 
-dotnet build "$WEB/002_PelbeRexAdminApiServerController.csproj" -nologo -v q
+dotnet build "$WEB/PelbeRex.AdminApi.Server.csproj" -nologo -v q
 
 DATABASE="$WEB/App_Data/PelbeRex.db"
 if [ ! -f "$DATABASE" ]; then

@@ -4,7 +4,7 @@
 # Usage: stubs/signin.sh LOGIN_NAME [DATABASE]
 set -e
 LOGIN="$1"
-DATABASE="${2:-$(dirname "$0")/../002_PelbeRexAdminApiServerController/App_Data/PelbeRex.db}"
+DATABASE="${2:-$(dirname "$0")/../PelbeRex.AdminApi.Server/App_Data/PelbeRex.db}"
 [ -n "$LOGIN" ] || { echo "usage: $0 LOGIN_NAME [DATABASE]" >&2; exit 2; }
 SESSION="$(cat /proc/sys/kernel/random/uuid)"
 NEW_KEY="$(cat /proc/sys/kernel/random/uuid)"

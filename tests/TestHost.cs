@@ -31,7 +31,7 @@ namespace PelbeRex.AdminApi.Tests
         /// </summary>
         static TestHost()
         {
-            AppDomain.CurrentDomain.SetData(".appPath", Path.Combine(Root, "002_PelbeRexAdminApiServerController") + "/");
+            AppDomain.CurrentDomain.SetData(".appPath", Path.Combine(Root, "PelbeRex.AdminApi.Server") + "/");
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
         }
