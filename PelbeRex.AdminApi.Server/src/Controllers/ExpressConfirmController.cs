@@ -28,8 +28,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<ExpressCofirmRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<ExpressCofirmRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var identitys = (MellatecIdentity)HttpContext.Current.User.Identity;
                 int warhouseId = 0;
                 int.TryParse(identitys.Employee.WorkingWarehouseId.ToString(), out warhouseId);

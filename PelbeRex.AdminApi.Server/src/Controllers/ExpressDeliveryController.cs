@@ -19,8 +19,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<ExpressDeliveryRequest> ss = new SignUtils<ExpressDeliveryRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<ExpressDeliveryRequest> signUtil = new SignUtils<ExpressDeliveryRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
                 int warehouseId = 0;
                 int.TryParse(identity.Employee.WorkingWarehouseId.ToString(), out warehouseId);

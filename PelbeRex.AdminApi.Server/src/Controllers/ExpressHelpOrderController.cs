@@ -28,8 +28,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<ExpressCofirmRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<ExpressCofirmRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var identitys = (MellatecIdentity)HttpContext.Current.User.Identity;
                 var manage = new LocalExpress();
                 return manage.OperLocalExpressOrder(req, identitys.Employee.NativeName, identitys.Employee.UserId);

@@ -28,8 +28,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<ExpressPaymentRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<ExpressPaymentRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var manage = new LocalExpress();
                 var result = manage.GetPaymenyInfo(req);
                 return result;

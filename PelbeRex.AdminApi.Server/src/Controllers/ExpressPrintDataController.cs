@@ -20,8 +20,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<GetExpressPrintDataRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<GetExpressPrintDataRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var manage = new ExpressService();
                 var result = manage.GetLocalExpressPrintData(req.ExpressId, req.ExpressNo);
                 return result;

@@ -21,8 +21,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<GetCustomerExpressHistoryRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<GetCustomerExpressHistoryRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 return new GetCustomerExpressHistoryResponse()
                 {
                     DetailsList = ExpressService.GetCustomerLocalExpressHistoryReceiveInfos(req.CustomerCode,req.Language)

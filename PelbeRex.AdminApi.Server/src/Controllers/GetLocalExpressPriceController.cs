@@ -28,8 +28,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<GetLocalExpressPriceRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<GetLocalExpressPriceRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var manage = new LocalExpress();
                 return manage.GetLocalExpressFreightAmount(req);
             }

@@ -20,8 +20,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<GetTransnationalOrderAmountByTypeRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<GetTransnationalOrderAmountByTypeRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var identitys = (MellatecIdentity)System.Web.HttpContext.Current.User.Identity;
                 var userId = identitys.Employee.UserId;
                 var nativeName = identitys.Employee.NativeName;

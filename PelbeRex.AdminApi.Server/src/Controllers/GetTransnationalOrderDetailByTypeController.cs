@@ -20,8 +20,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<GetTransnationalOrderDetailByTypeRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<GetTransnationalOrderDetailByTypeRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var identitys = (MellatecIdentity)System.Web.HttpContext.Current.User.Identity;
                 var userId = identitys.Employee.UserId;
                 var nativeName = identitys.Employee.NativeName;

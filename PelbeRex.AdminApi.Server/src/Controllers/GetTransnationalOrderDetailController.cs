@@ -20,8 +20,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<GetTransnationalOrderDetailRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<GetTransnationalOrderDetailRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var identitys = (MellatecIdentity)System.Web.HttpContext.Current.User.Identity;
                 var userId = identitys.Employee.UserId;
                 var manage = new AdminManage();

@@ -27,8 +27,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 req.PageIndex = pageIndex;
                 req.UniqueId = Guid.Parse(uniqueid);
                 req.Language = language;
-                var apiUtils = new SignUtils<GetWaitTransnationalOrderListRequest>(req);
-                apiUtils.VerificationReq(sign);
+                var signUtil = new SignUtils<GetWaitTransnationalOrderListRequest>(req);
+                signUtil.VerificationReq(sign);
                 var identitys = (MellatecIdentity)System.Web.HttpContext.Current.User.Identity;
                 var userId = identitys.Employee.UserId;
                 var manage = new AdminManage();

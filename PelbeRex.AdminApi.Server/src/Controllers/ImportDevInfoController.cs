@@ -23,8 +23,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<ImportDevInfoRequest> ss = new SignUtils<ImportDevInfoRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<ImportDevInfoRequest> signUtil = new SignUtils<ImportDevInfoRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 return new SmsManage().ImportDevInfo(req.ICCID, req.IMSI, req.SCode,req.SIMNum);
             }
             catch (Exception ex)

@@ -23,8 +23,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<ImportSmsRequest> ss = new SignUtils<ImportSmsRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<ImportSmsRequest> signUtil = new SignUtils<ImportSmsRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 return new SmsManage().ImportSms(req.ICCID, req.IMSI, req.Content, req.SendNumber, req.SendDate,req.SCode);
             }
             catch (Exception ex)

@@ -26,8 +26,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<LoadCarRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<LoadCarRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var identitys = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long userId = identitys.Employee.UserId;
                 var nativeName = identitys.Employee.NativeName;

@@ -26,8 +26,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<LoadCarListRequest>(req);
-                apiUtils.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<LoadCarListRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 var identitys = (MellatecIdentity)HttpContext.Current.User.Identity;
                 AdminManage manage = new AdminManage();
                 manage.HasRights(identitys.Rights, 22, req.Language);

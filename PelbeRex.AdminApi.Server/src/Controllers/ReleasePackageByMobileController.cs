@@ -24,8 +24,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<ReleasePackageByMobileRequest>(request);
-                apiUtils.VerificationReq(request.Sign);
+                var signUtil = new SignUtils<ReleasePackageByMobileRequest>(request);
+                signUtil.VerificationReq(request.Sign);
                 var identitys = (MellatecIdentity)HttpContext.Current.User.Identity;
 
                 long warehouseId;

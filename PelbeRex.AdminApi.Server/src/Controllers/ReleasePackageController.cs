@@ -24,8 +24,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var apiUtils = new SignUtils<ReleasePackageRequest>(request);
-                apiUtils.VerificationReq(request.Sign);
+                var signUtil = new SignUtils<ReleasePackageRequest>(request);
+                signUtil.VerificationReq(request.Sign);
                 var identitys = (MellatecIdentity)HttpContext.Current.User.Identity;
 
                 long warehouseId;

@@ -20,8 +20,8 @@ namespace PelbeRex.AdminApi.Server.Controllers {
         {
             try
             {
-                SignUtils<SignForPackageRequest> ss = new SignUtils<SignForPackageRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<SignForPackageRequest> signUtil = new SignUtils<SignForPackageRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //签收： SingForParcelLog
                 long CreatedById = user.Employee.UserId;

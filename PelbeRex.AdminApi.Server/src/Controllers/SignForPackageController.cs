@@ -26,8 +26,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<SignForPackageRequest> ss = new SignUtils<SignForPackageRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<SignForPackageRequest> signUtil = new SignUtils<SignForPackageRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = identity.Employee.UserId;
                 string CreatedByName = identity.Employee.NativeName;

@@ -27,8 +27,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<AdminTransportBoxRequest> ss = new SignUtils<AdminTransportBoxRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<AdminTransportBoxRequest> signUtil = new SignUtils<AdminTransportBoxRequest>(req);
+                signUtil.VerificationReq(req.Sign);
 
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = identity.Employee.UserId;

@@ -27,8 +27,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<SmsRequest> ss = new SignUtils<SmsRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<SmsRequest> signUtil = new SignUtils<SmsRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 SmsManage manage = new SmsManage();
                 return manage.SaveSmsInfo(req.Infos, req.SendNumber, req.SendDate, req.Content, req.UserId);
             }

@@ -29,8 +29,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
                 AdminManage manage = new AdminManage();
                 OperResultValueResponse response = new OperResultValueResponse();
-                SignUtils<StockOutCheckInfoConfirmRequest> ss = new SignUtils<StockOutCheckInfoConfirmRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<StockOutCheckInfoConfirmRequest> signUtil = new SignUtils<StockOutCheckInfoConfirmRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 byte warehouseTypeId = 0;
                 byte.TryParse(identity.Employee.WarehouseTypeId.ToString(), out warehouseTypeId);
                 int warehouseId = 0;

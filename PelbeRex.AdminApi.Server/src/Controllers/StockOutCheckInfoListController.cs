@@ -24,8 +24,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
 
             LocalExpress localExpress = new LocalExpress();
-            SignUtils<StockOutCheckInfoListRequest> ss = new SignUtils<StockOutCheckInfoListRequest>(model);
-            ss.VerificationReq(model.Sign);
+            SignUtils<StockOutCheckInfoListRequest> signUtil = new SignUtils<StockOutCheckInfoListRequest>(model);
+            signUtil.VerificationReq(model.Sign);
             MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
             AdminManage manage = new AdminManage();
             int warehouseTypeId = 0;

@@ -27,8 +27,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
             try
             {
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
-                SignUtils<StockOutCollectBoxesConfirmRequest> ss = new SignUtils<StockOutCollectBoxesConfirmRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<StockOutCollectBoxesConfirmRequest> signUtil = new SignUtils<StockOutCollectBoxesConfirmRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 AdminManage manage = new AdminManage();
                 int warehouseId = 0;
                 int.TryParse(identity.Employee.WorkingWarehouseId.ToString(), out warehouseId);

@@ -22,8 +22,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         /// <returns>列表信息</returns>
         public StockOutCollectBoxesListResponse GetStockOutCollectBoxesList([FromUri]StockOutCollectBoxesListRequest model)
         {
-            SignUtils<StockOutCollectBoxesListRequest> ss = new SignUtils<StockOutCollectBoxesListRequest>(model);
-            ss.VerificationReq(model.Sign);
+            SignUtils<StockOutCollectBoxesListRequest> signUtil = new SignUtils<StockOutCollectBoxesListRequest>(model);
+            signUtil.VerificationReq(model.Sign);
             MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
             AdminManage manage = new AdminManage();
             int warehouseId = 0;

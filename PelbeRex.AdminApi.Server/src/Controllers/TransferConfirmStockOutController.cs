@@ -34,8 +34,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<TransferConfirmStockOutRequest> ss = new SignUtils<TransferConfirmStockOutRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<TransferConfirmStockOutRequest> signUtil = new SignUtils<TransferConfirmStockOutRequest>(req);
+                signUtil.VerificationReq(req.Sign);
 
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = identity.Employee.UserId;

@@ -34,8 +34,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<TranferLoadRequest> ss = new SignUtils<TranferLoadRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<TranferLoadRequest> signUtil = new SignUtils<TranferLoadRequest>(req);
+                signUtil.VerificationReq(req.Sign);
 
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = identity.Employee.UserId;

@@ -33,8 +33,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<TransferLoadListRequest> ss = new SignUtils<TransferLoadListRequest>(req);
-                ss.VerificationReq(req.Sign);
+                SignUtils<TransferLoadListRequest> signUtil = new SignUtils<TransferLoadListRequest>(req);
+                signUtil.VerificationReq(req.Sign);
 
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
                 AdminManage manage = new AdminManage();

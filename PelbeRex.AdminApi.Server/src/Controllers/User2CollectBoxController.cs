@@ -25,8 +25,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var hasRight = new SignUtils<ScanBox2CollectRequest>(req);
-                hasRight.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<ScanBox2CollectRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 //拿到用户id
                 var ag = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //获取用户id
@@ -80,8 +80,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var hasRight = new SignUtils<MellatecRequest>(new MellatecRequest { App_Key = app_key, UniqueId = Guid.Parse(uniqueid), Language = language });
-                hasRight.VerificationReq(sign);
+                var signUtil = new SignUtils<MellatecRequest>(new MellatecRequest { App_Key = app_key, UniqueId = Guid.Parse(uniqueid), Language = language });
+                signUtil.VerificationReq(sign);
                 //拿到用户id
                 var ag = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //获取用户id

@@ -39,8 +39,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
                     Type_Id = Type_Id
 
                 };
-                var hasRight = new SignUtils<AdminUserWarehouseRequest>(req);
-                hasRight.VerificationReq(sign);
+                var signUtil = new SignUtils<AdminUserWarehouseRequest>(req);
+                signUtil.VerificationReq(sign);
 
                 //拿到用户id
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
@@ -73,8 +73,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
                     WarehouseId = WarehouseId
 
                 };
-                var hasRight = new SignUtils<AdminWarehouseStorageRequest>(req);
-                hasRight.VerificationReq(sign);
+                var signUtil = new SignUtils<AdminWarehouseStorageRequest>(req);
+                signUtil.VerificationReq(sign);
 
                 var user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 var userId = user.Employee.UserId;

@@ -24,8 +24,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
                     UniqueId = Guid.Parse(uniqueid),
                     Language = language,
                 };
-                var hasRight = new SignUtils<User2WarehouseStorageRequest>(req);
-                hasRight.VerificationReq(sign);
+                var signUtil = new SignUtils<User2WarehouseStorageRequest>(req);
+                signUtil.VerificationReq(sign);
 
                 var user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 var userId = user.Employee.UserId;

@@ -46,8 +46,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
                     UniqueId = Guid.Parse(uniqueid),
                     Language = language,
                 };
-                var hasRight = new SignUtils<WaitPackageListRequest>(req);
-                hasRight.VerificationReq(sign);
+                var signUtil = new SignUtils<WaitPackageListRequest>(req);
+                signUtil.VerificationReq(sign);
 
                 //拿到用户id
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
@@ -86,8 +86,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                var hasRight = new SignUtils<WaitPackageSignRequest>(req);
-                hasRight.VerificationReq(req.Sign);
+                var signUtil = new SignUtils<WaitPackageSignRequest>(req);
+                signUtil.VerificationReq(req.Sign);
                 //拿到用户id
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //获取用户id
