@@ -34,7 +34,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 var name = ag.Employee.NativeName;
 
                 var dao = new AdminManage();
-                var resight = dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, req.Language);
+                dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, req.Language);
                 var response = dao.ScanCollectBox(req.BoxSerialNo, userId, name, req.Language);
                 return response;
             }
@@ -60,7 +60,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 var name = ag.Employee.NativeName;
 
                 var dao = new AdminManage();
-                var resight = dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, language);
+                dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, language);
                 //因为返回结构体的原因所以从response取值
                 var response = dao.GetUser2CollectBoxList(userId);
                 return response;
@@ -89,7 +89,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 var name = ag.Employee.NativeName;
 
                 var dao = new AdminManage();
-                var resight = dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, language);
+                dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, language);
                 //因为返回结构体的原因所以从response取值
                 var response = dao.RemoveCollectBox(boxserialno, userId, name);
                 return response;

@@ -49,7 +49,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                
 
                 var dao = new AdminManage();
-                var resight = dao.HasRights(user.Rights, (int)AdminModuleEnum.工作仓, req.Language);
+                dao.HasRights(user.Rights, (int)AdminModuleEnum.工作仓, req.Language);
                 var response = dao.GetWareHouseByUserId(userId, language, Type_Id);
                 return response;
             }

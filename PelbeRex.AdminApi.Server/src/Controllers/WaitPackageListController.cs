@@ -55,7 +55,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 long userId = user.Employee.UserId;
 
                 var dao = new AdminManage();
-                var resight = dao.HasRights(user.Rights, (int)AdminModuleEnum.待签收包裹, req.Language);
+                dao.HasRights(user.Rights, (int)AdminModuleEnum.待签收包裹, req.Language);
                 var response = dao.GetWaitPackageListResponse(req.PageSize, req.PageIndex, req.StartDate, req.EndDate, req.ExpressNo, req.OrderNo, req.ShopName, language);
                 return response;
             }
@@ -72,7 +72,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
 
                 var dao = new AdminManage();
-                var resight = dao.HasRights(user.Rights, (int)AdminModuleEnum.待签收包裹详情, language);
+                dao.HasRights(user.Rights, (int)AdminModuleEnum.待签收包裹详情, language);
                 var response = dao.GetWaitPackageItemListResponse(packageId, language);
                 return response;
             }
@@ -95,7 +95,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 var name = user.Employee.NativeName;
 
                 var dao = new AdminManage();
-                var resight = dao.HasRights(user.Rights, (int)AdminModuleEnum.包裹签收, req.Language);
+                dao.HasRights(user.Rights, (int)AdminModuleEnum.包裹签收, req.Language);
                 var response = dao.SignWaitPackage(req, userId, name);
                 return response;
             }
