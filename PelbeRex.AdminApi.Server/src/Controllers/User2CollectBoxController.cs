@@ -28,13 +28,13 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 var signUtil = new SignUtils<ScanBox2CollectRequest>(req);
                 signUtil.VerificationReq(req.Sign);
                 //拿到用户id
-                var ag = (MellatecIdentity)HttpContext.Current.User.Identity;
+                var user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //获取用户id
-                long userId = ag.Employee.UserId;
-                var name = ag.Employee.NativeName;
+                long userId = user.Employee.UserId;
+                var name = user.Employee.NativeName;
 
                 var dao = new AdminManage();
-                dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, req.Language);
+                dao.HasRights(user.Rights, (int)AdminModuleEnum.我的集包袋, req.Language);
                 var response = dao.ScanCollectBox(req.BoxSerialNo, userId, name, req.Language);
                 return response;
             }
@@ -54,13 +54,13 @@ namespace PelbeRex.AdminApi.Server.Controllers
             try
             {
                 //拿到用户id
-                var ag = (MellatecIdentity)HttpContext.Current.User.Identity;
+                var user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //获取用户id
-                long userId = ag.Employee.UserId;
-                var name = ag.Employee.NativeName;
+                long userId = user.Employee.UserId;
+                var name = user.Employee.NativeName;
 
                 var dao = new AdminManage();
-                dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, language);
+                dao.HasRights(user.Rights, (int)AdminModuleEnum.我的集包袋, language);
                 //因为返回结构体的原因所以从response取值
                 var response = dao.GetUser2CollectBoxList(userId);
                 return response;
@@ -83,13 +83,13 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 var signUtil = new SignUtils<MellatecRequest>(new MellatecRequest { App_Key = app_key, UniqueId = Guid.Parse(uniqueid), Language = language });
                 signUtil.VerificationReq(sign);
                 //拿到用户id
-                var ag = (MellatecIdentity)HttpContext.Current.User.Identity;
+                var user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 //获取用户id
-                long userId = ag.Employee.UserId;
-                var name = ag.Employee.NativeName;
+                long userId = user.Employee.UserId;
+                var name = user.Employee.NativeName;
 
                 var dao = new AdminManage();
-                dao.HasRights(ag.Rights, (int)AdminModuleEnum.我的集包袋, language);
+                dao.HasRights(user.Rights, (int)AdminModuleEnum.我的集包袋, language);
                 //因为返回结构体的原因所以从response取值
                 var response = dao.RemoveCollectBox(boxserialno, userId, name);
                 return response;
