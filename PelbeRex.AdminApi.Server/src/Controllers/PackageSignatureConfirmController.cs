@@ -22,19 +22,17 @@ namespace PelbeRex.AdminApi.Server.Controllers {
                 var signUtil = new SignUtils<PackageSignatureConfirmRequest>(req);
                 //检验签名是否有效
                 signUtil.VerificationReq(req.Sign);
-                OperResultValueResponse result = new OperResultValueResponse();
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
-                LocalExpress manage2 = new LocalExpress();
+                LocalExpress localExpress = new LocalExpress();
                 var option = OptionValue(req, user.Employee.UserId, user.Employee.Username,
                     "");
-                result = manage2.OperActionPackageSignature(req.CollectSerialNo, option, req.Language);                   
+                OperResultValueResponse result = localExpress.OperActionPackageSignature(req.CollectSerialNo, option, req.Language);                   
                 if (result.OkStaus == 0) {
                     //执行完揽件状态后添加通知信息
 
                     Guid requestUniqueId = Guid.NewGuid();
-                    List<OperAfterGetExpressModelResponse> modelList = new List<OperAfterGetExpressModelResponse>();
                     option = CommDataDealResult.SearchSplicingForSting("MQ8", req.CollectSerialNo);
-                    modelList = manage2.GetOperAfterExpressModel(requestUniqueId, option, "CollectBoxesForBusinessExpressModel", req.Language);
+                    List<OperAfterGetExpressModelResponse> modelList = localExpress.GetOperAfterExpressModel(requestUniqueId, option, "CollectBoxesForBusinessExpressModel", req.Language);
                 }
                 return result;
             } catch (Exception ex) {

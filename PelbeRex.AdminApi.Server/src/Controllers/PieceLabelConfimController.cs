@@ -29,27 +29,24 @@ namespace PelbeRex.AdminApi.Server.Controllers {
                 int.TryParse(user.Employee.WorkingWarehouseId.ToString(), out WorkingWarehouseId);
                 byte WorkingWarehouseIdType = 0;
                 byte.TryParse(user.Employee.WarehouseTypeId.ToString(), out WorkingWarehouseIdType);
-                OperResultValueResponse result = new OperResultValueResponse();
-                LocalExpress manage2 = new LocalExpress();
-                string statueid = "", option = "";
-                statueid = OperState_Status_Enum.halfWaybillPrinting.GetHashCode().ToString();
-                option = OptionValue(req, user.Employee.UserId, user.Employee.Username,
-                    "", WorkingWarehouseId, statueid, WorkingWarehouseIdType);
-                result = manage2.OperActionBusinessExpressStatus(req.ExpressNo, option, req.Language);
+                LocalExpress localExpress = new LocalExpress();
+                string statusId = OperState_Status_Enum.halfWaybillPrinting.GetHashCode().ToString();
+                string option = OptionValue(req, user.Employee.UserId, user.Employee.Username,
+                    "", WorkingWarehouseId, statusId, WorkingWarehouseIdType);
+                OperResultValueResponse result = localExpress.OperActionBusinessExpressStatus(req.ExpressNo, option, req.Language);
                 if (result.OkStaus == 0 && result.ExpressStatuId== OperState_Status_Enum.halfWaybillPrinting.GetHashCode())
                 {
                     //执行完拣货状态后添加通知信息
-                    List<OperAfterGetExpressModelResponse> modelList = new List<OperAfterGetExpressModelResponse>();
                     Guid requestUniqueId = Guid.NewGuid();
                     option = CommDataDealResult.SearchSplicingForSting("MQ9", req.ExpressNo);
-                    modelList = manage2.GetOperAfterExpressModel(requestUniqueId, option, "ExpressNoForBusinessExpressModel", req.Language);
+                    List<OperAfterGetExpressModelResponse> modelList = localExpress.GetOperAfterExpressModel(requestUniqueId, option, "ExpressNoForBusinessExpressModel", req.Language);
                     if (modelList.Count > 0)
                     {
                         foreach (var item in modelList)
                         {
                             if (item.ExpressStatuId == OperState_Status_Enum.halfWaybillPrinting.GetHashCode())
                             {
-                                manage2.SendInfoForCustomer(item.CustomerId, item.ExpressId, req.Language);
+                                localExpress.SendInfoForCustomer(item.CustomerId, item.ExpressId, req.Language);
                             }
                         }
                     }
@@ -61,13 +58,13 @@ namespace PelbeRex.AdminApi.Server.Controllers {
         }
 
         private string OptionValue(PieceLabelConfimRequest model, long CreatedById, string CreatedByName
-          , string CustomerCode, int WorkingWarehouseId, string Statueid, byte WorkingWarehouseIdType) {
+          , string CustomerCode, int WorkingWarehouseId, string StatusId, byte WorkingWarehouseIdType) {
             string option = "1;";
 
             option += CommDataDealResult.SearchSplicingForSting("AQ1", model.TargetWarehouseId.ToString());
             option += CommDataDealResult.SearchSplicingForSting("AQ2", CreatedById.ToString());
             option += CommDataDealResult.SearchSplicingForSting("AQ3", CreatedByName);
-            option += CommDataDealResult.SearchSplicingForSting("AQ4", Statueid);
+            option += CommDataDealResult.SearchSplicingForSting("AQ4", StatusId);
             option += CommDataDealResult.SearchSplicingForSting("AQ5", model.WarehouseId.ToString());
             option += CommDataDealResult.SearchSplicingForSting("AQ6", WorkingWarehouseIdType.ToString());
             option += CommDataDealResult.SearchSplicingForSting("AQ20", model.Language);
