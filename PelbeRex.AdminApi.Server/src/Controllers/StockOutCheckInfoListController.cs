@@ -28,8 +28,8 @@ namespace PelbeRex.AdminApi.Server.Controllers
             signUtil.VerificationReq(model.Sign);
             MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
             AdminManage manage = new AdminManage();
-            int warehouseTypeId = 0;
-            int.TryParse(identity.Employee.WorkingWarehouseId.ToString(), out warehouseTypeId);
+            int warehouseId = 0;
+            int.TryParse(identity.Employee.WorkingWarehouseId.ToString(), out warehouseId);
             string information = "1;";//Optionid
             if (model.DateFrom != null)
             {
@@ -47,7 +47,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
             {
                 information += CommDataDealResult.SearchSplicingForSting("MQ20", model.KeyWord.ToString(), 0);
             }
-            information += CommDataDealResult.SearchSplicingForSting("MQ2", warehouseTypeId.ToString(), 1);
+            information += CommDataDealResult.SearchSplicingForSting("MQ2", warehouseId.ToString(), 1);
             return localExpress.GetStockOutCheckInfoList(model.PageSize.ToString(), model.PageIndex.ToString(), information, "", model.Language);
         }
     }
