@@ -32,8 +32,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 long userId = identitys.Employee.UserId;
                 var nativeName = identitys.Employee.NativeName;
                 AdminManage manage = new AdminManage();
-                int warehouseId = 0;
-                warehouseId = identitys.Employee.WorkingWarehouseId.Value;
+                int warehouseId = identitys.Employee.WorkingWarehouseId.Value;
                 manage.HasRights(identitys.Rights, 17,req.Language);
                 return manage.LoadCar(req.OrderNo, req.RecordId, warehouseId, userId, nativeName,req.Language);
             }

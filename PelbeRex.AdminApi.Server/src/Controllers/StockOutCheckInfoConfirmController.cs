@@ -28,7 +28,6 @@ namespace PelbeRex.AdminApi.Server.Controllers
             {
                 MellatecIdentity identity = (MellatecIdentity)HttpContext.Current.User.Identity;
                 AdminManage manage = new AdminManage();
-                OperResultValueResponse response = new OperResultValueResponse();
                 SignUtils<StockOutCheckInfoConfirmRequest> signUtil = new SignUtils<StockOutCheckInfoConfirmRequest>(req);
                 signUtil.VerificationReq(req.Sign);
                 byte warehouseTypeId = 0;
@@ -49,7 +48,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 {
                     id = null;
                 }
-                response = localExpress.OperActionStockOutCheckInfo(id, req.CollectSerialNo, optionValue, req.Language);
+                OperResultValueResponse response = localExpress.OperActionStockOutCheckInfo(id, req.CollectSerialNo, optionValue, req.Language);
 
                 return response;
             }

@@ -33,7 +33,6 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 int warehouseId = 0;
                 int.TryParse(identity.Employee.WorkingWarehouseId.ToString(), out warehouseId);
                 req.WarehouseId = warehouseId;
-                OperResultValueResponse response = new OperResultValueResponse();
                 byte warehouseTypeId = 0;
                 byte.TryParse(identity.Employee.WarehouseTypeId.ToString(), out warehouseTypeId);
                 string CreatedByName = identity.DisplayName;
@@ -49,7 +48,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 {
                     id = null;
                 }
-                response = localExpress.OperActionStockOutCollectBoxes(id, req.ExpressNo, optionValue, req.Language);
+                OperResultValueResponse response = localExpress.OperActionStockOutCollectBoxes(id, req.ExpressNo, optionValue, req.Language);
 
                 return response;
             }
