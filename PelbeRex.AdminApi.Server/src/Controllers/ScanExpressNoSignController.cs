@@ -28,7 +28,7 @@ namespace PelbeRex.AdminApi.Server.Controllers {
                 string CreatedByName = user.Employee.NativeName;
                 AdminManage manage = new AdminManage();
                
-                manage.HasRights(user.Rights, 36, req.Language);
+                manage.HasRights(user.Rights, RightIds.ExpressInquiries, req.Language);
 
                 int WarehouseId = req.WarehouseId;
                 if (user.Employee.WorkingWarehouseId!=null) {

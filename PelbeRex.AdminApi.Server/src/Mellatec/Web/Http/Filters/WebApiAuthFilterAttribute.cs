@@ -71,7 +71,7 @@ namespace Mellatec.Web.Http.Filters
         {
             using (var ctx = new PassportEntities())
             {
-                var user = ctx.Users.FirstOrDefault(p => (p.MobileSessionKey == session || p.SessionId == session) && p.DeletionStateCode == 0);
+                var user = ctx.Users.FirstOrDefault(p => (p.MobileSessionKey == session || p.SessionId == session) && p.DeletionStateCode == (int)DeleteState.UnDelete);
                 if (user == null)
                 {
                     return null;
