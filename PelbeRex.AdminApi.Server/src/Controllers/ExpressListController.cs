@@ -35,11 +35,11 @@ namespace PelbeRex.AdminApi.Server.Controllers
             }
             if (model.Language != null)
             {
-                search += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language.ToString(), 0);
+                search += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language, 0);
             }
             if (model.KeyWord != null)
             {
-                search += CommDataDealResult.SearchSplicingForSting("MQ20", model.KeyWord.ToString(), 0);
+                search += CommDataDealResult.SearchSplicingForSting("MQ20", model.KeyWord, 0);
             }
             if (model.ExpressStatuId != 100)
             {

@@ -28,7 +28,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
                 string search = "";
                 if (model.Language != null)
                 {
-                    search += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language.ToString(), 0);
+                    search += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language, 0);
                 }
                 search += CommDataDealResult.SearchSplicingForSting("MQ2", warehouseId.ToString(), 0);
                 return localExpress.GetCustomerIdentityInfoesForExpressIdResponse(model.Id, search, model.Language.ToString());

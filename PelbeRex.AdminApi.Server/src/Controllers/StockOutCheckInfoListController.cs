@@ -41,11 +41,11 @@ namespace PelbeRex.AdminApi.Server.Controllers
             }
             if (model.Language != null)
             {
-                information += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language.ToString(), 0);
+                information += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language, 0);
             }
             if (model.KeyWord != null)
             {
-                information += CommDataDealResult.SearchSplicingForSting("MQ20", model.KeyWord.ToString(), 0);
+                information += CommDataDealResult.SearchSplicingForSting("MQ20", model.KeyWord, 0);
             }
             information += CommDataDealResult.SearchSplicingForSting("MQ2", warehouseId.ToString(), 1);
             return localExpress.GetStockOutCheckInfoList(model.PageSize.ToString(), model.PageIndex.ToString(), information, "", model.Language);

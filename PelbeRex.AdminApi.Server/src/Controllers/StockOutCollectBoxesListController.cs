@@ -42,7 +42,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
             }
             if (model.Language != null)
             {
-                information += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language.ToString(), 0);
+                information += CommDataDealResult.SearchSplicingForSting("MQ7", model.Language, 0);
             }
             if (model.InStockStatusId != 100)
             {
@@ -50,7 +50,7 @@ namespace PelbeRex.AdminApi.Server.Controllers
             }
             if (model.KeyWord != null)
             {
-                information += CommDataDealResult.SearchSplicingForSting("MQ20", model.KeyWord.ToString(), 0);
+                information += CommDataDealResult.SearchSplicingForSting("MQ20", model.KeyWord, 0);
             }
             information += CommDataDealResult.SearchSplicingForSting("MQ2", warehouseId.ToString(), 1);
             information += CommDataDealResult.SearchSplicingForSting("AQ8", warehouseTypeId.ToString(), 0);
