@@ -18,9 +18,9 @@ namespace PelbeRex.AdminApi.Server.Controllers {
 
         public PickGoodsByBoxSerailResponse Post([FromBody] PickGoodsByBoxSerailRequest req) {
             try {
-                SignUtils<PickGoodsByBoxSerailRequest> _sign_utils = new SignUtils<PickGoodsByBoxSerailRequest>(req);
+                SignUtils<PickGoodsByBoxSerailRequest> signUtil = new SignUtils<PickGoodsByBoxSerailRequest>(req);
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = user.Employee.UserId;
                 string CreatedByName = user.Employee.NativeName;

@@ -18,10 +18,10 @@ namespace PelbeRex.AdminApi.Server.Controllers {
     
         public PickGoodsResponse Post([FromBody] PickGoodsRequest req) {
             try {
-                SignUtils<PickGoodsRequest> _sign_utils = new SignUtils<PickGoodsRequest>(req);
+                SignUtils<PickGoodsRequest> signUtil = new SignUtils<PickGoodsRequest>(req);
 
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = user.Employee.UserId;
                 string CreatedByName = user.Employee.NativeName;

@@ -21,9 +21,9 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<PickUpBySelfRequest> _sign_utils = new SignUtils<PickUpBySelfRequest>(req);
+                SignUtils<PickUpBySelfRequest> signUtil = new SignUtils<PickUpBySelfRequest>(req);
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
 
                 AdminManage manage = new AdminManage();

@@ -18,10 +18,10 @@ namespace PelbeRex.AdminApi.Server.Controllers {
 
         public LoadCarResponse Post([FromBody] LoadCarByPickingRequest req) {
             try {
-                SignUtils<LoadCarByPickingRequest> _sign_utils = new SignUtils<LoadCarByPickingRequest>(req);
+                SignUtils<LoadCarByPickingRequest> signUtil = new SignUtils<LoadCarByPickingRequest>(req);
 
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = user.Employee.UserId;
                 string CreatedByName = user.Employee.NativeName;

@@ -18,10 +18,10 @@ namespace PelbeRex.AdminApi.Server.Controllers {
 
         public RemoveBoxFromOrderResponse Post([FromBody] RemoveBoxFromOrderRequest req) {
             try {
-                SignUtils<RemoveBoxFromOrderRequest> _sign_utils = new SignUtils<RemoveBoxFromOrderRequest>(req);
+                SignUtils<RemoveBoxFromOrderRequest> signUtil = new SignUtils<RemoveBoxFromOrderRequest>(req);
 
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = user.Employee.UserId;
                 string CreatedByName = user.Employee.NativeName;

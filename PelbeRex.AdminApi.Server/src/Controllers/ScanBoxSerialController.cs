@@ -18,9 +18,9 @@ namespace PelbeRex.AdminApi.Server.Controllers {
     public class ScanBoxSerialController : MellatecApiController {
         public ScanCollectSerialNoResponse Post([FromBody] ScanBoxSerialNoRequest req) {
             try {
-                SignUtils<ScanBoxSerialNoRequest> _sign_utils = new SignUtils<ScanBoxSerialNoRequest>(req);
+                SignUtils<ScanBoxSerialNoRequest> signUtil = new SignUtils<ScanBoxSerialNoRequest>(req);
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = user.Employee.UserId;
                 string CreatedByName = user.Employee.NativeName;

@@ -18,9 +18,9 @@ namespace PelbeRex.AdminApi.Server.Controllers {
 
         public ScanCollectSerialNoResponse Post([FromBody] ScanCollectSerialNoRequest req) {
             try {
-                SignUtils<ScanCollectSerialNoRequest> _sign_utils = new SignUtils<ScanCollectSerialNoRequest>(req);
+                SignUtils<ScanCollectSerialNoRequest> signUtil = new SignUtils<ScanCollectSerialNoRequest>(req);
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
 
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = user.Employee.UserId;

@@ -19,9 +19,9 @@ namespace PelbeRex.AdminApi.Server.Controllers {
         public UserLoginGetResponse Post([FromBody] SetAdminUserLanguageRequest req)
         {
             try {
-                SignUtils<SetAdminUserLanguageRequest> _sign_utils = new SignUtils<SetAdminUserLanguageRequest>(req);
+                SignUtils<SetAdminUserLanguageRequest> signUtil = new SignUtils<SetAdminUserLanguageRequest>(req);
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
                 long CreatedById = user.Employee.UserId;
                 string CreatedByName = user.Employee.NativeName;

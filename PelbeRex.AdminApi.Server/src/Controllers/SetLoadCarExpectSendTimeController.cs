@@ -18,9 +18,9 @@ namespace PelbeRex.AdminApi.Server.Controllers {
 
         public LoadCarResponse Post([FromBody] SetLoadCarExpectSendTimeRequest req) {
             try {
-                SignUtils<SetLoadCarExpectSendTimeRequest> _sign_utils = new SignUtils<SetLoadCarExpectSendTimeRequest>(req);
+                SignUtils<SetLoadCarExpectSendTimeRequest> signUtil = new SignUtils<SetLoadCarExpectSendTimeRequest>(req);
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
 
                 AdminManage manage = new AdminManage();

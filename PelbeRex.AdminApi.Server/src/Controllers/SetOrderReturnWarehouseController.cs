@@ -21,9 +21,9 @@ namespace PelbeRex.AdminApi.Server.Controllers
         {
             try
             {
-                SignUtils<SetOrderReturnWarehouseRequest> _sign_utils = new SignUtils<SetOrderReturnWarehouseRequest>(req);
+                SignUtils<SetOrderReturnWarehouseRequest> signUtil = new SignUtils<SetOrderReturnWarehouseRequest>(req);
                 //检验签名是否有效
-                _sign_utils.VerificationReq(req.Sign);
+                signUtil.VerificationReq(req.Sign);
                 MellatecIdentity user = (MellatecIdentity)HttpContext.Current.User.Identity;
 
                 AdminManage manage = new AdminManage();
