@@ -1321,44 +1321,44 @@ namespace PelbeRex.AdminApi.Core
 
                     // Split numbers are regenerated on every confirm, so the old rows are removed
                     // first.
-                    var splitNo = dc.BusinessExpressSplitNoes.Where(p => p.ExpressId == express.ExpressId).ToList();
-                    if (splitNo.Count > 0)
+                    var oldSplitNos = dc.BusinessExpressSplitNoes.Where(p => p.ExpressId == express.ExpressId).ToList();
+                    if (oldSplitNos.Count > 0)
                     {
-                        foreach (var item in splitNo)
+                        foreach (var item in oldSplitNos)
                         {
                             dc.BusinessExpressSplitNoes.DeleteObject(item);
                         }
                     }
-                    var list1 = new List<BusinessExpressSplitNo>();
+                    var newSplitNos = new List<BusinessExpressSplitNo>();
                     // A single piece keeps the express number itself as its split number. With
                     // several pieces each one gets a suffix. For example, 3 pieces of "X" give
                     // with Sort 1 to 3. A total of 0 pieces creates no split
                     // numbers.
                     if (totalCount == 1)
                     {
-                        var splitNo1 = new BusinessExpressSplitNo()
+                        var newSplitNo = new BusinessExpressSplitNo()
                         {
                             Id = Guid.NewGuid(),
                             ExpressId = express.ExpressId,
                             SplitNo = express.ExpressNo,
                             Sort = 1
                         };
-                        dc.BusinessExpressSplitNoes.AddObject(splitNo1);
-                        list1.Add(splitNo1);
+                        dc.BusinessExpressSplitNoes.AddObject(newSplitNo);
+                        newSplitNos.Add(newSplitNo);
                     }
                     else
                     {
                         for (int i = 1; i <= totalCount; i++)
                         {
-                            var splitNo1 = new BusinessExpressSplitNo()
+                            var newSplitNo = new BusinessExpressSplitNo()
                             {
                                 Id = Guid.NewGuid(),
                                 ExpressId = express.ExpressId,
                                 SplitNo = express.ExpressNo + "-" + i,
                                 Sort = i
                             };
-                            dc.BusinessExpressSplitNoes.AddObject(splitNo1);
-                            list1.Add(splitNo1);
+                            dc.BusinessExpressSplitNoes.AddObject(newSplitNo);
+                            newSplitNos.Add(newSplitNo);
                         }
                     }
 
@@ -1980,42 +1980,42 @@ namespace PelbeRex.AdminApi.Core
                         totalCount += item.PackageCount;
                     }
 
-                    var splitNo = dc.BusinessExpressSplitNoes.Where(p => p.ExpressId == express.ExpressId).ToList();
-                    if (splitNo.Count > 0)
+                    var oldSplitNos = dc.BusinessExpressSplitNoes.Where(p => p.ExpressId == express.ExpressId).ToList();
+                    if (oldSplitNos.Count > 0)
                     {
-                        foreach (var item in splitNo)
+                        foreach (var item in oldSplitNos)
                         {
                             dc.BusinessExpressSplitNoes.DeleteObject(item);
                         }
                     }
-                    var list1 = new List<BusinessExpressSplitNo>();
+                    var newSplitNos = new List<BusinessExpressSplitNo>();
                     // One piece reuses ExpressNo unchanged. N pieces get ExpressNo-1 to
                     // ExpressNo-N, and Sort matches the suffix.
                     if (totalCount == 1)
                     {
-                        var splitNo1 = new BusinessExpressSplitNo()
+                        var newSplitNo = new BusinessExpressSplitNo()
                         {
                             Id = Guid.NewGuid(),
                             ExpressId = express.ExpressId,
                             SplitNo = express.ExpressNo,
                             Sort = 1
                         };
-                        dc.BusinessExpressSplitNoes.AddObject(splitNo1);
-                        list1.Add(splitNo1);
+                        dc.BusinessExpressSplitNoes.AddObject(newSplitNo);
+                        newSplitNos.Add(newSplitNo);
                     }
                     else
                     {
                         for (int i = 1; i <= totalCount; i++)
                         {
-                            var splitNo1 = new BusinessExpressSplitNo()
+                            var newSplitNo = new BusinessExpressSplitNo()
                             {
                                 Id = Guid.NewGuid(),
                                 ExpressId = express.ExpressId,
                                 SplitNo = express.ExpressNo + "-" + i,
                                 Sort = i
                             };
-                            dc.BusinessExpressSplitNoes.AddObject(splitNo1);
-                            list1.Add(splitNo1);
+                            dc.BusinessExpressSplitNoes.AddObject(newSplitNo);
+                            newSplitNos.Add(newSplitNo);
                         }
                     }
 
