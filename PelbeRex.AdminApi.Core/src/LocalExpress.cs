@@ -1420,10 +1420,10 @@ namespace PelbeRex.AdminApi.Core
                     // Image rows with TypeId 5 are the volume-sheet photos. They are replaced as a
                     // set by whatever ExpressPicInput contains, and an empty input simply clears
                     // them.
-                    var list2 = dc.Express2ImageInfos.Where(x => x.ExpressId == express.ExpressId && x.TypeId == 5).ToList();//体积单照片数据=5
-                    if (list2 != null && list2.Count > 0)
+                    var volumeSheetImages = dc.Express2ImageInfos.Where(x => x.ExpressId == express.ExpressId && x.TypeId == 5).ToList();//体积单照片数据=5
+                    if (volumeSheetImages != null && volumeSheetImages.Count > 0)
                     {
-                        foreach (var item in list2)
+                        foreach (var item in volumeSheetImages)
                         {
                             dc.Express2ImageInfos.DeleteObject(item);
                         }
@@ -1432,14 +1432,14 @@ namespace PelbeRex.AdminApi.Core
                     {
                         foreach (var item in req.ExpressPicInput)
                         {
-                            var model1 = new Express2ImageInfos()
+                            var volumeSheetImage = new Express2ImageInfos()
                             {
                                 UniqueId = Guid.NewGuid(),
                                 ExpressId = express.ExpressId,
                                 ImageUrl = item,
                                 TypeId = (byte)5,
                             };
-                            dc.Express2ImageInfos.AddObject(model1);
+                            dc.Express2ImageInfos.AddObject(volumeSheetImage);
                         }
                     }
                     #endregion
@@ -2070,10 +2070,10 @@ namespace PelbeRex.AdminApi.Core
                         }
                     }
                     #region 体积单部分
-                    var list2 = dc.Express2ImageInfos.Where(x => x.ExpressId == express.ExpressId && x.TypeId == 5).ToList();//体积单照片数据=5
-                    if (list2 != null && list2.Count > 0)
+                    var volumeSheetImages = dc.Express2ImageInfos.Where(x => x.ExpressId == express.ExpressId && x.TypeId == 5).ToList();//体积单照片数据=5
+                    if (volumeSheetImages != null && volumeSheetImages.Count > 0)
                     {
-                        foreach (var item in list2)
+                        foreach (var item in volumeSheetImages)
                         {
                             dc.Express2ImageInfos.DeleteObject(item);
                         }
@@ -2082,14 +2082,14 @@ namespace PelbeRex.AdminApi.Core
                     {
                         foreach (var item in req.ExpressPicInput)
                         {
-                            var model1 = new Express2ImageInfos()
+                            var volumeSheetImage = new Express2ImageInfos()
                             {
                                 UniqueId = Guid.NewGuid(),
                                 ExpressId = express.ExpressId,
                                 ImageUrl = item,
                                 TypeId = (byte)5,
                             };
-                            dc.Express2ImageInfos.AddObject(model1);
+                            dc.Express2ImageInfos.AddObject(volumeSheetImage);
                         }
                     }
                     #endregion
