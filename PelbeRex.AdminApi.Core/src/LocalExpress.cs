@@ -1456,8 +1456,8 @@ namespace PelbeRex.AdminApi.Core
                         // always rounded up to two decimals, never down. A null FeeRate makes the
                         // product null, which GetValueOrDefault turns into 0, so the check then
                         // fails.
-                        decimal tmepCodAmount = Math.Ceiling((extend.CodAmount.GetValueOrDefault() * (CurrencyCofficient - extend.FeeRate).GetValueOrDefault()) * 100) / 100; //提取COD总金_税费*100后进1，转化为ROUNDUP，再除以100，取2位小数驸，58.22×（1-0.038）
-                        if (express.PayTypeId != (byte)PayType.COD || tmepCodAmount <= totalOwedAmount + transportPackageFee)
+                        decimal netCodAmount = Math.Ceiling((extend.CodAmount.GetValueOrDefault() * (CurrencyCofficient - extend.FeeRate).GetValueOrDefault()) * 100) / 100; //提取COD总金_税费*100后进1，转化为ROUNDUP，再除以100，取2位小数驸，58.22×（1-0.038）
+                        if (express.PayTypeId != (byte)PayType.COD || netCodAmount <= totalOwedAmount + transportPackageFee)
                         {
                             throw new MellatecException("不符合条件，不允许设置COD货款抵扣");
                         }
@@ -2099,8 +2099,8 @@ namespace PelbeRex.AdminApi.Core
                     // COD. Otherwise the whole order is rejected before anything is saved.
                     if (req.IsCodFreightDeduction == true)
                     {
-                        decimal tmepCodAmount = Math.Ceiling((extend.CodAmount.GetValueOrDefault() * (CurrencyCofficient - extend.FeeRate).GetValueOrDefault()) * 100) / 100;
-                        if (express.PayTypeId != (byte)PayType.COD || tmepCodAmount <= totalOwedAmount + transportPackageFee)
+                        decimal netCodAmount = Math.Ceiling((extend.CodAmount.GetValueOrDefault() * (CurrencyCofficient - extend.FeeRate).GetValueOrDefault()) * 100) / 100;
+                        if (express.PayTypeId != (byte)PayType.COD || netCodAmount <= totalOwedAmount + transportPackageFee)
                         {
                             throw new MellatecException("不符合条件，不允许设置COD货款抵扣");
                         }
