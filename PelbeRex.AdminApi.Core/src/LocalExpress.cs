@@ -1587,7 +1587,7 @@ namespace PelbeRex.AdminApi.Core
                                     express.PayOn = DateTime.Now;
                                     express.PayByName = "sys";
                                     dc.SaveChanges();
-                                    var etoValue2 = new FlashDeliveryStatusNodeEto()
+                                    var paymentEtoValue = new FlashDeliveryStatusNodeEto()
                                     {
                                         FlashDeliveryNO = express.ExpressNo,
                                         StatusNodeType = (int)FlashDeliveryStatus.Payment,
@@ -1597,7 +1597,7 @@ namespace PelbeRex.AdminApi.Core
                                             ValueString = express.PayOn.ToString()
                                         }
                                     };
-                                    producer.PublishMessage(JsonConvert.SerializeObject(etoValue2));
+                                    producer.PublishMessage(JsonConvert.SerializeObject(paymentEtoValue));
                                     Instance.Info($"闪送订单({express.ExpressNo})已执行无需支付的金额操作！");
                                 }
                             }
@@ -2214,7 +2214,7 @@ namespace PelbeRex.AdminApi.Core
                                     express.PayOn = DateTime.Now;
                                     express.PayByName = "sys";
                                     dc.SaveChanges();
-                                    var etoValue2 = new FlashDeliveryStatusNodeEto()
+                                    var paymentEtoValue = new FlashDeliveryStatusNodeEto()
                                     {
                                         FlashDeliveryNO = express.ExpressNo,
                                         StatusNodeType = (int)FlashDeliveryStatus.Payment,
@@ -2224,7 +2224,7 @@ namespace PelbeRex.AdminApi.Core
                                             ValueString = express.PayOn.ToString()
                                         }
                                     };
-                                    producer.PublishMessage(JsonConvert.SerializeObject(etoValue2));
+                                    producer.PublishMessage(JsonConvert.SerializeObject(paymentEtoValue));
                                     Instance.Info($"闪送订单({express.ExpressNo})已执行无需支付的金额操作！");
                                 }
                             }
