@@ -2366,13 +2366,13 @@ namespace PelbeRex.AdminApi.Core
             var FreightAmount = list.Sum(x => x.ExpressFee);
             var TotalWeight = list.Sum(x => x.CostWeight);
             var TotalVolume = list.Sum(x => x.Volume);
-            var repsonse = new GetLocalExpressPriceResponse()
+            var response = new GetLocalExpressPriceResponse()
             {
                 FreightAmount = FreightAmount,
                 TotalWeight = TotalWeight,
                 TotalVolume = TotalVolume.GetValueOrDefault(),
             };
-            return repsonse;
+            return response;
         }
 
         #region 通过手机号码查找单个Package集合
