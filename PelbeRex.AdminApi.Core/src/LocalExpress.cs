@@ -1006,7 +1006,7 @@ namespace PelbeRex.AdminApi.Core
                         }
 
                         transportPackageFee = service.GetTransportPackageFeeAmount(dc, sourceId, express.GoodAmount.Value, req.CurrencyCode);
-                        var express2FinanceDetails = dc.PackageItem2FinanceDetails.FirstOrDefault(p => p.FeeItem == 17 && p.PackageId == express.ExpressId);
+                        var express2FinanceDetails = dc.PackageItem2FinanceDetails.FirstOrDefault(p => p.FeeItem == (byte)FeeItem.Tariff && p.PackageId == express.ExpressId);
                         if (express2FinanceDetails != null)
                         {
                             express2FinanceDetails.GoodAmount = express.GoodAmount;
