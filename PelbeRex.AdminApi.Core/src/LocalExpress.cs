@@ -607,7 +607,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -626,7 +625,7 @@ namespace PelbeRex.AdminApi.Core
 
                 // The two tables are passed as structured parameters. Their columns must match the
                 // procedure's table types in order.
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpress", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpress", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -664,7 +663,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -675,7 +673,7 @@ namespace PelbeRex.AdminApi.Core
                 para[0].Value = ExpressNo;
                 para[1].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpressForExpressNo", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpressForExpressNo", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -711,7 +709,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -724,7 +721,7 @@ namespace PelbeRex.AdminApi.Core
                 para[1].Value = op_type;
                 para[2].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionTypeStockOutCollectBoxes", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionTypeStockOutCollectBoxes", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -764,7 +761,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -775,7 +771,7 @@ namespace PelbeRex.AdminApi.Core
                 para[0].Value = ExpressNo;
                 para[1].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpressStatus", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpressStatus", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -810,7 +806,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -821,7 +816,7 @@ namespace PelbeRex.AdminApi.Core
                 para[0].Value = CollectSerialNo;
                 para[1].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionPackageSignature", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionPackageSignature", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -860,7 +855,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -874,7 +868,7 @@ namespace PelbeRex.AdminApi.Core
                 para[1].Value = CollectSerialNo;
                 para[2].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionStockOutCheckInfo", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionStockOutCheckInfo", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -910,7 +904,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -923,7 +916,7 @@ namespace PelbeRex.AdminApi.Core
                 para[1].Value = ExpressNo;
                 para[2].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionStockOutCollectBoxes", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionStockOutCollectBoxes", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
