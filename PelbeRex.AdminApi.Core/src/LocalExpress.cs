@@ -607,7 +607,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -626,7 +625,7 @@ namespace PelbeRex.AdminApi.Core
 
                 // The two tables are passed as structured parameters. Their columns must match the
                 // procedure's table types in order.
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpress", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpress", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -664,7 +663,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -675,7 +673,7 @@ namespace PelbeRex.AdminApi.Core
                 para[0].Value = ExpressNo;
                 para[1].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpressForExpressNo", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpressForExpressNo", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -711,7 +709,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -724,7 +721,7 @@ namespace PelbeRex.AdminApi.Core
                 para[1].Value = op_type;
                 para[2].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionTypeStockOutCollectBoxes", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionTypeStockOutCollectBoxes", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -764,7 +761,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -775,7 +771,7 @@ namespace PelbeRex.AdminApi.Core
                 para[0].Value = ExpressNo;
                 para[1].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpressStatus", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionBusinessExpressStatus", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -810,7 +806,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -821,7 +816,7 @@ namespace PelbeRex.AdminApi.Core
                 para[0].Value = CollectSerialNo;
                 para[1].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionPackageSignature", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionPackageSignature", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -860,7 +855,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -874,7 +868,7 @@ namespace PelbeRex.AdminApi.Core
                 para[1].Value = CollectSerialNo;
                 para[2].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionStockOutCheckInfo", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionStockOutCheckInfo", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -910,7 +904,6 @@ namespace PelbeRex.AdminApi.Core
         {
             OperResultValueResponse response = new OperResultValueResponse();
 
-            DataSet ds = new DataSet();
             try
             {
 
@@ -923,7 +916,7 @@ namespace PelbeRex.AdminApi.Core
                 para[1].Value = ExpressNo;
                 para[2].Value = query_value;
 
-                ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionStockOutCollectBoxes", para);
+                DataSet ds = DB.GetDataSet(DB.DataBase.TaltaNorAdminWorkDB, "dbo.OperActionStockOutCollectBoxes", para);
 
                 DataTable dt = ds.Tables[0];
                 if (null != dt)
@@ -1006,7 +999,7 @@ namespace PelbeRex.AdminApi.Core
                         }
 
                         transportPackageFee = service.GetTransportPackageFeeAmount(dc, sourceId, express.GoodAmount.Value, req.CurrencyCode);
-                        var express2FinanceDetails = dc.PackageItem2FinanceDetails.FirstOrDefault(p => p.FeeItem == 17 && p.PackageId == express.ExpressId);
+                        var express2FinanceDetails = dc.PackageItem2FinanceDetails.FirstOrDefault(p => p.FeeItem == (byte)FeeItem.Tariff && p.PackageId == express.ExpressId);
                         if (express2FinanceDetails != null)
                         {
                             express2FinanceDetails.GoodAmount = express.GoodAmount;
@@ -1321,44 +1314,44 @@ namespace PelbeRex.AdminApi.Core
 
                     // Split numbers are regenerated on every confirm, so the old rows are removed
                     // first.
-                    var splitNo = dc.BusinessExpressSplitNoes.Where(p => p.ExpressId == express.ExpressId).ToList();
-                    if (splitNo.Count > 0)
+                    var oldSplitNos = dc.BusinessExpressSplitNoes.Where(p => p.ExpressId == express.ExpressId).ToList();
+                    if (oldSplitNos.Count > 0)
                     {
-                        foreach (var item in splitNo)
+                        foreach (var item in oldSplitNos)
                         {
                             dc.BusinessExpressSplitNoes.DeleteObject(item);
                         }
                     }
-                    var list1 = new List<BusinessExpressSplitNo>();
+                    var newSplitNos = new List<BusinessExpressSplitNo>();
                     // A single piece keeps the express number itself as its split number. With
                     // several pieces each one gets a suffix. For example, 3 pieces of "X" give
                     // with Sort 1 to 3. A total of 0 pieces creates no split
                     // numbers.
                     if (totalCount == 1)
                     {
-                        var splitNo1 = new BusinessExpressSplitNo()
+                        var newSplitNo = new BusinessExpressSplitNo()
                         {
                             Id = Guid.NewGuid(),
                             ExpressId = express.ExpressId,
                             SplitNo = express.ExpressNo,
                             Sort = 1
                         };
-                        dc.BusinessExpressSplitNoes.AddObject(splitNo1);
-                        list1.Add(splitNo1);
+                        dc.BusinessExpressSplitNoes.AddObject(newSplitNo);
+                        newSplitNos.Add(newSplitNo);
                     }
                     else
                     {
                         for (int i = 1; i <= totalCount; i++)
                         {
-                            var splitNo1 = new BusinessExpressSplitNo()
+                            var newSplitNo = new BusinessExpressSplitNo()
                             {
                                 Id = Guid.NewGuid(),
                                 ExpressId = express.ExpressId,
                                 SplitNo = express.ExpressNo + "-" + i,
                                 Sort = i
                             };
-                            dc.BusinessExpressSplitNoes.AddObject(splitNo1);
-                            list1.Add(splitNo1);
+                            dc.BusinessExpressSplitNoes.AddObject(newSplitNo);
+                            newSplitNos.Add(newSplitNo);
                         }
                     }
 
@@ -1420,10 +1413,10 @@ namespace PelbeRex.AdminApi.Core
                     // Image rows with TypeId 5 are the volume-sheet photos. They are replaced as a
                     // set by whatever ExpressPicInput contains, and an empty input simply clears
                     // them.
-                    var list2 = dc.Express2ImageInfos.Where(x => x.ExpressId == express.ExpressId && x.TypeId == 5).ToList();//体积单照片数据=5
-                    if (list2 != null && list2.Count > 0)
+                    var volumeSheetImages = dc.Express2ImageInfos.Where(x => x.ExpressId == express.ExpressId && x.TypeId == 5).ToList();//体积单照片数据=5
+                    if (volumeSheetImages != null && volumeSheetImages.Count > 0)
                     {
-                        foreach (var item in list2)
+                        foreach (var item in volumeSheetImages)
                         {
                             dc.Express2ImageInfos.DeleteObject(item);
                         }
@@ -1432,14 +1425,14 @@ namespace PelbeRex.AdminApi.Core
                     {
                         foreach (var item in req.ExpressPicInput)
                         {
-                            var model1 = new Express2ImageInfos()
+                            var volumeSheetImage = new Express2ImageInfos()
                             {
                                 UniqueId = Guid.NewGuid(),
                                 ExpressId = express.ExpressId,
                                 ImageUrl = item,
                                 TypeId = (byte)5,
                             };
-                            dc.Express2ImageInfos.AddObject(model1);
+                            dc.Express2ImageInfos.AddObject(volumeSheetImage);
                         }
                     }
                     #endregion
@@ -1456,8 +1449,8 @@ namespace PelbeRex.AdminApi.Core
                         // always rounded up to two decimals, never down. A null FeeRate makes the
                         // product null, which GetValueOrDefault turns into 0, so the check then
                         // fails.
-                        decimal tmepCodAmount = Math.Ceiling((extend.CodAmount.GetValueOrDefault() * (CurrencyCofficient - extend.FeeRate).GetValueOrDefault()) * 100) / 100; //提取COD总金_税费*100后进1，转化为ROUNDUP，再除以100，取2位小数驸，58.22×（1-0.038）
-                        if (express.PayTypeId != (byte)PayType.COD || tmepCodAmount <= totalOwedAmount + transportPackageFee)
+                        decimal netCodAmount = Math.Ceiling((extend.CodAmount.GetValueOrDefault() * (CurrencyCofficient - extend.FeeRate).GetValueOrDefault()) * 100) / 100; //提取COD总金_税费*100后进1，转化为ROUNDUP，再除以100，取2位小数驸，58.22×（1-0.038）
+                        if (express.PayTypeId != (byte)PayType.COD || netCodAmount <= totalOwedAmount + transportPackageFee)
                         {
                             throw new MellatecException("不符合条件，不允许设置COD货款抵扣");
                         }
@@ -1587,7 +1580,7 @@ namespace PelbeRex.AdminApi.Core
                                     express.PayOn = DateTime.Now;
                                     express.PayByName = "sys";
                                     dc.SaveChanges();
-                                    var etoValue2 = new FlashDeliveryStatusNodeEto()
+                                    var paymentEtoValue = new FlashDeliveryStatusNodeEto()
                                     {
                                         FlashDeliveryNO = express.ExpressNo,
                                         StatusNodeType = (int)FlashDeliveryStatus.Payment,
@@ -1597,7 +1590,7 @@ namespace PelbeRex.AdminApi.Core
                                             ValueString = express.PayOn.ToString()
                                         }
                                     };
-                                    producer.PublishMessage(JsonConvert.SerializeObject(etoValue2));
+                                    producer.PublishMessage(JsonConvert.SerializeObject(paymentEtoValue));
                                     Instance.Info($"闪送订单({express.ExpressNo})已执行无需支付的金额操作！");
                                 }
                             }
@@ -1980,42 +1973,42 @@ namespace PelbeRex.AdminApi.Core
                         totalCount += item.PackageCount;
                     }
 
-                    var splitNo = dc.BusinessExpressSplitNoes.Where(p => p.ExpressId == express.ExpressId).ToList();
-                    if (splitNo.Count > 0)
+                    var oldSplitNos = dc.BusinessExpressSplitNoes.Where(p => p.ExpressId == express.ExpressId).ToList();
+                    if (oldSplitNos.Count > 0)
                     {
-                        foreach (var item in splitNo)
+                        foreach (var item in oldSplitNos)
                         {
                             dc.BusinessExpressSplitNoes.DeleteObject(item);
                         }
                     }
-                    var list1 = new List<BusinessExpressSplitNo>();
+                    var newSplitNos = new List<BusinessExpressSplitNo>();
                     // One piece reuses ExpressNo unchanged. N pieces get ExpressNo-1 to
                     // ExpressNo-N, and Sort matches the suffix.
                     if (totalCount == 1)
                     {
-                        var splitNo1 = new BusinessExpressSplitNo()
+                        var newSplitNo = new BusinessExpressSplitNo()
                         {
                             Id = Guid.NewGuid(),
                             ExpressId = express.ExpressId,
                             SplitNo = express.ExpressNo,
                             Sort = 1
                         };
-                        dc.BusinessExpressSplitNoes.AddObject(splitNo1);
-                        list1.Add(splitNo1);
+                        dc.BusinessExpressSplitNoes.AddObject(newSplitNo);
+                        newSplitNos.Add(newSplitNo);
                     }
                     else
                     {
                         for (int i = 1; i <= totalCount; i++)
                         {
-                            var splitNo1 = new BusinessExpressSplitNo()
+                            var newSplitNo = new BusinessExpressSplitNo()
                             {
                                 Id = Guid.NewGuid(),
                                 ExpressId = express.ExpressId,
                                 SplitNo = express.ExpressNo + "-" + i,
                                 Sort = i
                             };
-                            dc.BusinessExpressSplitNoes.AddObject(splitNo1);
-                            list1.Add(splitNo1);
+                            dc.BusinessExpressSplitNoes.AddObject(newSplitNo);
+                            newSplitNos.Add(newSplitNo);
                         }
                     }
 
@@ -2070,10 +2063,10 @@ namespace PelbeRex.AdminApi.Core
                         }
                     }
                     #region 体积单部分
-                    var list2 = dc.Express2ImageInfos.Where(x => x.ExpressId == express.ExpressId && x.TypeId == 5).ToList();//体积单照片数据=5
-                    if (list2 != null && list2.Count > 0)
+                    var volumeSheetImages = dc.Express2ImageInfos.Where(x => x.ExpressId == express.ExpressId && x.TypeId == 5).ToList();//体积单照片数据=5
+                    if (volumeSheetImages != null && volumeSheetImages.Count > 0)
                     {
-                        foreach (var item in list2)
+                        foreach (var item in volumeSheetImages)
                         {
                             dc.Express2ImageInfos.DeleteObject(item);
                         }
@@ -2082,14 +2075,14 @@ namespace PelbeRex.AdminApi.Core
                     {
                         foreach (var item in req.ExpressPicInput)
                         {
-                            var model1 = new Express2ImageInfos()
+                            var volumeSheetImage = new Express2ImageInfos()
                             {
                                 UniqueId = Guid.NewGuid(),
                                 ExpressId = express.ExpressId,
                                 ImageUrl = item,
                                 TypeId = (byte)5,
                             };
-                            dc.Express2ImageInfos.AddObject(model1);
+                            dc.Express2ImageInfos.AddObject(volumeSheetImage);
                         }
                     }
                     #endregion
@@ -2099,8 +2092,8 @@ namespace PelbeRex.AdminApi.Core
                     // COD. Otherwise the whole order is rejected before anything is saved.
                     if (req.IsCodFreightDeduction == true)
                     {
-                        decimal tmepCodAmount = Math.Ceiling((extend.CodAmount.GetValueOrDefault() * (CurrencyCofficient - extend.FeeRate).GetValueOrDefault()) * 100) / 100;
-                        if (express.PayTypeId != (byte)PayType.COD || tmepCodAmount <= totalOwedAmount + transportPackageFee)
+                        decimal netCodAmount = Math.Ceiling((extend.CodAmount.GetValueOrDefault() * (CurrencyCofficient - extend.FeeRate).GetValueOrDefault()) * 100) / 100;
+                        if (express.PayTypeId != (byte)PayType.COD || netCodAmount <= totalOwedAmount + transportPackageFee)
                         {
                             throw new MellatecException("不符合条件，不允许设置COD货款抵扣");
                         }
@@ -2214,7 +2207,7 @@ namespace PelbeRex.AdminApi.Core
                                     express.PayOn = DateTime.Now;
                                     express.PayByName = "sys";
                                     dc.SaveChanges();
-                                    var etoValue2 = new FlashDeliveryStatusNodeEto()
+                                    var paymentEtoValue = new FlashDeliveryStatusNodeEto()
                                     {
                                         FlashDeliveryNO = express.ExpressNo,
                                         StatusNodeType = (int)FlashDeliveryStatus.Payment,
@@ -2224,7 +2217,7 @@ namespace PelbeRex.AdminApi.Core
                                             ValueString = express.PayOn.ToString()
                                         }
                                     };
-                                    producer.PublishMessage(JsonConvert.SerializeObject(etoValue2));
+                                    producer.PublishMessage(JsonConvert.SerializeObject(paymentEtoValue));
                                     Instance.Info($"闪送订单({express.ExpressNo})已执行无需支付的金额操作！");
                                 }
                             }
@@ -2366,13 +2359,13 @@ namespace PelbeRex.AdminApi.Core
             var FreightAmount = list.Sum(x => x.ExpressFee);
             var TotalWeight = list.Sum(x => x.CostWeight);
             var TotalVolume = list.Sum(x => x.Volume);
-            var repsonse = new GetLocalExpressPriceResponse()
+            var response = new GetLocalExpressPriceResponse()
             {
                 FreightAmount = FreightAmount,
                 TotalWeight = TotalWeight,
                 TotalVolume = TotalVolume.GetValueOrDefault(),
             };
-            return repsonse;
+            return response;
         }
 
         #region 通过手机号码查找单个Package集合
