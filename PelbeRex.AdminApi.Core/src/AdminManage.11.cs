@@ -325,7 +325,7 @@ namespace PelbeRex.AdminApi.Core
             {
                 using (var context = new ErpEntities())
                 {
-                    var t = new AiLYunOssManage();
+                    var t = new AliYunOssManage();
                     foreach (var img in imgUrlList)
                     {
                         try

@@ -15,10 +15,10 @@ namespace PelbeRex.AdminApi.Core
     /// Each instance fetches or reuses cached temporary credentials once in its constructor, so an
     /// instance made before the cache entry expires keeps using the credentials it was given.
     /// </summary>
-    public class AiLYunOssManage
+    public class AliYunOssManage
     {
         OssClient ossClient; 
-        public AiLYunOssManage()
+        public AliYunOssManage()
         {
             var tokenResponse = GetResponseForCache();
             ossClient = new OssClient("oss-ap-southeast-1.aliyuncs.com", tokenResponse.KeyId, tokenResponse.KeySecret, tokenResponse.Token);
