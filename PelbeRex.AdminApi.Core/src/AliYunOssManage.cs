@@ -47,14 +47,14 @@ namespace PelbeRex.AdminApi.Core
             {
                 // Expects a data URL such as "data:image/png;base64,AAAA"; only the part after the
                 // first comma is decoded, and input with no comma throws IndexOutOfRangeException.
-                string[] arr = base64str.Split(',');
-                byte[] gifByte = Convert.FromBase64String(arr[1]);
+                string[] parts = base64str.Split(',');
+                byte[] imageBytes = Convert.FromBase64String(parts[1]);
 
                 string savePath = $"DeliveryOrder/{customerId}/";
                 // The object is always named .png with a new GUID, whatever image type was sent,
                 // so repeated uploads for one customer never overwrite each other.
                 string fileName = Guid.NewGuid().ToString() + ".png";
-                MemoryStream stream = new MemoryStream(gifByte);
+                MemoryStream stream = new MemoryStream(imageBytes);
                 ossClient.PutObject("lodaweb", savePath + fileName, stream);
                 return OssConfig.GetOssUrl($"{savePath}{fileName}");
             }
@@ -77,8 +77,7 @@ namespace PelbeRex.AdminApi.Core
                 request.RoleArn = "acs:ram::<account-id>:role/lodaweboss";
                 request.RoleSessionName = "lodaweboss";
                 request.DurationSeconds = 3600;
-                AssumeRoleResponse response = client.GetAcsResponse(request);
-                return response;
+                return client.GetAcsResponse(request);
             }
             catch(Exception ex)
             {
