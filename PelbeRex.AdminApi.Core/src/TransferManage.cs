@@ -187,7 +187,7 @@ namespace PelbeRex.AdminApi.Core
             {
                 throw new ArgumentException("输入参数值错误", "RecordUniqueId");
             }
-            var signRecord = new TransferOfMoveWarehouseResponse();
+            var res = new TransferOfMoveWarehouseResponse();
             using (ErpEntities context = new ErpEntities())
             {
                 #region 校验
@@ -202,38 +202,38 @@ namespace PelbeRex.AdminApi.Core
                 {
                     throw new MellatecException("已付款，无法操作");
                 }
-                signRecord.SerialNo = transferRecord.SerialNo;
+                res.SerialNo = transferRecord.SerialNo;
                 //找到中转记录
-                var tempBusinessUniqueId = (context.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.RecordId == transferRecord.UniqueId && m.DeletionStateCode == (int)GeneralEnum.False) ?? throw new MellatecException("未找到记录")).CollectUniqueId;
-                var sign1 = context.TransferSignRecords.FirstOrDefault(m => !m.DeletionStateCode && m.StatusEnumValue == (int)TranferEnum.TransferSignOfMoveCar && m.BusinessUniqueId == tempBusinessUniqueId);
-                if (sign1?.SignStorageId == null)
+                var collectUniqueId = (context.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.RecordId == transferRecord.UniqueId && m.DeletionStateCode == (int)GeneralEnum.False) ?? throw new MellatecException("未找到记录")).CollectUniqueId;
+                var sign = context.TransferSignRecords.FirstOrDefault(m => !m.DeletionStateCode && m.StatusEnumValue == (int)TranferEnum.TransferSignOfMoveCar && m.BusinessUniqueId == collectUniqueId);
+                if (sign?.SignStorageId == null)
                 {
                     throw new MellatecException("未能找到签收库区");
                 }
                 //通过中转获得签收库区
-                long signStorageId = (long)sign1.SignStorageId;
-                if (sign1 == null)
+                long signStorageId = (long)sign.SignStorageId;
+                if (sign == null)
                 {
                     throw new MellatecException("未能找到目标仓库");
                 }
-                int targetWarehouseId = sign1.TargetWarehouseId;
+                int targetWarehouseId = sign.TargetWarehouseId;
                 //获得目标库区
-                if (sign1?.TargetStorageId == null)
+                if (sign?.TargetStorageId == null)
                 {
                     throw new MellatecException("未能找到目标库区");
                 }
-                long targetStorageId = (long)sign1.TargetStorageId;
+                long targetStorageId = (long)sign.TargetStorageId;
                 #endregion
 
                 #region 扫描业务
                 //通过集包号找到集包件
-                var sign2 = context.StockOutCollectBoxes.FirstOrDefault(p => p.CollectSerialNo == dto.BusinessNo);
-                if (sign2 != null)
+                var collectBox = context.StockOutCollectBoxes.FirstOrDefault(p => p.CollectSerialNo == dto.BusinessNo);
+                if (collectBox != null)
                 {
                     // The stock type defaults to 1. It becomes 12 only when the print-label
                     // warehouse has a WebsiteId, and it stays 1 when no label info is found.
                     byte kclxid = 1;
-                    var printLabelInfo = publicMethod.GetPrintWarehouseNameNew(sign2.WarehouseId);
+                    var printLabelInfo = publicMethod.GetPrintWarehouseNameNew(collectBox.WarehouseId);
                     if (printLabelInfo != null)
                     {
                         if (printLabelInfo.WebsiteId == null)
@@ -247,54 +247,54 @@ namespace PelbeRex.AdminApi.Core
                     }
                     // In this branch the collect box's own UniqueId is passed both as the checked
                     // item and as the collect id.
-                    BaseCheck(context, kclxid, sign2.UniqueId, signStorageId, targetWarehouseId, targetStorageId, sign2.UniqueId, true);
+                    BaseCheck(context, kclxid, collectBox.UniqueId, signStorageId, targetWarehouseId, targetStorageId, collectBox.UniqueId, true);
                     //插入关联表
-                    InsertStockOut2CardRecord(context, recordUniqueId, sign2.UniqueId, kclxid, dto.DeviceId, CardType.BagOut);
+                    InsertStockOut2CardRecord(context, recordUniqueId, collectBox.UniqueId, kclxid, dto.DeviceId, CardType.BagOut);
                 }
                 else
                 {
                     //集包件-打印箱号
-                    var sign3 = context.StockInOrderPrintBoxDetails.FirstOrDefault(p => p.PringBoxNo == dto.BusinessNo || p.PrintCollectNo == dto.BusinessNo);
-                    if (sign3 != null)
+                    var priBox = context.StockInOrderPrintBoxDetails.FirstOrDefault(p => p.PringBoxNo == dto.BusinessNo || p.PrintCollectNo == dto.BusinessNo);
+                    if (priBox != null)
                     {
                         // A printed box number only counts if its stock-out box has a target
                         // warehouse. The plain stock-out box branch below requires the opposite,
                         // so one box serial cannot match both.
-                        var sign4 = context.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == sign3.BoxSerialNo && p.TargetWarehouseId != null);
-                        if (sign4 == null)
+                        var outBox = context.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == priBox.BoxSerialNo && p.TargetWarehouseId != null);
+                        if (outBox == null)
                         {
                             throw new MellatecException("未找到物流件信息");
                         }
-                        BaseCheck(context, (byte)CollectionBoxType.SortingCenter2CollectBox, sign3.UniqueId, signStorageId, targetWarehouseId, targetStorageId, sign4.CollectUniqueId, true);
+                        BaseCheck(context, (byte)CollectionBoxType.SortingCenter2CollectBox, priBox.UniqueId, signStorageId, targetWarehouseId, targetStorageId, outBox.CollectUniqueId, true);
                         //插入关联表
-                        InsertStockOut2CardRecord(context, recordUniqueId, sign3.UniqueId, (int)CollectionBoxType.SortingCenter2CollectBox, dto.DeviceId, CardType.BagOut);
+                        InsertStockOut2CardRecord(context, recordUniqueId, priBox.UniqueId, (int)CollectionBoxType.SortingCenter2CollectBox, dto.DeviceId, CardType.BagOut);
                     }
                     else
                     {
                         //物流件
-                        var sign5 = context.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == dto.BusinessNo && p.TargetWarehouseId == null);
-                        if (sign5 != null)
+                        var logBox = context.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == dto.BusinessNo && p.TargetWarehouseId == null);
+                        if (logBox != null)
                         {
-                            BaseCheck(context, (byte)CollectionBoxType.WarehouseBox, sign5.UniqueId, signStorageId, targetWarehouseId, targetStorageId, sign5.CollectUniqueId, true);
+                            BaseCheck(context, (byte)CollectionBoxType.WarehouseBox, logBox.UniqueId, signStorageId, targetWarehouseId, targetStorageId, logBox.CollectUniqueId, true);
                             //插入关联表
-                            InsertStockOut2CardRecord(context, recordUniqueId, sign5.UniqueId, (int)CollectionBoxType.WarehouseBox, dto.DeviceId, CardType.BagOut);
+                            InsertStockOut2CardRecord(context, recordUniqueId, logBox.UniqueId, (int)CollectionBoxType.WarehouseBox, dto.DeviceId, CardType.BagOut);
                         }
                         else
                         {
                             //获得数据截至时间
                             var limiteDate = DateTime.Now.AddMonths(-6);
                             //运单号
-                            var sign6 = context.TransnationalExpressOrders.FirstOrDefault(p => p.OrderNo == dto.BusinessNo && p.CreatedOn >= limiteDate);
-                            if (sign6 != null)
+                            var exOrder = context.TransnationalExpressOrders.FirstOrDefault(p => p.OrderNo == dto.BusinessNo && p.CreatedOn >= limiteDate);
+                            if (exOrder != null)
                             {
-                                var boxIds2 = context.TransnationalExpressOrderItems.Where(p => p.TransnationalId == sign6.TransnationalId && p.BoxId != null).Select(p => p.BoxId).ToList();
+                                var boxIds = context.TransnationalExpressOrderItems.Where(p => p.TransnationalId == exOrder.TransnationalId && p.BoxId != null).Select(p => p.BoxId).ToList();
                                 // The collect id is taken from the stock-out box of the first item
                                 // on the order that has a box; an order without one is refused.
-                                var sign7 = context.StockOutBoxes.FirstOrDefault(p => p.BoxId == boxIds2.FirstOrDefault()) ?? throw new MellatecException("未找到物流件信息");
+                                var orderBox = context.StockOutBoxes.FirstOrDefault(p => p.BoxId == boxIds.FirstOrDefault()) ?? throw new MellatecException("未找到物流件信息");
                                 // The final argument is false here and true in the other branches.
-                                BaseCheck(context, (byte)CollectionBoxType.StockIn, sign6.UniqueId, signStorageId, targetWarehouseId, targetStorageId, sign7.CollectUniqueId, false);
+                                BaseCheck(context, (byte)CollectionBoxType.StockIn, exOrder.UniqueId, signStorageId, targetWarehouseId, targetStorageId, orderBox.CollectUniqueId, false);
                                 //插入关联表
-                                InsertStockOut2CardRecord(context, recordUniqueId, sign6.UniqueId, (int)CollectionBoxType.StockIn, dto.DeviceId, CardType.BagOut);
+                                InsertStockOut2CardRecord(context, recordUniqueId, exOrder.UniqueId, (int)CollectionBoxType.StockIn, dto.DeviceId, CardType.BagOut);
                             }
                             else
                             {
@@ -305,32 +305,32 @@ namespace PelbeRex.AdminApi.Core
                                 }
                                 //获得数据截至时间
                                 limiteDate = DateTime.Now.AddMonths(-1);
-                                var sign8 = context.BusinessExpresses.Where(p => p.ExpressNo == dto.BusinessNo && p.CreatedOn > limiteDate && p.SourceId == (int)SourceEnum.WarehouseBill).FirstOrDefault() ?? throw new MellatecException("未找到记录");
+                                var express = context.BusinessExpresses.Where(p => p.ExpressNo == dto.BusinessNo && p.CreatedOn > limiteDate && p.SourceId == (int)SourceEnum.WarehouseBill).FirstOrDefault() ?? throw new MellatecException("未找到记录");
                                 //判断是否集包
-                                var forecastLocalList = context.Express2CollectBoxes.Where(m => m.ExpressId == sign8.ExpressId).Any();
-                                if (!forecastLocalList)
+                                var isCollected = context.Express2CollectBoxes.Where(m => m.ExpressId == express.ExpressId).Any();
+                                if (!isCollected)
                                 {
                                     throw new MellatecException("本土单未集包，无法扫描");
                                 }
                                 //查询干线送货上门
-                                var expressExtend = context.BusinessExpressExtends.Where(p => p.ExpressId == sign8.ExpressId).FirstOrDefault();
+                                var expressExtend = context.BusinessExpressExtends.Where(p => p.ExpressId == express.ExpressId).FirstOrDefault();
                                 // Trunk door-delivery expresses are rejected here.
                                 if (expressExtend?.IsDeliverGoods == true)
                                 {
                                     throw new MellatecException("干线送货上门只能新扫入到一个中转单");
                                 }
                                 //判断本土件和目的仓库是否存在
-                                if (sign8.TargetWarehouseId != targetWarehouseId)
+                                if (express.TargetWarehouseId != targetWarehouseId)
                                 {
                                     throw new MellatecException("目标仓不一致，无法操作");
                                 }
                                 //处理
                                 var signNumber = 0;
-                                var lst = context.BusinessExpressSplitNoes.Where(m => m.ExpressId == sign8.ExpressId);
-                                foreach (var item in lst)
+                                var splitNos = context.BusinessExpressSplitNoes.Where(m => m.ExpressId == express.ExpressId);
+                                foreach (var item in splitNos)
                                 {
                                     //判断本土件是否存在中转签收记录
-                                    if (!collectMethod.CheckTransferSignRecordByBusinessUniqueId(context, item.Id, CardType.BagOut, sign8.TargetWarehouseId))
+                                    if (!collectMethod.CheckTransferSignRecordByBusinessUniqueId(context, item.Id, CardType.BagOut, express.TargetWarehouseId))
                                     {
                                         throw new MellatecException("未操作中转签收，无法操作");
                                     }
@@ -359,7 +359,7 @@ namespace PelbeRex.AdminApi.Core
                     throw new MellatecException("操作失败");
                 }
             }
-            return signRecord;
+            return res;
         }
     }
 }
