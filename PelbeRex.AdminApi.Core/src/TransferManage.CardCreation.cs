@@ -299,14 +299,14 @@ namespace PelbeRex.AdminApi.Core
         /// </summary>
         public TransferOfMergeDetailResponse TransferOfMergeDetail(Mellatec.Api.Request.Admin.Transfer.TransferOfMergeDetailRequest dto)
         {
-            if (!Guid.TryParse(dto.DetailUniqueId, out Guid tempGuid))
+            if (!Guid.TryParse(dto.DetailUniqueId, out Guid detailUniqueId))
                 throw new ArgumentException("输入参数值错误", "DetailUniqueId");
 
 
             StockOutCollect2AbroadCardRecords stockOutCollect2AbroadCardRecords = new StockOutCollect2AbroadCardRecords();
             using (var erp = new ErpEntities())
             {
-                stockOutCollect2AbroadCardRecords = erp.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.UniqueId == tempGuid && m.DeletionStateCode == 0 && m.TypeId == (int)OperationCollectBussinessTypeEnum.合单入库);
+                stockOutCollect2AbroadCardRecords = erp.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.UniqueId == detailUniqueId && m.DeletionStateCode == 0 && m.TypeId == (int)OperationCollectBussinessTypeEnum.合单入库);
                 if (stockOutCollect2AbroadCardRecords == null)
                     return new TransferOfMergeDetailResponse();
             }

@@ -166,16 +166,16 @@ namespace PelbeRex.AdminApi.Core
                         #region 如果不是打印箱号，验证是否为中转箱号
                         // A null target warehouse marks a transfer box, which tells it apart from
                         // the parcel boxes matched in the branch above.
-                        var rhBox = db.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == orderNo && p.TargetWarehouseId == null && p.DeletionStateCode == (byte)DeletionStateCode.NoDeleted);
+                        var logBox = db.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == orderNo && p.TargetWarehouseId == null && p.DeletionStateCode == (byte)DeletionStateCode.NoDeleted);
                         #endregion
 
-                        if (rhBox != null)
+                        if (logBox != null)
                         {
-                            DataBasicCheck(db, orderNo, rhBox.UniqueId, dto.RemoveReason.Trim(), dto.SpecialRight, ref isRestoreCollect);
+                            DataBasicCheck(db, orderNo, logBox.UniqueId, dto.RemoveReason.Trim(), dto.SpecialRight, ref isRestoreCollect);
                             // When its entry is removed, a box waiting for review (8) goes back to
                             // shipped (5); every other state is left unchanged.
-                            if (rhBox.InStockStatusId == 8) //待复核
-                                rhBox.InStockStatusId = 5; //已出库
+                            if (logBox.InStockStatusId == 8) //待复核
+                                logBox.InStockStatusId = 5; //已出库
                         }
                         else
                         {
@@ -272,13 +272,13 @@ namespace PelbeRex.AdminApi.Core
         [Obsolete("暂无使用，作废")]
         public TransferOfLocationExecptionResponse TransferOfLocationExecption(TransferOfLocationExecptionRequest dto)
         {
-            Guid tempGuid;
-            if (!Guid.TryParse(dto.RecordUniqueId, out tempGuid))
+            Guid recordId;
+            if (!Guid.TryParse(dto.RecordUniqueId, out recordId))
                 throw new ArgumentException("输入参数值错误", "RecordUniqueId");
             using (var db = new ErpEntities())
             {
                 //1、修改出库记录
-                var model = db.AbroadStockOutCardRecords.FirstOrDefault(m => m.UniqueId == tempGuid) ?? throw new MellatecException("未找到记录");
+                var model = db.AbroadStockOutCardRecords.FirstOrDefault(m => m.UniqueId == recordId) ?? throw new MellatecException("未找到记录");
                 // This resets the record to signed and clears every outbound and carrier field, so
                 // it can be shipped again.
                 model.StatuId = (byte)TransferStatuEnum.已经签收;

@@ -53,8 +53,8 @@ namespace PelbeRex.AdminApi.Core
                         // A printed box is matched to its logistics box only where that box
                         // carries a target warehouse, unlike the logistics-box branch below, which
                         // requires it to be null.
-                        var box2 = ctx.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == priBox.BoxSerialNo && p.TargetWarehouseId != null) ?? throw new Mellatec.MellatecException("未找到物流件信息");
-                        if (box2.TargetWarehouseId != targetWarehouseId)
+                        var outBox = ctx.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == priBox.BoxSerialNo && p.TargetWarehouseId != null) ?? throw new Mellatec.MellatecException("未找到物流件信息");
+                        if (outBox.TargetWarehouseId != targetWarehouseId)
                             throw new Mellatec.MellatecException("目标仓不一致，无法操作");
                         if (!collectMethod.CheckTransferSignRecordByBusinessUniqueId(ctx, priBox.UniqueId, Mellatec.Api.Enums.CardType.TransferOfDetail, targetWarehouseId.Value))
                             throw new Mellatec.MellatecException("未操作中转签收，无法操作");
@@ -66,26 +66,26 @@ namespace PelbeRex.AdminApi.Core
                     {
                         // Boxes without their own target warehouse are compared on WarehouseId
                         // instead.
-                        var bo = ctx.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == dto.BusinessNo && p.TargetWarehouseId == null);
-                        if (bo != null)
+                        var logBox = ctx.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == dto.BusinessNo && p.TargetWarehouseId == null);
+                        if (logBox != null)
                         {
-                            if (bo.WarehouseId != targetWarehouseId)
+                            if (logBox.WarehouseId != targetWarehouseId)
                                 throw new Mellatec.MellatecException("目标仓不一致，无法操作");
-                            if (!collectMethod.CheckTransferSignRecordByBusinessUniqueId(ctx, bo.UniqueId, Mellatec.Api.Enums.CardType.TransferOfDetail, targetWarehouseId.Value))
+                            if (!collectMethod.CheckTransferSignRecordByBusinessUniqueId(ctx, logBox.UniqueId, Mellatec.Api.Enums.CardType.TransferOfDetail, targetWarehouseId.Value))
                                 throw new Mellatec.MellatecException("未操作中转签收，无法操作");
-                            if (CheckIsExistByCarRecord(ctx, (byte)Mellatec.Api.Enums.OutboundBoundType.箱子号, targetWarehouseId.Value, bo.UniqueId))
+                            if (CheckIsExistByCarRecord(ctx, (byte)Mellatec.Api.Enums.OutboundBoundType.箱子号, targetWarehouseId.Value, logBox.UniqueId))
                                 throw new Mellatec.MellatecException("已存在,请勿重复扫描");
                             // A box whose collection bag was already scanned into a record for
                             // this target is rejected, so the same goods are not loaded twice.
                             // A box in no collection bag skips this check.
-                            if (bo.CollectUniqueId != null && CheckIsExistByCarRecord(ctx, (byte)Mellatec.Api.Enums.OutboundBoundType.收集包号, targetWarehouseId.Value, bo.CollectUniqueId.Value))
+                            if (logBox.CollectUniqueId != null && CheckIsExistByCarRecord(ctx, (byte)Mellatec.Api.Enums.OutboundBoundType.收集包号, targetWarehouseId.Value, logBox.CollectUniqueId.Value))
                                 throw new Mellatec.MellatecException("已存在,请勿重复扫描");
 
-                            InsertStockOut2CardRecord(ctx, card.UniqueId, bo.UniqueId, (byte)Mellatec.Api.Enums.OutboundBoundType.箱子号, dto.DeviceId, Mellatec.Api.Enums.CardType.TransferOfDetail);
+                            InsertStockOut2CardRecord(ctx, card.UniqueId, logBox.UniqueId, (byte)Mellatec.Api.Enums.OutboundBoundType.箱子号, dto.DeviceId, Mellatec.Api.Enums.CardType.TransferOfDetail);
                             // Only a box in the transfer-loading state is moved to
                             // transfer-inbound; other states are left alone.
-                            if (bo.InStockStatusId == (byte)Mellatec.Api.Enums.InStockStatusType.转仓装车)
-                                bo.InStockStatusId = (byte)Mellatec.Api.Enums.InStockStatusType.转仓入库;
+                            if (logBox.InStockStatusId == (byte)Mellatec.Api.Enums.InStockStatusType.转仓装车)
+                                logBox.InStockStatusId = (byte)Mellatec.Api.Enums.InStockStatusType.转仓入库;
                         }
                         else
                         {
@@ -180,8 +180,8 @@ namespace PelbeRex.AdminApi.Core
                                     // are skipped, not rejected, so rescanning a partly loaded
                                     // express adds only the rest.
                                     var operationNumber = 0;
-                                    var exta = ctx.BusinessExpressSplitNoes.Where(m => m.ExpressId == express.ExpressId);
-                                    foreach (var item in exta)
+                                    var splitNos = ctx.BusinessExpressSplitNoes.Where(m => m.ExpressId == express.ExpressId);
+                                    foreach (var item in splitNos)
                                     {
                                         // Checks use the express's own target warehouse, which was
                                         // just required to equal the record's.

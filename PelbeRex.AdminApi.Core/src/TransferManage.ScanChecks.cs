@@ -198,13 +198,13 @@ namespace PelbeRex.AdminApi.Core
         {
             using var db = new ErpEntities();
             // This stays a query, so Contains runs as a subquery in the same SQL call.
-            var tempLogsitcsId = db.StockInOrderPrintBoxDetails.Where(m => m.BoxSerialNo == BoxNo).Select(m => m.UniqueId);
+            var logisticsIds = db.StockInOrderPrintBoxDetails.Where(m => m.BoxSerialNo == BoxNo).Select(m => m.UniqueId);
             // The list is built before the context is disposed; no match gives an empty list.
             return db.StockOutCollect2AbroadCardRecords
             .Where(m => m.DeletionStateCode == (byte)DeletionStateCode.NormalState
             && m.RecordId == main
             && m.TypeId == (byte)StockInTypes.FengcangYunDan
-            && tempLogsitcsId.Contains(m.CollectUniqueId))
+            && logisticsIds.Contains(m.CollectUniqueId))
             .Select(m => m.UniqueId).ToList();
         }
 

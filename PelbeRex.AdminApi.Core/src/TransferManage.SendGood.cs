@@ -250,8 +250,8 @@ namespace PelbeRex.AdminApi.Core
                                     // One unpaid box on the warehouse-transfer order blocks the
                                     // whole sign-in, even if the order's own service fee has been
                                     // paid.
-                                    var temBox = context.StockOutBoxes.FirstOrDefault(p => boxIds.Contains(p.BoxId) && p.ShouldIncomeCN2THFreightAmount > 0 && p.PayFreightOn == null);
-                                    if (temBox != null)
+                                    var unpaidBox = context.StockOutBoxes.FirstOrDefault(p => boxIds.Contains(p.BoxId) && p.ShouldIncomeCN2THFreightAmount > 0 && p.PayFreightOn == null);
+                                    if (unpaidBox != null)
                                     {
                                         throw new MellatecException("箱子号未扣费，无法操作");
                                     }
@@ -259,16 +259,16 @@ namespace PelbeRex.AdminApi.Core
                                 // When the order has no box ids, boxIds.FirstOrDefault() yields
                                 // null, no box matches, and the check below rejects the scan with
                                 // "collect info not found".
-                                var temp_logBox = context.StockOutBoxes.FirstOrDefault(p => p.BoxId == boxIds.FirstOrDefault());
-                                if (temp_logBox?.CollectUniqueId == null)
+                                var orderBox = context.StockOutBoxes.FirstOrDefault(p => p.BoxId == boxIds.FirstOrDefault());
+                                if (orderBox?.CollectUniqueId == null)
                                 {
                                     throw new MellatecException("未能找到集包信息");
                                 }
-                                var cartype = BaseCheck(context, TransferSignEnum.转仓件, exOrder.UniqueId, tempBusinessNo, (Guid)temp_logBox.CollectUniqueId, dto.StorageId,
+                                var cartype = BaseCheck(context, TransferSignEnum.转仓件, exOrder.UniqueId, tempBusinessNo, (Guid)orderBox.CollectUniqueId, dto.StorageId,
                                     exOrder.TargetWarehouseId, out targetStorageId);
                                 var targetWarehouseId = GetTargetWarehouse(context, cartype, targetStorageId) ?? exOrder.TargetWarehouseId.Value;
                                 AddTransferSignRecord(context, tempBusinessNo, exOrder.UniqueId, TransferSignEnum.转仓件, dto.IsShare,
-                                    warehouseId, dto.StorageId, targetWarehouseId, targetStorageId, temp_logBox.CollectUniqueId,false, cartype);
+                                    warehouseId, dto.StorageId, targetWarehouseId, targetStorageId, orderBox.CollectUniqueId,false, cartype);
                                 exOrder.StatuId = (byte)TransnationalOrderStatusEnum.转仓完成;
                                 context.TransnationalOrderOperationRecords.AddObject(new TransnationalOrderOperationRecord
                                 {
@@ -297,12 +297,12 @@ namespace PelbeRex.AdminApi.Core
                                 if (!context.Express2CollectBoxes.Any(m => m.ExpressId == express.ExpressId)) {
                                     throw new MellatecException("本土单未集包，无法扫描");
                                 }
-                                var tempExtend = context.BusinessExpressExtends.FirstOrDefault(p => p.ExpressId == express.ExpressId);
-                                var isHandDelivery = tempExtend?.IsDeliverGoods??false;
-                                var cartype = GetCarType(dto.StorageId, express.TargetWarehouseId, out targetStorageId, isHandDelivery,tempExtend?.IsSpecial ?? false) ?? throw new MellatecException("当前库区还未配置装车类型信息或者配置信息缺失，请联系管理员配置");
+                                var expressExtend = context.BusinessExpressExtends.FirstOrDefault(p => p.ExpressId == express.ExpressId);
+                                var isHandDelivery = expressExtend?.IsDeliverGoods??false;
+                                var cartype = GetCarType(dto.StorageId, express.TargetWarehouseId, out targetStorageId, isHandDelivery,expressExtend?.IsSpecial ?? false) ?? throw new MellatecException("当前库区还未配置装车类型信息或者配置信息缺失，请联系管理员配置");
                                 var targetWarehouseId = GetTargetWarehouse(context, cartype, targetStorageId, false, warehouseId) ?? express.TargetWarehouseId;
 
-                                int temp_Bunmber = 0;
+                                int signNumber = 0;
                                 var mxlist = context.BusinessExpressSplitNoes.Where(m => m.ExpressId == express.ExpressId).ToList();
                                 // Each split line is checked on its own against the loading type
                                 // and target warehouse, so a second scan of the same express adds
@@ -315,10 +315,10 @@ namespace PelbeRex.AdminApi.Core
                                     {
                                         AddTransferSignRecord(context, tempBusinessNo, (Guid)mx.Id, TransferSignEnum.本地单, dto.IsShare,
                                                     warehouseId, dto.StorageId, targetWarehouseId, targetStorageId, null, isHandDelivery,cartype);
-                                        temp_Bunmber++;
+                                        signNumber++;
                                     }
                                 }
-                                if (temp_Bunmber <= 0)
+                                if (signNumber <= 0)
                                 {
                                     throw new MellatecException("本土件未找到待中转明细，无法操作");
                                 }
