@@ -235,7 +235,7 @@ namespace PelbeRex.AdminApi.Core
                 var loadCarMain = entities.AbroadTransferLoadCarRecords.FirstOrDefault(m => m.UniqueId == uniqueId) ?? throw new MellatecException("未找到记录");
 
                 // Orders can only be added while the truck is still loading, status 1.
-                if (loadCarMain.StatuId != 1)
+                if (loadCarMain.StatuId != (byte)LoadCarStatu.Loading)
                 {
                     throw new MellatecException("非等待派送状态，无法操作");
                 }
@@ -272,8 +272,8 @@ namespace PelbeRex.AdminApi.Core
                 });
 
                 //改变该转单的状态修改为已装车
-                transferMain.CardTypeId = 5;
-                transferMain.StatuId = 1;
+                transferMain.CardTypeId = (byte)BusinessType.Transfer;
+                transferMain.StatuId = (byte)TransferStatus.Loaded;
                 transferMain.RouteId = loadCarMain.RouteId;
                 if (entities.SaveChanges() <= 0)
                     throw new MellatecException("操作失败");
@@ -326,8 +326,8 @@ namespace PelbeRex.AdminApi.Core
                         throw new MellatecException("中转单的目标仓未指定线路，请手动选择线路");
                     routeId =temp.RouteId.GetValueOrDefault();
                 }
-                transferMain.CardTypeId = 5;
-                transferMain.StatuId = 1;
+                transferMain.CardTypeId = (byte)BusinessType.Transfer;
+                transferMain.StatuId = (byte)TransferStatus.Loaded;
                 transferMain.RouteId = routeId;
 
 
@@ -399,7 +399,7 @@ namespace PelbeRex.AdminApi.Core
 
                 // Orders can only be removed while the truck is still loading; once it is
                 // dispatched, use the return call instead.
-                if (loadCarMain.StatuId != 1)
+                if (loadCarMain.StatuId != (byte)LoadCarStatu.Loading)
                 {
                     throw new MellatecException("非等待派送状态，无法操作");
                 }
@@ -468,7 +468,7 @@ namespace PelbeRex.AdminApi.Core
                 var loadCarMain = entities.AbroadTransferLoadCarRecords.FirstOrDefault(p => p.UniqueId == uniqueId) ?? throw new MellatecException("未找到记录");
                 // Dispatch is only allowed from the loading state, so it cannot run twice on one
                 // record.
-                if (loadCarMain.StatuId != 1)
+                if (loadCarMain.StatuId != (byte)LoadCarStatu.Loading)
                 {
                     throw new MellatecException("已装车，无法操作");
                 }

@@ -98,17 +98,17 @@ namespace PelbeRex.AdminApi.Core
                         ModifiedById = _user.UserId,
                         ModifiedByName = _user.NativeName,
                         ModifiedOn = now,
-                        DeletionStateCode = 0,
+                        DeletionStateCode = (byte)Mellatec.Api.Enums.DeletionStateCode.Normal,
                         TypeId = model.BusinessEnumValue,
                         DeviceId = _deviceId,
                         BusinessNo = model.BusinessOrderNo,
-                        MergeNO = model.BusinessEnumValue == 16 ? model.BusinessOrderNo : null,
+                        MergeNO = model.BusinessEnumValue == (byte)Mellatec.Api.Enums.TransferSignEnum.MergeBox ? model.BusinessOrderNo : null,
                         TransferSignUniqueId = model.UniqueId
                     };
                     stockOutCollect2AbroadCardRecordsList.Add(stockOutCollect2AbroadCardRecords);
                     // This collects the merged-order parents so that their child records can be
                     // completed in the save step below.
-                    if (model.BusinessEnumValue == 16) merge.Add(model.BusinessUniqueId);
+                    if (model.BusinessEnumValue == (byte)Mellatec.Api.Enums.TransferSignEnum.MergeBox) merge.Add(model.BusinessUniqueId);
 
                     if (model.IsAloneCreated)
                     {
@@ -271,7 +271,7 @@ namespace PelbeRex.AdminApi.Core
                 tempTransferSignRecord.LastModifiedByName = _user.NativeName;
                 tempTransferSignRecord.LastModifiedById = _user.UserId;
 
-                if (tempTransferSignRecord.BusinessEnumValue == 16)
+                if (tempTransferSignRecord.BusinessEnumValue == (byte)Mellatec.Api.Enums.TransferSignEnum.MergeBox)
                 {
                     // Children point to the parent through MergeParentUniqueId, and that value
                     // holds the parent's business id, not the record id.
@@ -306,7 +306,7 @@ namespace PelbeRex.AdminApi.Core
             StockOutCollect2AbroadCardRecords stockOutCollect2AbroadCardRecords = new StockOutCollect2AbroadCardRecords();
             using (var erp = new ErpEntities())
             {
-                stockOutCollect2AbroadCardRecords = erp.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.UniqueId == detailUniqueId && m.DeletionStateCode == 0 && m.TypeId == (int)OperationCollectBussinessTypeEnum.合单入库);
+                stockOutCollect2AbroadCardRecords = erp.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.UniqueId == detailUniqueId && m.DeletionStateCode == (byte)Mellatec.Api.Enums.DeletionStateCode.Normal && m.TypeId == (int)OperationCollectBussinessTypeEnum.合单入库);
                 if (stockOutCollect2AbroadCardRecords == null)
                     return new TransferOfMergeDetailResponse();
             }

@@ -90,7 +90,7 @@ namespace PelbeRex.AdminApi.Core
                 // Only deleted records that have a business number are listed. Auto-created
                 // entries with no business number cannot be tied to an overseas consolidation, so
                 // they are left out.
-                var deCollect2AbroadCardDetails = db.StockOutCollect2AbroadCardRecords.Where(m => m.DeletionStateCode == 1 && !string.IsNullOrEmpty(m.BusinessNo)) //关联业务单号不能为空，为空的话，则自动创建的集运怎么删除都不知道外集运与什么进行关联，
+                var deCollect2AbroadCardDetails = db.StockOutCollect2AbroadCardRecords.Where(m => m.DeletionStateCode == (byte)DeletionStateCode.Deleted && !string.IsNullOrEmpty(m.BusinessNo)) //关联业务单号不能为空，为空的话，则自动创建的集运怎么删除都不知道外集运与什么进行关联，
                     .Select(m => new TransferOfDetailRemoveListResponse.DetailList()
                     {
                         BusinessNo = m.BusinessNo,
@@ -241,7 +241,7 @@ namespace PelbeRex.AdminApi.Core
                                     // This is the last fallback. It matches either the merge
                                     // number or the business number, only on live records of type
                                     // 16.
-                                    var collectRecord = db.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => (p.MergeNO == orderNo || p.BusinessNo == orderNo) && p.DeletionStateCode == (byte)DeletionStateCode.NoDeleted && p.TypeId == 16) ?? throw new MellatecException("未找到记录");
+                                    var collectRecord = db.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => (p.MergeNO == orderNo || p.BusinessNo == orderNo) && p.DeletionStateCode == (byte)DeletionStateCode.NoDeleted && p.TypeId == (byte)TransferSignEnum.MergeBox) ?? throw new MellatecException("未找到记录");
                                     DataBasicCheck(db, orderNo, collectRecord.CollectUniqueId, dto.RemoveReason.Trim(), dto.SpecialRight, ref isRestoreCollect);
                                 }
                             }

@@ -181,7 +181,7 @@ namespace PelbeRex.AdminApi.Core
                 ModifiedById = _user.UserId,
                 ModifiedByName = _user.NativeName,
                 ModifiedOn = now,
-                DeletionStateCode = 0,
+                DeletionStateCode = (byte)DeletionStateCode.NormalState,
                 TypeId = typeId,
                 DeviceId = deviceId
             });

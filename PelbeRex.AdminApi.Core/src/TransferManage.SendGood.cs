@@ -60,7 +60,7 @@ namespace PelbeRex.AdminApi.Core
                 // A record that has a transfer order, is deleted or is already merged cannot be
                 // merged again. Ids not found in the database are not reported and are simply left
                 // out of the merge; when none is found, the request is refused.
-                if (query.Any(m=>m.StatusEnumValue == (byte)1 || m.DeletionStateCode || m.MergeParentUniqueId != null))
+                if (query.Any(m=>m.StatusEnumValue == (byte)TransferSignStatusEnums.已生成 || m.DeletionStateCode || m.MergeParentUniqueId != null))
                 {
                     throw new MellatecException("存在【已删除】或者【已生成中转单】或者【已和包】记录，无法操作");
                 }

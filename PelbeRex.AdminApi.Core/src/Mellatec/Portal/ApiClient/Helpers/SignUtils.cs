@@ -27,7 +27,7 @@ namespace Mellatec.Portal.ApiClient.Helpers
             {
                 using (var ctx = new PassportEntities())
                 {
-                    secret = ctx.Applications.Where(p => p.UniqueId == appKey && p.DeletionStateCode == 0).Select(p => p.Secret).FirstOrDefault();
+                    secret = ctx.Applications.Where(p => p.UniqueId == appKey && p.DeletionStateCode == (int)DeleteState.UnDelete).Select(p => p.Secret).FirstOrDefault();
                 }
             }
             if (secret == null || !string.Equals(Sign(request.App_Key + request.UniqueId + request.Language + secret), sign, StringComparison.Ordinal))
