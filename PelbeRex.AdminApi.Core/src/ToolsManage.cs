@@ -113,7 +113,7 @@ namespace PelbeRex.AdminApi.Core
 
                     var record = new User2Computer();
                     record.ID = System.Guid.NewGuid();
-                    record.UserID = (long)user.UserID;
+                    record.UserID = user.UserID;
                     record.ComputerName = request.ComputerName;
                     record.MacAddress = request.MacAddress;
                     record.DHID = request.DHID;
@@ -140,7 +140,7 @@ namespace PelbeRex.AdminApi.Core
 
                     var record = new User2Computer();
                     record.ID = System.Guid.NewGuid();
-                    record.UserID = (long)user.UserID;
+                    record.UserID = user.UserID;
                     record.ComputerName = request.ComputerName;
                     record.MacAddress = request.MacAddress;
                     record.DHID = request.DHID;

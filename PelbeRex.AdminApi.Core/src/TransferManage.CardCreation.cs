@@ -78,7 +78,6 @@ namespace PelbeRex.AdminApi.Core
 
             List<Guid?> merge = new List<Guid?>();
 
-            var updateRecords = new List<TransferSignRecord>();
             foreach (var itemGroup in group)
             {
                 // If a target warehouse is missing from the passport database, the whole batch
@@ -206,7 +205,7 @@ namespace PelbeRex.AdminApi.Core
 
                 // Children of merged orders (business type 16) that use car type CP1 are completed
                 // together with their parent. Children with any other car type keep their status.
-                updateRecords = db.TransferSignRecords.Where(m => merge.Contains(m.MergeParentUniqueId) && !m.DeletionStateCode && m.CarTypeEnumValue == (byte)CarTypeEnums.CP1).ToList();
+                var updateRecords = db.TransferSignRecords.Where(m => merge.Contains(m.MergeParentUniqueId) && !m.DeletionStateCode && m.CarTypeEnumValue == (byte)CarTypeEnums.CP1).ToList();
                 updateRecords.ForEach(M => M.StatusEnumValue = (byte)TransferSingStatusEnums.Complete);
 
                 var uniqueIds = records.Select(m => m.UniqueId);
@@ -303,7 +302,7 @@ namespace PelbeRex.AdminApi.Core
                 throw new ArgumentException("输入参数值错误", "DetailUniqueId");
 
 
-            StockOutCollect2AbroadCardRecords stockOutCollect2AbroadCardRecords = new StockOutCollect2AbroadCardRecords();
+            StockOutCollect2AbroadCardRecords stockOutCollect2AbroadCardRecords;
             using (var erp = new ErpEntities())
             {
                 stockOutCollect2AbroadCardRecords = erp.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.UniqueId == detailUniqueId && m.DeletionStateCode == (byte)Mellatec.Api.Enums.DeletionStateCode.Normal && m.TypeId == (int)OperationCollectBussinessTypeEnum.合单入库);

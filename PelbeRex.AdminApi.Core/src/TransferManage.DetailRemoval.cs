@@ -34,7 +34,7 @@ namespace PelbeRex.AdminApi.Core
             // The box number is the part before the first "_". An id with no "_" is used whole, so
             // "B01_7" queries box "B01".
             var collectBoxNo = dto.DetailUniqueId.Split('_')[0];
-            List<TransferOfLogisticDetailResponse.DetailList> collectBoxNoList = new List<TransferOfLogisticDetailResponse.DetailList>();
+            List<TransferOfLogisticDetailResponse.DetailList> collectBoxNoList;
             using (ErpEntities db = new ErpEntities())
             {
                 collectBoxNoList = db.StockInOrderPrintBoxDetails.Where(m => m.BoxSerialNo == collectBoxNo).Select(m => new TransferOfLogisticDetailResponse.DetailList()
@@ -84,7 +84,7 @@ namespace PelbeRex.AdminApi.Core
         public TransferOfDetailRemoveListResponse GetTransferOfDetailRemove(TransferOfDetailRemoveRequest dto)
         {
             int count = 0;
-            List<TransferOfDetailRemoveListResponse.DetailList> detailsList = new List<TransferOfDetailRemoveListResponse.DetailList>();
+            List<TransferOfDetailRemoveListResponse.DetailList> detailsList;
             using (ErpEntities db = new ErpEntities())
             {
                 // Only deleted records that have a business number are listed. Auto-created
@@ -297,7 +297,7 @@ namespace PelbeRex.AdminApi.Core
                     OperationOn = System.DateTime.Now,
                     OperationById = _user.UserId,
                     OperationByName = _user.NativeName,
-                    Remark = ((TransferOperationLogsTypeEnum)(int)TransferOperationLogsTypeEnum.处理海外异常).ToString()
+                    Remark = TransferOperationLogsTypeEnum.处理海外异常.ToString()
                 });
                 if (db.SaveChanges() <= 0)
                     throw new MellatecException("操作失败");

@@ -313,7 +313,7 @@ namespace PelbeRex.AdminApi.Core
                                     bool result = collectMethod.CheckTransferSignRecordByBusinessUniqueId(context, mx.Id, cartype, targetWarehouseId);
                                     if (!result)
                                     {
-                                        AddTransferSignRecord(context, tempBusinessNo, (Guid)mx.Id, TransferSignEnum.本地单, dto.IsShare,
+                                        AddTransferSignRecord(context, tempBusinessNo, mx.Id, TransferSignEnum.本地单, dto.IsShare,
                                                     warehouseId, dto.StorageId, targetWarehouseId, targetStorageId, null, isHandDelivery,cartype);
                                         signNumber++;
                                     }

@@ -151,7 +151,7 @@ namespace PelbeRex.AdminApi.Core
             // This runs after the context is disposed and opens its own database call. It uses the
             // rewritten RecordUniqueId together with the caller's paging values.
             var transferInfo = GetTransferOfMoveWarehouse(dto);
-            var info = new TransferOfDetailResponse
+            return new TransferOfDetailResponse
             {
                 Count = transferInfo.Count,
                 SerialNo = erpRecord.SerialNo,
@@ -169,7 +169,6 @@ namespace PelbeRex.AdminApi.Core
                         LngSize = decimal.Parse(m.LngSize)
                     }).FirstOrDefault()
             };
-            return info;
         }
 
         /// <summary>
