@@ -103,18 +103,18 @@ namespace PelbeRex.AdminApi.Core
                 return new LoadCarOfDetailResponse();
             var row = dt.Rows[0];
             var tempDetails = new List<TransferOfQueryListResponse.DetailList>();
-            foreach (DataRow temp in result.Tables[1].Rows)
+            foreach (DataRow detailRow in result.Tables[1].Rows)
             {
                 tempDetails.Add(new TransferOfQueryListResponse.DetailList
                 {
-                    UniqueId = Guid.Parse(temp["DetailUniqueId"].ToString()),
-                    TransferNo = temp["TransferNO"].ToString(),
-                    WareHouseName = temp["WarehouseName"].ToString(),
-                    TargetWarehouseName = temp["TargetWarehouseName"].ToString(),
-                    OperationName = temp["CreatedByName"].ToString(),
-                    OperationTime = string.IsNullOrEmpty(temp["CreatedOn"].ToString()) ? default(DateTime) : DateTime.Parse(temp["CreatedOn"].ToString()),
-                    StatuId = Convert.ToInt32(temp["StatuId"].ToString()),
-                    StatuName = temp["StatuName"].ToString()
+                    UniqueId = Guid.Parse(detailRow["DetailUniqueId"].ToString()),
+                    TransferNo = detailRow["TransferNO"].ToString(),
+                    WareHouseName = detailRow["WarehouseName"].ToString(),
+                    TargetWarehouseName = detailRow["TargetWarehouseName"].ToString(),
+                    OperationName = detailRow["CreatedByName"].ToString(),
+                    OperationTime = string.IsNullOrEmpty(detailRow["CreatedOn"].ToString()) ? default(DateTime) : DateTime.Parse(detailRow["CreatedOn"].ToString()),
+                    StatuId = Convert.ToInt32(detailRow["StatuId"].ToString()),
+                    StatuName = detailRow["StatuName"].ToString()
                 });
             }
 
@@ -244,10 +244,10 @@ namespace PelbeRex.AdminApi.Core
                 // warehouse type is 1; other routes, or no route, skip this check.
                 if (route != null && route.IsSelf)
                 {
-                  var printMsg= publicMethod.GetPrintWarehouseNameNew(transferMain.TargetWarehouseId ?? 0);
-                    if (printMsg.WarehouseTypeId != 1)
+                  var targetWarehouseInfo= publicMethod.GetPrintWarehouseNameNew(transferMain.TargetWarehouseId ?? 0);
+                    if (targetWarehouseInfo.WarehouseTypeId != 1)
                     {
-                        if (printMsg.RouteId != route.UniqueId)
+                        if (targetWarehouseInfo.RouteId != route.UniqueId)
 
                         {
                             throw new MellatecException("目标仓不在路线中，请重新选择路线");
@@ -321,10 +321,10 @@ namespace PelbeRex.AdminApi.Core
                 if (routeId == Guid.Empty)//无指定路线
                 {
                    
-                    var temp = publicMethod.GetPrintWarehouseNameNew(transferMain.TargetWarehouseId ?? 0);
-                    if (temp.RouteId == null)
+                    var targetWarehouseInfo = publicMethod.GetPrintWarehouseNameNew(transferMain.TargetWarehouseId ?? 0);
+                    if (targetWarehouseInfo.RouteId == null)
                         throw new MellatecException("中转单的目标仓未指定线路，请手动选择线路");
-                    routeId =temp.RouteId.GetValueOrDefault();
+                    routeId =targetWarehouseInfo.RouteId.GetValueOrDefault();
                 }
                 transferMain.CardTypeId = (byte)BusinessType.Transfer;
                 transferMain.StatuId = (byte)TransferStatus.Loaded;
