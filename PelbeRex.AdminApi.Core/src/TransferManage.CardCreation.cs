@@ -82,7 +82,7 @@ namespace PelbeRex.AdminApi.Core
             {
                 // If a target warehouse is missing from the passport database, the whole batch
                 // stops before anything is written.
-                var xppWarehouse = warehouseList.FirstOrDefault(m => m.WarehouseId == itemGroup.Key) ?? throw new MellatecException("存在没有目标仓的记录");
+                var targetWarehouse = warehouseList.FirstOrDefault(m => m.WarehouseId == itemGroup.Key) ?? throw new MellatecException("存在没有目标仓的记录");
 
                 foreach (var model in itemGroup)
                 {
@@ -146,8 +146,8 @@ namespace PelbeRex.AdminApi.Core
                         stockOutCollect2AbroadCardRecords.RecordId = card.UniqueId;
                         // Like the shared cards below, a card headed for a transit warehouse or a
                         // domestic distribution centre is finished at once and queued for fees.
-                        if (xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
-                            xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
+                        if (targetWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
+                            targetWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
                         {
                             card.StatuId = (byte)AbroadCardStatusEnums.SingerComplete;
                             pushSerialNoList.Add(card.SerialNo);
@@ -187,8 +187,8 @@ namespace PelbeRex.AdminApi.Core
                         // A card headed for a transit warehouse or a domestic distribution centre
                         // is finished at once and queued for fee charging. Cards for other
                         // warehouse types stay in the Create status.
-                        if (xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
-                            xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
+                        if (targetWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
+                            targetWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
                         {
                             abroadStockOutCardRecord.StatuId = (byte)AbroadCardStatusEnums.SingerComplete;
 
