@@ -78,12 +78,11 @@ namespace PelbeRex.AdminApi.Core
 
             List<Guid?> merge = new List<Guid?>();
 
-            var updateRecords = new List<TransferSignRecord>();
             foreach (var itemGroup in group)
             {
                 // If a target warehouse is missing from the passport database, the whole batch
                 // stops before anything is written.
-                var xppWarehouse = warehouseList.FirstOrDefault(m => m.WarehouseId == itemGroup.Key) ?? throw new MellatecException("存在没有目标仓的记录");
+                var targetWarehouse = warehouseList.FirstOrDefault(m => m.WarehouseId == itemGroup.Key) ?? throw new MellatecException("存在没有目标仓的记录");
 
                 foreach (var model in itemGroup)
                 {
@@ -98,17 +97,17 @@ namespace PelbeRex.AdminApi.Core
                         ModifiedById = _user.UserId,
                         ModifiedByName = _user.NativeName,
                         ModifiedOn = now,
-                        DeletionStateCode = 0,
+                        DeletionStateCode = (byte)Mellatec.Api.Enums.DeletionStateCode.Normal,
                         TypeId = model.BusinessEnumValue,
                         DeviceId = _deviceId,
                         BusinessNo = model.BusinessOrderNo,
-                        MergeNO = model.BusinessEnumValue == 16 ? model.BusinessOrderNo : null,
+                        MergeNO = model.BusinessEnumValue == (byte)Mellatec.Api.Enums.TransferSignEnum.MergeBox ? model.BusinessOrderNo : null,
                         TransferSignUniqueId = model.UniqueId
                     };
                     stockOutCollect2AbroadCardRecordsList.Add(stockOutCollect2AbroadCardRecords);
                     // This collects the merged-order parents so that their child records can be
                     // completed in the save step below.
-                    if (model.BusinessEnumValue == 16) merge.Add(model.BusinessUniqueId);
+                    if (model.BusinessEnumValue == (byte)Mellatec.Api.Enums.TransferSignEnum.MergeBox) merge.Add(model.BusinessUniqueId);
 
                     if (model.IsAloneCreated)
                     {
@@ -147,8 +146,8 @@ namespace PelbeRex.AdminApi.Core
                         stockOutCollect2AbroadCardRecords.RecordId = card.UniqueId;
                         // Like the shared cards below, a card headed for a transit warehouse or a
                         // domestic distribution centre is finished at once and queued for fees.
-                        if (xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
-                            xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
+                        if (targetWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
+                            targetWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
                         {
                             card.StatuId = (byte)AbroadCardStatusEnums.SingerComplete;
                             pushSerialNoList.Add(card.SerialNo);
@@ -188,8 +187,8 @@ namespace PelbeRex.AdminApi.Core
                         // A card headed for a transit warehouse or a domestic distribution centre
                         // is finished at once and queued for fee charging. Cards for other
                         // warehouse types stay in the Create status.
-                        if (xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
-                            xppWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
+                        if (targetWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 ||
+                            targetWarehouse.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
                         {
                             abroadStockOutCardRecord.StatuId = (byte)AbroadCardStatusEnums.SingerComplete;
 
@@ -206,7 +205,7 @@ namespace PelbeRex.AdminApi.Core
 
                 // Children of merged orders (business type 16) that use car type CP1 are completed
                 // together with their parent. Children with any other car type keep their status.
-                updateRecords = db.TransferSignRecords.Where(m => merge.Contains(m.MergeParentUniqueId) && !m.DeletionStateCode && m.CarTypeEnumValue == (byte)CarTypeEnums.CP1).ToList();
+                var updateRecords = db.TransferSignRecords.Where(m => merge.Contains(m.MergeParentUniqueId) && !m.DeletionStateCode && m.CarTypeEnumValue == (byte)CarTypeEnums.CP1).ToList();
                 updateRecords.ForEach(M => M.StatusEnumValue = (byte)TransferSingStatusEnums.Complete);
 
                 var uniqueIds = records.Select(m => m.UniqueId);
@@ -271,7 +270,7 @@ namespace PelbeRex.AdminApi.Core
                 tempTransferSignRecord.LastModifiedByName = _user.NativeName;
                 tempTransferSignRecord.LastModifiedById = _user.UserId;
 
-                if (tempTransferSignRecord.BusinessEnumValue == 16)
+                if (tempTransferSignRecord.BusinessEnumValue == (byte)Mellatec.Api.Enums.TransferSignEnum.MergeBox)
                 {
                     // Children point to the parent through MergeParentUniqueId, and that value
                     // holds the parent's business id, not the record id.
@@ -299,14 +298,14 @@ namespace PelbeRex.AdminApi.Core
         /// </summary>
         public TransferOfMergeDetailResponse TransferOfMergeDetail(Mellatec.Api.Request.Admin.Transfer.TransferOfMergeDetailRequest dto)
         {
-            if (!Guid.TryParse(dto.DetailUniqueId, out Guid tempGuid))
+            if (!Guid.TryParse(dto.DetailUniqueId, out Guid detailUniqueId))
                 throw new ArgumentException("输入参数值错误", "DetailUniqueId");
 
 
-            StockOutCollect2AbroadCardRecords stockOutCollect2AbroadCardRecords = new StockOutCollect2AbroadCardRecords();
+            StockOutCollect2AbroadCardRecords stockOutCollect2AbroadCardRecords;
             using (var erp = new ErpEntities())
             {
-                stockOutCollect2AbroadCardRecords = erp.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.UniqueId == tempGuid && m.DeletionStateCode == 0 && m.TypeId == (int)OperationCollectBussinessTypeEnum.合单入库);
+                stockOutCollect2AbroadCardRecords = erp.StockOutCollect2AbroadCardRecords.FirstOrDefault(m => m.UniqueId == detailUniqueId && m.DeletionStateCode == (byte)Mellatec.Api.Enums.DeletionStateCode.Normal && m.TypeId == (int)OperationCollectBussinessTypeEnum.合单入库);
                 if (stockOutCollect2AbroadCardRecords == null)
                     return new TransferOfMergeDetailResponse();
             }

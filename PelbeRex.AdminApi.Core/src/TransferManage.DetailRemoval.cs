@@ -34,7 +34,7 @@ namespace PelbeRex.AdminApi.Core
             // The box number is the part before the first "_". An id with no "_" is used whole, so
             // "B01_7" queries box "B01".
             var collectBoxNo = dto.DetailUniqueId.Split('_')[0];
-            List<TransferOfLogisticDetailResponse.DetailList> collectBoxNoList = new List<TransferOfLogisticDetailResponse.DetailList>();
+            List<TransferOfLogisticDetailResponse.DetailList> collectBoxNoList;
             using (ErpEntities db = new ErpEntities())
             {
                 collectBoxNoList = db.StockInOrderPrintBoxDetails.Where(m => m.BoxSerialNo == collectBoxNo).Select(m => new TransferOfLogisticDetailResponse.DetailList()
@@ -84,13 +84,13 @@ namespace PelbeRex.AdminApi.Core
         public TransferOfDetailRemoveListResponse GetTransferOfDetailRemove(TransferOfDetailRemoveRequest dto)
         {
             int count = 0;
-            List<TransferOfDetailRemoveListResponse.DetailList> detailsList = new List<TransferOfDetailRemoveListResponse.DetailList>();
+            List<TransferOfDetailRemoveListResponse.DetailList> detailsList;
             using (ErpEntities db = new ErpEntities())
             {
                 // Only deleted records that have a business number are listed. Auto-created
                 // entries with no business number cannot be tied to an overseas consolidation, so
                 // they are left out.
-                var deCollect2AbroadCardDetails = db.StockOutCollect2AbroadCardRecords.Where(m => m.DeletionStateCode == 1 && !string.IsNullOrEmpty(m.BusinessNo)) //关联业务单号不能为空，为空的话，则自动创建的集运怎么删除都不知道外集运与什么进行关联，
+                var deCollect2AbroadCardDetails = db.StockOutCollect2AbroadCardRecords.Where(m => m.DeletionStateCode == (byte)DeletionStateCode.Deleted && !string.IsNullOrEmpty(m.BusinessNo)) //关联业务单号不能为空，为空的话，则自动创建的集运怎么删除都不知道外集运与什么进行关联，
                     .Select(m => new TransferOfDetailRemoveListResponse.DetailList()
                     {
                         BusinessNo = m.BusinessNo,
@@ -166,16 +166,16 @@ namespace PelbeRex.AdminApi.Core
                         #region 如果不是打印箱号，验证是否为中转箱号
                         // A null target warehouse marks a transfer box, which tells it apart from
                         // the parcel boxes matched in the branch above.
-                        var rhBox = db.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == orderNo && p.TargetWarehouseId == null && p.DeletionStateCode == (byte)DeletionStateCode.NoDeleted);
+                        var logBox = db.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == orderNo && p.TargetWarehouseId == null && p.DeletionStateCode == (byte)DeletionStateCode.NoDeleted);
                         #endregion
 
-                        if (rhBox != null)
+                        if (logBox != null)
                         {
-                            DataBasicCheck(db, orderNo, rhBox.UniqueId, dto.RemoveReason.Trim(), dto.SpecialRight, ref isRestoreCollect);
+                            DataBasicCheck(db, orderNo, logBox.UniqueId, dto.RemoveReason.Trim(), dto.SpecialRight, ref isRestoreCollect);
                             // When its entry is removed, a box waiting for review (8) goes back to
                             // shipped (5); every other state is left unchanged.
-                            if (rhBox.InStockStatusId == 8) //待复核
-                                rhBox.InStockStatusId = 5; //已出库
+                            if (logBox.InStockStatusId == 8) //待复核
+                                logBox.InStockStatusId = 5; //已出库
                         }
                         else
                         {
@@ -241,7 +241,7 @@ namespace PelbeRex.AdminApi.Core
                                     // This is the last fallback. It matches either the merge
                                     // number or the business number, only on live records of type
                                     // 16.
-                                    var collectRecord = db.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => (p.MergeNO == orderNo || p.BusinessNo == orderNo) && p.DeletionStateCode == (byte)DeletionStateCode.NoDeleted && p.TypeId == 16) ?? throw new MellatecException("未找到记录");
+                                    var collectRecord = db.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => (p.MergeNO == orderNo || p.BusinessNo == orderNo) && p.DeletionStateCode == (byte)DeletionStateCode.NoDeleted && p.TypeId == (byte)TransferSignEnum.MergeBox) ?? throw new MellatecException("未找到记录");
                                     DataBasicCheck(db, orderNo, collectRecord.CollectUniqueId, dto.RemoveReason.Trim(), dto.SpecialRight, ref isRestoreCollect);
                                 }
                             }
@@ -272,13 +272,13 @@ namespace PelbeRex.AdminApi.Core
         [Obsolete("暂无使用，作废")]
         public TransferOfLocationExecptionResponse TransferOfLocationExecption(TransferOfLocationExecptionRequest dto)
         {
-            Guid tempGuid;
-            if (!Guid.TryParse(dto.RecordUniqueId, out tempGuid))
+            Guid recordId;
+            if (!Guid.TryParse(dto.RecordUniqueId, out recordId))
                 throw new ArgumentException("输入参数值错误", "RecordUniqueId");
             using (var db = new ErpEntities())
             {
                 //1、修改出库记录
-                var model = db.AbroadStockOutCardRecords.FirstOrDefault(m => m.UniqueId == tempGuid) ?? throw new MellatecException("未找到记录");
+                var model = db.AbroadStockOutCardRecords.FirstOrDefault(m => m.UniqueId == recordId) ?? throw new MellatecException("未找到记录");
                 // This resets the record to signed and clears every outbound and carrier field, so
                 // it can be shipped again.
                 model.StatuId = (byte)TransferStatuEnum.已经签收;
@@ -297,7 +297,7 @@ namespace PelbeRex.AdminApi.Core
                     OperationOn = System.DateTime.Now,
                     OperationById = _user.UserId,
                     OperationByName = _user.NativeName,
-                    Remark = ((TransferOperationLogsTypeEnum)(int)TransferOperationLogsTypeEnum.处理海外异常).ToString()
+                    Remark = TransferOperationLogsTypeEnum.处理海外异常.ToString()
                 });
                 if (db.SaveChanges() <= 0)
                     throw new MellatecException("操作失败");
