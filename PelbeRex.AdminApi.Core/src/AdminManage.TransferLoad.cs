@@ -50,10 +50,10 @@ namespace PelbeRex.AdminApi.Core
                 Mellatec.Api.Response.Admin.TransferLoadDetailResponse response = new Mellatec.Api.Response.Admin.TransferLoadDetailResponse();
                 // Set to true only just before throwing a "duplicate load" exception, so the catch
                 // block can tell that case apart from other failures and answer with TipCode 2.
-                bool haved = false;
+                bool alreadyLoaded = false;
             try
             {
-                int? wrehouId = null;
+                int? targetWarehouseId = null;
                 using (var erpContext = new ErpEntities())
                 {
 
@@ -86,7 +86,7 @@ namespace PelbeRex.AdminApi.Core
                         // Assumes every stored type 5 record has a TargetWarehouseId. Value throws
                         // if it is null, and the catch block then reports the error with TipCode
                         // 3.
-                        wrehouId = record.TargetWarehouseId.Value;
+                        targetWarehouseId = record.TargetWarehouseId.Value;
                     }
                     else
                     {
@@ -132,14 +132,14 @@ namespace PelbeRex.AdminApi.Core
                             {
                                 // One transfer record carries a single target warehouse. A bag
                                 // going elsewhere is rejected.
-                                if (wrehouId != collect.TargetWarehouseId)
+                                if (targetWarehouseId != collect.TargetWarehouseId)
                                 {
                                     throw new Exception("该集包的目标仓不一致，不能一起中转装车");
                                 }
                             }
                             else
                             {
-                                wrehouId = collect.TargetWarehouseId.Value;
+                                targetWarehouseId = collect.TargetWarehouseId.Value;
                             }
 
                             if (!string.IsNullOrEmpty(collect.VipCode) || isVipWarehouse)
@@ -153,7 +153,7 @@ namespace PelbeRex.AdminApi.Core
                             var collectCard = erpContext.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId && p.TypeId == 1);
                             if(collectCard!=null)
                             {
-                                haved = true;
+                                alreadyLoaded = true;
                                 throw new Exception("该集包已装车,请勿重复装车");
 
                             }
@@ -197,12 +197,12 @@ namespace PelbeRex.AdminApi.Core
                             }
                             if (isInsert)
                             {
-                                wrehouId = ordBox.TargetWarehouseId.Value;
+                                targetWarehouseId = ordBox.TargetWarehouseId.Value;
                             }
                             else
                             {
 
-                                if (ordBox.TargetWarehouseId != wrehouId)
+                                if (ordBox.TargetWarehouseId != targetWarehouseId)
                                 {
                                     throw new Exception("该物流件集包的目标仓不一致，不能一起中转装车");
                                 }
@@ -220,7 +220,7 @@ namespace PelbeRex.AdminApi.Core
                             var printCard = erpContext.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => p.CollectUniqueId == printBox.UniqueId && p.TypeId == (byte)StockOutCollectTypeEnum.WuLiuPrintBox);
                             if (printCard != null)
                             {
-                                haved = true;
+                                alreadyLoaded = true;
                                 throw new Exception("该物流件已装车,请勿重复装车");
                             }
                             var collect2AbroadCardRecord = new StockOutCollect2AbroadCardRecords()
@@ -247,7 +247,7 @@ namespace PelbeRex.AdminApi.Core
                             var box = erpContext.StockOutBoxes.FirstOrDefault(p => p.BoxSerialNo == orderNo && p.TargetWarehouseId == null);
                             if (box != null)
                             {
-                                var nisVipWarehouse = false;
+                                var isVipWarehouse = false;
                                 using (var passContext = new PassportEntities())
                                 {
                                     var ware = passContext.Warehouses.FirstOrDefault(p => p.WarehouseId == box.WarehouseId);
@@ -255,7 +255,7 @@ namespace PelbeRex.AdminApi.Core
                                     {
                                         if (ware.WarehouseTypeId == 10 || ware.WarehouseTypeId == 15)
                                         {
-                                            nisVipWarehouse = true;
+                                            isVipWarehouse = true;
                                         }
                                     }
                                 }
@@ -264,16 +264,16 @@ namespace PelbeRex.AdminApi.Core
                                 var collectCard = erpContext.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => p.CollectUniqueId == box.UniqueId && p.TypeId == 5);
                                 if (collectCard != null)
                                 {
-                                    haved = true;
+                                    alreadyLoaded = true;
                                     throw new Exception("该箱子已装车,请勿重复装车");
                                 }
                                 // Boxes sitting in an E warehouse (types 10 or 15) must have an
                                 // AbroadTransferBoxRecords entry, meaning they were signed into
                                 // that warehouse, before they can be transferred.
-                                if (nisVipWarehouse)
+                                if (isVipWarehouse)
                                 {
-                                    var abb = erpContext.AbroadTransferBoxRecords.FirstOrDefault(p=>p.BoxSerialNo==box.BoxSerialNo);
-                                    if(abb==null)
+                                    var transferBoxRecord = erpContext.AbroadTransferBoxRecords.FirstOrDefault(p=>p.BoxSerialNo==box.BoxSerialNo);
+                                    if(transferBoxRecord==null)
                                     {
                                         throw new Exception("该箱子未操作E仓签收入库，请勿操作中转");
                                     }
@@ -281,14 +281,14 @@ namespace PelbeRex.AdminApi.Core
                                 }
                                 if (!isInsert)
                                 {
-                                    if (box.WarehouseId != wrehouId)
+                                    if (box.WarehouseId != targetWarehouseId)
                                     {
                                         throw new Exception("该箱子的目标仓不一致，不能一起中转装车");
                                     }
                                 }
                                 else
                                 {
-                                    wrehouId = box.WarehouseId;
+                                    targetWarehouseId = box.WarehouseId;
                                   
                                 }
                                 var collect2AbroadCardRecord = new StockOutCollect2AbroadCardRecords()
@@ -330,7 +330,7 @@ namespace PelbeRex.AdminApi.Core
 
                                     if (isInsert)
                                     {
-                                        wrehouId = exOrder.TargetWarehouseId.Value;
+                                        targetWarehouseId = exOrder.TargetWarehouseId.Value;
                                     }
                                     // An order from a different warehouse than the scanning
                                     // storage area must first have a Signing operation record
@@ -349,7 +349,7 @@ namespace PelbeRex.AdminApi.Core
                                     // going to different warehouses can share one existing record.
                                     if (wareTypeId == 1 && !isInsert)
                                     {
-                                        if (exOrder.TargetWarehouseId != wrehouId)
+                                        if (exOrder.TargetWarehouseId != targetWarehouseId)
                                         {
                                             throw new Exception("转仓件的目标仓不一致，不能一起中转装车");
                                         }
@@ -357,14 +357,14 @@ namespace PelbeRex.AdminApi.Core
                                     // Duplicate check for express orders covers only records
                                     // created at the current warehouse. The same order may
                                     // therefore still be loaded again from another warehouse.
-                                    var exit =( from a in  erpContext.StockOutCollect2AbroadCardRecords
+                                    var orderCard =( from a in  erpContext.StockOutCollect2AbroadCardRecords
                                                 join b in erpContext.AbroadStockOutCardRecords
                                                 on a.RecordId equals b.UniqueId
                                                 where a.CollectUniqueId == exOrder.UniqueId && a.TypeId ==(byte)StockOutCollectTypeEnum.ZhuanTrans && b.WarehouseId == warehouseId
                                                 select a).FirstOrDefault();
-                                    if(exit!=null)
+                                    if(orderCard!=null)
                                     {
-                                        haved = true;
+                                        alreadyLoaded = true;
                                         throw new Exception("该配送单已装车,请勿重复装车");
                                     }
                                     var collect2AbroadCardRecord = new StockOutCollect2AbroadCardRecords()
@@ -416,9 +416,9 @@ namespace PelbeRex.AdminApi.Core
                     {
                         if (wareTypeId == 5)
                         {
-                            wrehouId = 6;
+                            targetWarehouseId = 6;
                         }
-                        record.TargetWarehouseId = wrehouId;
+                        record.TargetWarehouseId = targetWarehouseId;
                     }
                     // Everything is saved in one SaveChanges call: the new record, the link row,
                     // and any status changes. If a check throws earlier, nothing is written,
@@ -441,12 +441,12 @@ namespace PelbeRex.AdminApi.Core
             {
                 // FollowException builds the response from the exception. TipCode 0 means it set
                 // no code of its own, so this method picks one: 2 when the scanned item was
-                // already linked to a loading record (the haved flag), 3 for every other failure.
+                // already linked to a loading record (the alreadyLoaded flag), 3 for every other failure.
                 response = Mellatec.Portal.ApiClient.Helpers.ApiUtils.FollowException<Mellatec.Api.Response.Admin.TransferLoadDetailResponse>(ex);
                 if (response.TipCode == 0)
                 {
                     response.TipCode = 3;//其他情况
-                    if (haved)
+                    if (alreadyLoaded)
                     {
                         response.TipCode = 2;//已出库
 
@@ -464,7 +464,6 @@ namespace PelbeRex.AdminApi.Core
                 Mellatec.Api.Response.Admin.TransferConfirmStockOutResponse response = new Mellatec.Api.Response.Admin.TransferConfirmStockOutResponse();
                 try
                 {
-                    int? wrehouId = null;
                     using (var erpContext = new ErpEntities())
                     {
 
@@ -556,12 +555,12 @@ namespace PelbeRex.AdminApi.Core
                         }
                         else
                         {
-                            var find = erpContext.AbroadStockOutCardRecords.FirstOrDefault(p => p.UniqueId == recordId);
-                            if (find == null)
+                            var record = erpContext.AbroadStockOutCardRecords.FirstOrDefault(p => p.UniqueId == recordId);
+                            if (record == null)
                             {
                                 throw new Mellatec.MellatecException(300, 255, 117, language);
                             }
-                            findRecordId = find.UniqueId;
+                            findRecordId = record.UniqueId;
                         }
                         // Only hand-overs in Picking or PickingFinish can be loaded. Any other
                         // status throws, and that rollback also discards a record created just
@@ -579,15 +578,15 @@ namespace PelbeRex.AdminApi.Core
                             {
                                 foreach (var item in records)
                                 {
-                                    var item2 = erpContext.TransnationalExpressOrders.FirstOrDefault(p => p.TransnationalId == item.TransnationalId);
-                                    if (item2 != null)
+                                    var expressOrder = erpContext.TransnationalExpressOrders.FirstOrDefault(p => p.TransnationalId == item.TransnationalId);
+                                    if (expressOrder != null)
                                     {
-                                        item2.RecordId = findRecordId;
-                                        item2.StatuId = (byte)ExpressOrderWmsStatusEnum.LoadPick;
+                                        expressOrder.RecordId = findRecordId;
+                                        expressOrder.StatuId = (byte)ExpressOrderWmsStatusEnum.LoadPick;
                                         TransnationalOrderOperationRecord record = new TransnationalOrderOperationRecord()
                                         {
                                             UniqueId = Guid.NewGuid(),
-                                            TransnationalId = item2.TransnationalId,
+                                            TransnationalId = expressOrder.TransnationalId,
                                             TypeId = (byte)TransnationalOrderStatusEnum.LoadPick,
                                             OperationTime = DateTime.Now,
                                             OperationById = userId,
