@@ -74,7 +74,7 @@ namespace PelbeRex.AdminApi.Core
                     if (recordId.HasValue)
                     {
                         cardRecordId = recordId.Value;
-                        record = erpContext.AbroadStockOutCardRecords.FirstOrDefault(p => p.UniqueId == cardRecordId && p.CardTypeId == 5);
+                        record = erpContext.AbroadStockOutCardRecords.FirstOrDefault(p => p.UniqueId == cardRecordId && p.CardTypeId == (byte)Mellatec.Api.Enums.CardType.TransferOfDetail);
                         if (record == null)
                         {
                             throw new Exception("未找到中转件记录");
@@ -104,7 +104,7 @@ namespace PelbeRex.AdminApi.Core
                         record.ModifiedByName = userName;
                         record.StatuId = (byte)AbroadStockOutCardRecordStatus.CreateCard;
 
-                        record.CardTypeId = 5;
+                        record.CardTypeId = (byte)Mellatec.Api.Enums.CardType.TransferOfDetail;
                         record.StorageId = storageId;
                         erpContext.AbroadStockOutCardRecords.AddObject(record);
                     }
@@ -123,7 +123,7 @@ namespace PelbeRex.AdminApi.Core
                             var ware = GetPrintWarehouseNameNew(collect.TargetWarehouseId.Value);
                             if (ware != null)
                             {
-                                if (ware.WarehouseTypeId == 10 || ware.WarehouseTypeId == 15)
+                                if (ware.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 || ware.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
                                 {
                                     isVipWarehouse = true;
                                 }
@@ -190,7 +190,7 @@ namespace PelbeRex.AdminApi.Core
                             var ware = GetPrintWarehouseNameNew(ordBox.TargetWarehouseId.Value);
                             if (ware != null)
                             {
-                                if (ware.WarehouseTypeId == 10 || ware.WarehouseTypeId == 15)
+                                if (ware.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 || ware.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
                                 {
                                     isVipWarehouse = true;
                                 }
@@ -253,7 +253,7 @@ namespace PelbeRex.AdminApi.Core
                                     var ware = passContext.Warehouses.FirstOrDefault(p => p.WarehouseId == box.WarehouseId);
                                     if (ware != null)
                                     {
-                                        if (ware.WarehouseTypeId == 10 || ware.WarehouseTypeId == 15)
+                                        if (ware.WarehouseTypeId == (int)WarehouseTypeEnums.中转仓 || ware.WarehouseTypeId == (int)WarehouseTypeEnums.国内分拨中心)
                                         {
                                             isVipWarehouse = true;
                                         }
@@ -261,7 +261,7 @@ namespace PelbeRex.AdminApi.Core
                                 }
                                 // Duplicate check for unrouted boxes: any link with TypeId 5 for
                                 // this box blocks a second load.
-                                var collectCard = erpContext.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => p.CollectUniqueId == box.UniqueId && p.TypeId == 5);
+                                var collectCard = erpContext.StockOutCollect2AbroadCardRecords.FirstOrDefault(p => p.CollectUniqueId == box.UniqueId && p.TypeId == (byte)StockOutCollectTypeEnum.WuLiuNoTarget);
                                 if (collectCard != null)
                                 {
                                     alreadyLoaded = true;
@@ -308,9 +308,9 @@ namespace PelbeRex.AdminApi.Core
                                 erpContext.StockOutCollect2AbroadCardRecords.AddObject(collect2AbroadCardRecord);
                                 // Only a box in stock status 5 moves to 8. Any other status is
                                 // left unchanged.
-                                if (box.InStockStatusId == 5)
+                                if (box.InStockStatusId == (byte)MagicNumbers.BoxInStockStatus.WarehouseIn)
                                 {
-                                    box.InStockStatusId = 8;
+                                    box.InStockStatusId = (byte)Mellatec.Api.Enums.InStockStatusType.转仓装车;
 
                                 }
                             }
