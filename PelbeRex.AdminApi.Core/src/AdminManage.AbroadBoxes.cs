@@ -352,9 +352,7 @@ namespace PelbeRex.AdminApi.Core
             SendVerifyCodeResponse verifyCodeResponse = new SendVerifyCodeResponse();
             try
             {
-                List<string> list1 = "2,6,8,9,12".Split(',').ToList();
-                // list2 is built but never read in this method.
-                List<string> list2 = "9,12".Split(',').ToList();
+                List<string> emailWebsiteIds = "2,6,8,9,12".Split(',').ToList();
                 using (ErpEntities context = new ErpEntities())
                 {
                     StockOutBox stockOutBox = context.StockOutBoxes.FirstOrDefault(p => p.UniqueId == uniqueId);
@@ -362,8 +360,7 @@ namespace PelbeRex.AdminApi.Core
                     {
                         if (stockOutBox.IsNeedPayFreight)
                         {
-                            DateTime? nullable = stockOutBox.PayFreightOn;
-                            if (!nullable.HasValue)
+                            if (!stockOutBox.PayFreightOn.HasValue)
                                 throw new MellatecException(300, 255, 131, language, new object[1]
                                 {
                   stockOutBox.BoxSerialNo
@@ -378,15 +375,14 @@ namespace PelbeRex.AdminApi.Core
                             {
                 stockOutBox.BoxSerialNo
                             });
-                        DateTime? nullable1 = stockOutBox.VerificationOn;
                         // Once VerificationOn is set the box counts as picked up, and no further
                         // code is sent.
-                        if (nullable1.HasValue)
+                        if (stockOutBox.VerificationOn.HasValue)
                             throw new MellatecException(300, 255, 133, language, new object[1]
                             {
                 stockOutBox.BoxSerialNo
                             });
-                        string str = stockOutBox.VerificationCode;
+                        string verificationCode = stockOutBox.VerificationCode;
                         // An existing code is reused, so sending again repeats the same code the
                         // customer already holds. A new code is drawn only when none is stored.
                         if (string.IsNullOrEmpty(stockOutBox.VerificationCode))
@@ -399,10 +395,10 @@ namespace PelbeRex.AdminApi.Core
                                 // 0 to 8998, so a remainder of 8998 gives 9998. It is always four
                                 // digits and never 9999. The modulo leaves a slight bias toward
                                 // the lower values.
-                                str = (1000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 8999U)).ToString();
+                                verificationCode = (1000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 8999U)).ToString();
                             }
                         }
-                        stockOutBox.VerificationCode = str;
+                        stockOutBox.VerificationCode = verificationCode;
                         stockOutBox.SynNotifiedOn = new DateTime?(DateTime.Now);
                         // Only status 9 advances, to 10. Status 12 is also allowed to send but is
                         // left unchanged.
@@ -412,7 +408,7 @@ namespace PelbeRex.AdminApi.Core
                         Mellatec.Data.SqlClient.Customer customer = context.Customers.FirstOrDefault(p => p.CustomerCode == stockOutBox.CustomerCode);
                         if (customer == null)
                             throw new MellatecException(300, 255, 134, language, Array.Empty<object>());
-                        string str1 = string.Empty;
+                        string orderNo = string.Empty;
                         // The reference shown to the customer depends on the freight type. Type 1
                         // requires the member order number. Types 2, 10, 20 and 30 use the express
                         // number of a live package on the box, and fall back to empty if none is
@@ -422,7 +418,7 @@ namespace PelbeRex.AdminApi.Core
                             case 1:
                                 if (string.IsNullOrEmpty(stockOutBox.OrderNo))
                                     throw new MellatecException(300, 255, 135, language, Array.Empty<object>());
-                                str1 = stockOutBox.OrderNo;
+                                orderNo = stockOutBox.OrderNo;
                                 break;
                             case 2:
                             case 10:
@@ -431,7 +427,7 @@ namespace PelbeRex.AdminApi.Core
                                 TransportPackage transportPackage = context.TransportPackages.FirstOrDefault(p => p.BoxSerialNo == stockOutBox.BoxSerialNo && p.CustomerCode == stockOutBox.CustomerCode && p.DeletionStateCode == (byte)0);
                                 if (transportPackage != null)
                                 {
-                                    str1 = transportPackage.ExpressNo;
+                                    orderNo = transportPackage.ExpressNo;
                                     break;
                                 }
                                 break;
@@ -444,14 +440,14 @@ namespace PelbeRex.AdminApi.Core
                         // ahead.
                         try
                         {
-                            // Email goes only to customers whose FrontWebsiteId is in list1 and
+                            // Email goes only to customers whose FrontWebsiteId is in emailWebsiteIds and
                             // who have an email address. The in-site notice below is sent to every
                             // customer regardless.
-                            if (list1.Count > 0 && list1.Contains(customer.FrontWebsiteId.ToString()) && !string.IsNullOrEmpty(customer.Email))
+                            if (emailWebsiteIds.Count > 0 && emailWebsiteIds.Contains(customer.FrontWebsiteId.ToString()) && !string.IsNullOrEmpty(customer.Email))
                             {
                                 Mellatec.Api.Domain.Mail template = service.GetTemplate(customer.FrontWebsiteId, MailClass.OverseasBoxPickVerificationCode, customer.Language);
                                 template.HtmlMsg = template.HtmlMsg.Replace("{CustomerName}", customer.CustomerName);
-                                template.HtmlMsg = template.HtmlMsg.Replace("{OrderNo}", str1);
+                                template.HtmlMsg = template.HtmlMsg.Replace("{OrderNo}", orderNo);
                                 template.HtmlMsg = template.HtmlMsg.Replace("{BoxserialNo}", stockOutBox.BoxSerialNo);
                                 template.HtmlMsg = template.HtmlMsg.Replace("{VerificationCode}", stockOutBox.VerificationCode);
                                 template.Website = new Mellatec.Api.Domain.FrontWebsite()
@@ -469,7 +465,7 @@ namespace PelbeRex.AdminApi.Core
                         }
                         try
                         {
-                            Kernel.GetService<INotifyService>().CreateNotification(customer.CustomerId, SendNoticeType.OverseasBoxVerificationCode, (object)customer.CustomerName, (object)str1, (object)stockOutBox.BoxSerialNo, (object)stockOutBox.VerificationCode);
+                            Kernel.GetService<INotifyService>().CreateNotification(customer.CustomerId, SendNoticeType.OverseasBoxVerificationCode, (object)customer.CustomerName, (object)orderNo, (object)stockOutBox.BoxSerialNo, (object)stockOutBox.VerificationCode);
                         }
                         catch (Exception ex)
                         {
