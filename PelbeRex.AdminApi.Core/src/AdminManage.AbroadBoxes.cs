@@ -65,8 +65,7 @@ namespace PelbeRex.AdminApi.Core
                     stockOutCollectBox.CollectSerialNo = row["CollectSerialNo"].ToString();
                     stockOutCollectBox.CTWOrderNo = row["CTWOrderNo"].ToString();
                     stockOutCollectBox.CreatedOn = DateTime.Parse(row["CreatedOn"].ToString());
-                    StockOutCollectBox stockOutCollectBox1 = stockOutCollectBox;
-                    collectBoxList.Add(stockOutCollectBox1);
+                    collectBoxList.Add(stockOutCollectBox);
                 }
             }
             res.CollectBoxList = collectBoxList;
@@ -97,7 +96,7 @@ namespace PelbeRex.AdminApi.Core
           string ctwOrderNo)
         {
             StockOutCheckInfoListResponse checkInfoListResponse = new StockOutCheckInfoListResponse();
-            List<StockOutCheckInfoList> checkInfoList1 = new List<StockOutCheckInfoList>();
+            List<StockOutCheckInfoList> checkInfoList = new List<StockOutCheckInfoList>();
             try
             {
                 SqlParameter[] parameterArray = new SqlParameter[7]
@@ -113,17 +112,16 @@ namespace PelbeRex.AdminApi.Core
                 DataSet dataSet = Mellatec.Data.SqlClient.DB.GetDataSet(Mellatec.Data.SqlClient.DB.DataBase.psp, "dbo.GetChinaStockOutCheckList", parameterArray);
                 foreach (DataRowView defaultView in dataSet.Tables[1].DefaultView)
                 {
-                    StockOutCheckInfoList checkInfoList2 = new StockOutCheckInfoList();
-                    checkInfoList2.UniqueId = (Guid)defaultView["UniqueId"];
-                    checkInfoList2.OrderNo = defaultView["OrderNo"].ToString();
-                    checkInfoList2.TotalPcs = (int)defaultView["TotalPcs"];
-                    checkInfoList2.CreatedOn = (DateTime)defaultView["CreatedOn"];
-                    checkInfoList2.FreightTypeName = defaultView["FreightTypeName"].ToString();
-                    checkInfoList2.FreightTypeId = (byte)defaultView["FreightTypeId"];
-                    StockOutCheckInfoList checkInfoList3 = checkInfoList2;
-                    checkInfoList1.Add(checkInfoList3);
+                    StockOutCheckInfoList checkInfo = new StockOutCheckInfoList();
+                    checkInfo.UniqueId = (Guid)defaultView["UniqueId"];
+                    checkInfo.OrderNo = defaultView["OrderNo"].ToString();
+                    checkInfo.TotalPcs = (int)defaultView["TotalPcs"];
+                    checkInfo.CreatedOn = (DateTime)defaultView["CreatedOn"];
+                    checkInfo.FreightTypeName = defaultView["FreightTypeName"].ToString();
+                    checkInfo.FreightTypeId = (byte)defaultView["FreightTypeId"];
+                    checkInfoList.Add(checkInfo);
                 }
-                checkInfoListResponse.StockOutCheckInfoList = checkInfoList1;
+                checkInfoListResponse.StockOutCheckInfoList = checkInfoList;
                 // TotalCount comes from table 0 and rows from table 1. An exception returns an
                 // error response.
                 checkInfoListResponse.TotalCount = int.Parse(dataSet.Tables[0].Rows[0]["TotalCount"].ToString());
@@ -143,7 +141,7 @@ namespace PelbeRex.AdminApi.Core
           long userId,
           string userName)
         {
-            GetStockOutOrderResponse outOrderResponse1 = new GetStockOutOrderResponse();
+            GetStockOutOrderResponse outOrderResponse = new GetStockOutOrderResponse();
             try
             {
                 if (string.IsNullOrEmpty(serialNo))
@@ -160,17 +158,17 @@ namespace PelbeRex.AdminApi.Core
                             throw new Exception(serialNo + "该入库单已经装箱");
                         if (!stockInOrder.StockOutOrderId.HasValue)
                             throw new Exception(serialNo + "该入库单未出库");
-                        StockOutOrder stockOutOrder1 = erpEntities.StockOutOrders.FirstOrDefault(p =>
+                        StockOutOrder stockOutOrder = erpEntities.StockOutOrders.FirstOrDefault(p =>
                                                            p.StockOutOrderId == stockInOrder.StockOutOrderId);
 
-                        if (stockOutOrder1 == null)
+                        if (stockOutOrder == null)
                             throw new Exception(serialNo + "未找到出库单信息");
-                        Warehouse warehouse1 = erpEntities.Warehouses.FirstOrDefault(p => p.WarehouseId == stockOutOrder1.TargetWarehouseId);
-                        outOrderResponse1.StockOutSerialNo = stockOutOrder1.StockOutSerialNo;
-                        outOrderResponse1.CreatedOn = stockOutOrder1.CreatedOn.ToString("yyyy-MM-dd HH:mm:ss");
-                        if (warehouse1 != null)
-                            outOrderResponse1.WarehouseName = warehouse1.WareHouseName;
-                        outOrderResponse1.TipCode = 1;
+                        Warehouse warehouse = erpEntities.Warehouses.FirstOrDefault(p => p.WarehouseId == stockOutOrder.TargetWarehouseId);
+                        outOrderResponse.StockOutSerialNo = stockOutOrder.StockOutSerialNo;
+                        outOrderResponse.CreatedOn = stockOutOrder.CreatedOn.ToString("yyyy-MM-dd HH:mm:ss");
+                        if (warehouse != null)
+                            outOrderResponse.WarehouseName = warehouse.WareHouseName;
+                        outOrderResponse.TipCode = 1;
                     }
                     else
                     {
@@ -189,11 +187,11 @@ namespace PelbeRex.AdminApi.Core
                                     if (!boxStockIn.StockOutOrderId.HasValue)
                                         throw new Exception("PDD 的货未出出库指令，不予装车");
                                     Warehouse boxWarehouse = erpEntities.Warehouses.FirstOrDefault(p => p.WarehouseId == tempBox.TargetWarehouseId);
-                                    outOrderResponse1.StockOutSerialNo = tempBox.BoxSerialNo;
-                                    outOrderResponse1.CreatedOn = tempBox.CreatedOn.ToString("yyyy-MM-dd HH:mm:ss");
+                                    outOrderResponse.StockOutSerialNo = tempBox.BoxSerialNo;
+                                    outOrderResponse.CreatedOn = tempBox.CreatedOn.ToString("yyyy-MM-dd HH:mm:ss");
                                     if (boxWarehouse != null)
-                                        outOrderResponse1.WarehouseName = boxWarehouse.WareHouseName;
-                                    outOrderResponse1.TipCode = 1;
+                                        outOrderResponse.WarehouseName = boxWarehouse.WareHouseName;
+                                    outOrderResponse.TipCode = 1;
                                 }
                             }
                         }
@@ -208,10 +206,10 @@ namespace PelbeRex.AdminApi.Core
             {
                 // Every failure, including validation, comes back as TipCode 3. Success sets
                 // TipCode 1.
-                outOrderResponse1 = ApiUtils.FollowException<GetStockOutOrderResponse>(ex);
-                outOrderResponse1.TipCode = 3;
+                outOrderResponse = ApiUtils.FollowException<GetStockOutOrderResponse>(ex);
+                outOrderResponse.TipCode = 3;
             }
-            return outOrderResponse1;
+            return outOrderResponse;
         }
 
         public BoxListResponse GetBoxList(
@@ -327,8 +325,7 @@ namespace PelbeRex.AdminApi.Core
                     transportBox1.StorageCode = defaultView["StorageCode"].ToString();
                     transportBox1.TransferWarehouseName = defaultView["TransferName"].ToString();
                     transportBox1.IsInvoices = !string.IsNullOrEmpty(defaultView["Isvoice"].ToString()) && (bool)defaultView["Isvoice"];
-                    Mellatec.Api.Domain.TransportBox transportBox2 = transportBox1;
-                    transportBoxList.Add(transportBox2);
+                    transportBoxList.Add(transportBox1);
                 }
 
                 boxListResponse.TransportBoxList = transportBoxList;
@@ -465,7 +462,7 @@ namespace PelbeRex.AdminApi.Core
                         }
                         try
                         {
-                            Kernel.GetService<INotifyService>().CreateNotification(customer.CustomerId, SendNoticeType.OverseasBoxVerificationCode, (object)customer.CustomerName, (object)orderNo, (object)stockOutBox.BoxSerialNo, (object)stockOutBox.VerificationCode);
+                            Kernel.GetService<INotifyService>().CreateNotification(customer.CustomerId, SendNoticeType.OverseasBoxVerificationCode, customer.CustomerName, orderNo, stockOutBox.BoxSerialNo, stockOutBox.VerificationCode);
                         }
                         catch (Exception ex)
                         {
@@ -526,8 +523,7 @@ namespace PelbeRex.AdminApi.Core
                             nullable = new DateTime?();
                         operationRecord.ExecutedOn = nullable;
                         operationRecord.Remark = defaultView["Remark"].ToString();
-                        OperationRecord operationRecord1 = operationRecord;
-                        operationRecordList.Add(operationRecord1);
+                        operationRecordList.Add(operationRecord);
                     }
                     operationListResponse.Count = operationRecordList.Count<OperationRecord>();
                     // Paging is done in memory after loading every row: pageIndex is 1-based. For
