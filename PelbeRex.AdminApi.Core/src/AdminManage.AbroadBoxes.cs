@@ -412,15 +412,15 @@ namespace PelbeRex.AdminApi.Core
                         // found. Any other type sends an empty reference.
                         switch (stockOutBox.CalculateFreightTypeId)
                         {
-                            case 1:
+                            case (int)EnumBoxFreightType.Logistics:
                                 if (string.IsNullOrEmpty(stockOutBox.OrderNo))
                                     throw new MellatecException(300, 255, 135, language, Array.Empty<object>());
                                 orderNo = stockOutBox.OrderNo;
                                 break;
-                            case 2:
-                            case 10:
-                            case 20:
-                            case 30:
+                            case (int)EnumBoxFreightType.CIF:
+                            case (int)EnumBoxFreightType.CombineCIF:
+                            case (int)EnumBoxFreightType.CombineAmount:
+                            case (int)EnumBoxFreightType.CustomsDeclaration:
                                 TransportPackage transportPackage = context.TransportPackages.FirstOrDefault(p => p.BoxSerialNo == stockOutBox.BoxSerialNo && p.CustomerCode == stockOutBox.CustomerCode && p.DeletionStateCode == (byte)0);
                                 if (transportPackage != null)
                                 {
