@@ -111,8 +111,8 @@ namespace PelbeRex.AdminApi.Core
                         var check = db.TransnationalOrderOperationRecords.FirstOrDefault(p => p.TransnationalId == expressOrder.TransnationalId && p.TypeId == (int)TransnationalOrderOperationType.首次交接);
                         if (null != check)
                         {
-                            var mod = db.TransnationalOrder2PickingHandOvers.FirstOrDefault(p => p.UniqueId == check.BusinessId);
-                            if (mod != null && mod.StatuId != (byte)PickingHandOverStatus.Finished && mod.StatuId != (byte)PickingHandOverStatus.ConfrimException && mod.StatuId != (byte)PickingHandOverStatus.AffirmHandover)
+                            var handOver = db.TransnationalOrder2PickingHandOvers.FirstOrDefault(p => p.UniqueId == check.BusinessId);
+                            if (handOver != null && handOver.StatuId != (byte)PickingHandOverStatus.Finished && handOver.StatuId != (byte)PickingHandOverStatus.ConfrimException && handOver.StatuId != (byte)PickingHandOverStatus.AffirmHandover)
                             {
                                 throw new Exception("该配送单已经发起过交接，请先操作交接单确认再次操作装箱");
                             }
@@ -152,12 +152,12 @@ namespace PelbeRex.AdminApi.Core
                     }
                     else
                     {
-                        var _category = db.AbroadStockOutCardRecords.FirstOrDefault(p => p.UniqueId == recordId);
-                        if (_category == null)
+                        var card = db.AbroadStockOutCardRecords.FirstOrDefault(p => p.UniqueId == recordId);
+                        if (card == null)
                         {
                             throw new Mellatec.MellatecException(300, (int)ResMessage.Zww_PelbeRexWms, (int)ResMessage.XLabel_AbroadStockOutCardRecord_AbroadStockOutCard_NotExit, language);
                         }
-                        _recordId = _category.UniqueId;
+                        _recordId = card.UniqueId;
                     }
 
 
@@ -269,20 +269,20 @@ namespace PelbeRex.AdminApi.Core
         {
             // The collect must have a receive record (a quote), and that record must be paid;
             // either missing one refuses loading.
-            var mod = db.StockOutCollect2ReceiveRecords.FirstOrDefault(p => p.CollectUniqueId == collect_id);
-            if (null != mod)
+            var receiveRecord = db.StockOutCollect2ReceiveRecords.FirstOrDefault(p => p.CollectUniqueId == collect_id);
+            if (null != receiveRecord)
             {
                 // Sign-in is required only when both flags are set; the non-short-circuit & still
                 // gives the same result for bools.
                 if (is_abroad & check_sign)
                 {
                     //海外每个地区需要做自己的入仓扫描
-                    if (!mod.SignInOn.HasValue)
+                    if (!receiveRecord.SignInOn.HasValue)
                     {
                         throw new Exception("该集包需要操作E仓入库");
                     }
                 }
-                if (!mod.PayFreightOn.HasValue)
+                if (!receiveRecord.PayFreightOn.HasValue)
                 {
                     throw new Exception("集包未扣费不能装车");
                 }
