@@ -66,19 +66,19 @@ namespace PelbeRex.AdminApi.Core
                     DateTime? LastRemindTime = null;
                     foreach (DataRow r in dt1.Rows)
                     {
-                        WaitTransnationalOrder putawayResultDetail = new WaitTransnationalOrder();
-                        putawayResultDetail.OrderNo = r["OrderNo"].ToString();
-                        putawayResultDetail.CustomerCode = r["CustomerCode"].ToString();
-                        putawayResultDetail.StatuId = byte.Parse(r["StatuId"].ToString());
-                        putawayResultDetail.Mobile = r["Mobile"].ToString();
-                        putawayResultDetail.UniqueId = (Guid)r["UniqueId"];
-                        putawayResultDetail.RemindCount = (int)r["RemindCount"];
+                        WaitTransnationalOrder waitTransnationalOrder = new WaitTransnationalOrder();
+                        waitTransnationalOrder.OrderNo = r["OrderNo"].ToString();
+                        waitTransnationalOrder.CustomerCode = r["CustomerCode"].ToString();
+                        waitTransnationalOrder.StatuId = byte.Parse(r["StatuId"].ToString());
+                        waitTransnationalOrder.Mobile = r["Mobile"].ToString();
+                        waitTransnationalOrder.UniqueId = (Guid)r["UniqueId"];
+                        waitTransnationalOrder.RemindCount = (int)r["RemindCount"];
                         // A null LastRemindTime column leaves the property null. The local
                         // variable is never assigned, so it only supplies that null.
-                        putawayResultDetail.LastRemindTime = !string.IsNullOrEmpty(r["LastRemindTime"].ToString())
+                        waitTransnationalOrder.LastRemindTime = !string.IsNullOrEmpty(r["LastRemindTime"].ToString())
                             ? DateTime.Parse(r["LastRemindTime"].ToString())
                             : LastRemindTime;
-                        resultList.Add(putawayResultDetail);
+                        resultList.Add(waitTransnationalOrder);
                     }
                     response.OrderList = resultList;
                 }
@@ -204,7 +204,7 @@ namespace PelbeRex.AdminApi.Core
                     // is passed into the 112 error text, e.g. a call made in October reports month
                     // 2.
                     var limiteDate = DateTime.Now.AddMonths(-8);
-                    bool falg = false;
+                    bool isBox = false;
                     // Order numbers without "P" may actually be box serial numbers. They resolve
                     // to an order only when the box is a distribution service box and its
                     // stock-out box has no target warehouse. In that case the first linked order
@@ -223,7 +223,7 @@ namespace PelbeRex.AdminApi.Core
                                 .Join(context.TransnationalExpressOrderItems, a => a.TransnationalId, b => b.TransnationalId, (a, b) => new { a, b }).Where(h => h.b.BoxId == box.BoxId && h.a.StatuId != (byte)ExpressOrderStatusEnum.BacktrackingOrder).Select(h => h.a.OrderNo).FirstOrDefault();
                                 if (!string.IsNullOrEmpty(orderNo))
                                 {
-                                    falg = true;
+                                    isBox = true;
                                 }
                             }
                         }
@@ -232,7 +232,7 @@ namespace PelbeRex.AdminApi.Core
                     var expressOrder = context.TransnationalExpressOrders.FirstOrDefault(p => p.OrderNo == orderNo && p.CreatedOn >= limiteDate);
                     if (expressOrder == null)
                     {
-                        throw new MellatecException((int)Mellatec.Api.Constants.Config.ConfigDataCenter.ServerSquareType.LorsazaPortalServer, (int)ModuleTypes.OpenAdminBLL.ShipOut, 112, language, orderNo, (int)limiteDate.Month);
+                        throw new MellatecException((int)Mellatec.Api.Constants.Config.ConfigDataCenter.ServerSquareType.LorsazaPortalServer, (int)ModuleTypes.OpenAdminBLL.ShipOut, 112, language, orderNo, limiteDate.Month);
                     }
                     var customer = context.Customers.FirstOrDefault(p => p.CustomerCode == expressOrder.CustomerCode);
                     if (customer == null)
@@ -361,20 +361,18 @@ namespace PelbeRex.AdminApi.Core
             Response.Admin.GetTransnationalOrderAmountByTypeResponse getTransnationalOrderAmountByTypeResponse = new Response.Admin.GetTransnationalOrderAmountByTypeResponse();
             try
             {
-                int count = 0;
                 System.Data.SqlClient.SqlParameter[] paras = new System.Data.SqlClient.SqlParameter[]
                 {
                     new System.Data.SqlClient.SqlParameter("@UserId", userId),
                     new System.Data.SqlClient.SqlParameter("@TypeId", typeId),
                     new System.Data.SqlClient.SqlParameter("@WarehouseId", warehouse_id),
-                    new System.Data.SqlClient.SqlParameter("@UniqueId", recordId ?? (Guid?)null),
+                    new System.Data.SqlClient.SqlParameter("@UniqueId", recordId),
                 };
                 System.Data.DataTable dt = Mellatec.Data.SqlClient.DB.GetData(Mellatec.Data.SqlClient.DB.DataBase.AbroadPortalMySqlServer, "GetTransnationalOrderAmountByType", paras);
                 // The count stays 0 when the procedure returns no row or a null first cell.
                 if (dt.Rows.Count > 0 && !string.IsNullOrEmpty(dt.Rows[0][0].ToString()))
                 {
-                    count = int.Parse(dt.Rows[0][0].ToString());
-                    getTransnationalOrderAmountByTypeResponse.Count = count;
+                    getTransnationalOrderAmountByTypeResponse.Count = int.Parse(dt.Rows[0][0].ToString());
                 }
             }
             catch (Exception ex)
