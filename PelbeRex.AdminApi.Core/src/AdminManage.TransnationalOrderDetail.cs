@@ -180,22 +180,22 @@ namespace PelbeRex.AdminApi.Core
                         // the Substring is not trimmed but the Remove is, leading spaces would
                         // shift the RandomCode.
                         string randomCode  = selfBarCode.Substring(0, 6);
-                        var temp = selfBarCode.Trim();
-                        var temp1 = temp.Remove(0, 6);
+                        var trimmedCode = selfBarCode.Trim();
+                        var customerIdText = trimmedCode.Remove(0, 6);
                         // long.Parse throws if the part after the 6 characters is empty or not
                         // numeric. A code of exactly 6 characters therefore fails here, not at the
                         // length check.
-                        var customerId = long.Parse(temp1);
+                        var customerId = long.Parse(customerIdText);
                         var customer = db.Customers.FirstOrDefault(p => p.CustomerId == customerId);
                         if (customer == null)
                         {
                             throw new MellatecException("未找到客户信息");
                         }
-                        var bo = db.TransnationalExpressOrders.FirstOrDefault(p => p.RandomCode == randomCode && p.CustomerCode == customer.CustomerCode && p.CreatedOn >= limitDate && p.PickUpTypeId == (byte)TransnationalOrderPickUpType.PersonalPickUp && p.WarehouseId == wareId);
+                        var expressOrder = db.TransnationalExpressOrders.FirstOrDefault(p => p.RandomCode == randomCode && p.CustomerCode == customer.CustomerCode && p.CreatedOn >= limitDate && p.PickUpTypeId == (byte)TransnationalOrderPickUpType.PersonalPickUp && p.WarehouseId == wareId);
                         // If no order matches, orderNo keeps the raw scanned code and the detail
                         // query runs with it, usually ending in the not-exist error.
-                        if (bo != null) {
-                            orderNo = bo.OrderNo;
+                        if (expressOrder != null) {
+                            orderNo = expressOrder.OrderNo;
                         }
                     }
                     else
@@ -205,12 +205,12 @@ namespace PelbeRex.AdminApi.Core
                         {
                             throw new Exception("未找到箱子信息");
                         }
-                        var temp = (from t1 in db.TransnationalExpressOrderItems
+                        var boxOrderNo = (from t1 in db.TransnationalExpressOrderItems
                                     join t2 in db.TransnationalExpressOrders on t1.TransnationalId equals t2.TransnationalId
                                     where t1.BoxId == box.BoxId && t2.StatuId != 20 && t2.PickUpTypeId == (byte)TransnationalOrderPickUpType.PersonalPickUp
                                     select t2.OrderNo).FirstOrDefault();
-                        if (temp != null) {
-                            orderNo = temp;
+                        if (boxOrderNo != null) {
+                            orderNo = boxOrderNo;
                         }
                     }
                 }
@@ -323,14 +323,14 @@ namespace PelbeRex.AdminApi.Core
                     order.DeliveryArriveTime = DateTime.Now;
                    
                     // 记录操作商品动作
-                    var onptmodel = new TransnationalOrderOperationRecord();
-                    onptmodel.UniqueId = Guid.NewGuid();
-                    onptmodel.TransnationalId = order.TransnationalId;
-                    onptmodel.TypeId = (byte)OperationType.Arrive;
-                    onptmodel.OperationTime = DateTime.Now;
-                    onptmodel.OperationById = user_id;
-                    onptmodel.OperationByName = user_name;
-                    db.TransnationalOrderOperationRecords.AddObject(onptmodel);
+                    var operationRecord = new TransnationalOrderOperationRecord();
+                    operationRecord.UniqueId = Guid.NewGuid();
+                    operationRecord.TransnationalId = order.TransnationalId;
+                    operationRecord.TypeId = (byte)OperationType.Arrive;
+                    operationRecord.OperationTime = DateTime.Now;
+                    operationRecord.OperationById = user_id;
+                    operationRecord.OperationByName = user_name;
+                    db.TransnationalOrderOperationRecords.AddObject(operationRecord);
                     // The arrive time and the operation record are saved in one SaveChanges call.
                     // The notification is only sent after they are saved, so a failed save never
                     // notifies the customer.
