@@ -55,7 +55,7 @@ namespace PelbeRex.AdminApi.Core
                                 // the not-exist error, not the box-lookup error.
                                 orderNo = (from t1 in db.TransnationalExpressOrders
                                            join t2 in db.TransnationalExpressOrderItems on t1.TransnationalId equals t2.TransnationalId
-                                           where t2.BoxId == bo.BoxId && t1.StatuId != 20
+                                           where t2.BoxId == bo.BoxId && t1.StatuId != (byte)ExpressOrderStatusEnum.BacktrackingOrder
                                            select t1.OrderNo).FirstOrDefault();
                             
                             }
@@ -207,7 +207,7 @@ namespace PelbeRex.AdminApi.Core
                         }
                         var boxOrderNo = (from t1 in db.TransnationalExpressOrderItems
                                     join t2 in db.TransnationalExpressOrders on t1.TransnationalId equals t2.TransnationalId
-                                    where t1.BoxId == box.BoxId && t2.StatuId != 20 && t2.PickUpTypeId == (byte)TransnationalOrderPickUpType.PersonalPickUp
+                                    where t1.BoxId == box.BoxId && t2.StatuId != (byte)ExpressOrderStatusEnum.BacktrackingOrder && t2.PickUpTypeId == (byte)TransnationalOrderPickUpType.PersonalPickUp
                                     select t2.OrderNo).FirstOrDefault();
                         if (boxOrderNo != null) {
                             orderNo = boxOrderNo;
