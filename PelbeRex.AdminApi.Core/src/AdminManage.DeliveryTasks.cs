@@ -49,11 +49,11 @@ namespace PelbeRex.AdminApi.Core
                         throw new MellatecException("未找到配送信息");
                     // The order must still be in status 12 (loaded); the check for 21 above only
                     // gives a clearer message when the return was already set.
-                    if (order.StatuId == 21)
+                    if (order.StatuId == (byte)TransnationalExpressOrderStatu.FailedToPickUp)
                         throw new MellatecException("已更改成返仓问题件，请勿重复设置");
-                    if (order.PickUpTypeId!=1)
+                    if (order.PickUpTypeId!=(byte)PickUpEnum.HomePickUp)
                         throw new MellatecException("只有配送单才能操作返仓件！");
-                    if(order.StatuId!=12)
+                    if(order.StatuId!=(byte)TransnationalExpressOrderStatu.Loaded)
                         throw new MellatecException("请先完成装车才能操作返仓件！");
                     var Customer = db.Customers.FirstOrDefault(p => p.CustomerCode == order.CustomerCode);
                     if (Customer == null)
@@ -141,7 +141,7 @@ namespace PelbeRex.AdminApi.Core
                         if (failedObj != null && !string.IsNullOrEmpty(failedObj.ExpressNo))
                         {
                             //同一个订单，如果超过一次，只发送一次短信
-                            var operationRecords = db.TransnationalOrderOperationRecords.Where(x => x.UniqueId != opration.UniqueId && x.TransnationalId == order.TransnationalId && x.TypeId == 21).ToList();
+                            var operationRecords = db.TransnationalOrderOperationRecords.Where(x => x.UniqueId != opration.UniqueId && x.TransnationalId == order.TransnationalId && x.TypeId == (byte)TransnationalExpressOrderStatu.FailedToPickUp).ToList();
                             if (operationRecords == null || operationRecords.Count == 0)
                             {
                                 var phone = string.Empty;
