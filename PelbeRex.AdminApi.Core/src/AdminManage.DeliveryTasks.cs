@@ -119,10 +119,8 @@ namespace PelbeRex.AdminApi.Core
                         Remark = remark,
                     };
                     db.TransnationalOrderOperationRecords.AddObject(transferObj);
-                    IQueryable<TransnationalExpressOrderItem> TransnationalExpressOrderItems = db.TransnationalExpressOrderItems;
-                    IQueryable<StockOutBox> Query_Boxes = db.StockOutBoxes;
                     //获取该订单需要出仓的包裹条码
-                    var BoxSerialNo = TransnationalExpressOrderItems.Join(Query_Boxes, a => a.BoxId, b => b.BoxId, (a, b) => new { a, b })
+                    var BoxSerialNo = db.TransnationalExpressOrderItems.Join(db.StockOutBoxes, a => a.BoxId, b => b.BoxId, (a, b) => new { a, b })
                         .Where(h => h.a.TransnationalId == order.TransnationalId
                         && h.b.TargetWarehouseId == null)
                         .Select(h => h.b.BoxSerialNo).FirstOrDefault();
@@ -323,8 +321,7 @@ namespace PelbeRex.AdminApi.Core
             {
                 // Passing null for recordId leaves the SqlParameter value null, which ADO.NET
                 // omits instead of sending DBNull, so the procedure must have a default for it.
-                SqlParameter Suid = new SqlParameter("@UserId", userId);
-                SqlParameter[] param = { Suid, new SqlParameter("@TypeId", typeId), new SqlParameter("@UniqueId", recordId) };
+                SqlParameter[] param = { new SqlParameter("@UserId", userId), new SqlParameter("@TypeId", typeId), new SqlParameter("@UniqueId", recordId) };
                 DataTable details = DB.GetData(DB.DataBase.GxWDB, "GetTransnationalOrderDetailByType", param);
                 List<string> stocklist = new List<string>();
                 foreach (DataRow item in details.Rows)
