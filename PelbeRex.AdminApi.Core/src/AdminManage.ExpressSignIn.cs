@@ -53,8 +53,8 @@ namespace PelbeRex.AdminApi.Core
                     // database; the BoxId filter excludes it by hand. When no unpicked item is
                     // left on the order, the order drops back to the contract-initiated status and
                     // that change is logged.
-                    var orderItem2 = db.TransnationalExpressOrderItems.FirstOrDefault(p => !p.PickOn.HasValue && p.TransnationalId == order.TransnationalId && p.BoxId != box.BoxId);
-                    if (orderItem2 == null)
+                    var unpickedItem = db.TransnationalExpressOrderItems.FirstOrDefault(p => !p.PickOn.HasValue && p.TransnationalId == order.TransnationalId && p.BoxId != box.BoxId);
+                    if (unpickedItem == null)
                     {
                         order.StatuId = (byte)Mellatec.MagicNumbers.TransnationalStatu.YouJianContractInitiated;
                         var transntionalOrderOperationRecord = new Mellatec.Data.SqlClient.TransnationalOrderOperationRecord();
@@ -90,21 +90,21 @@ namespace PelbeRex.AdminApi.Core
         /// </summary>
         public void CreateAsyncPrcessingRecord(Mellatec.Data.SqlClient.ErpEntities db, byte type_id, Guid bussiness_id, long user_id, string user_name)
         {
-            var amaro = new Mellatec.Data.SqlClient.AsyncProcessingRecord();
+            var record = new Mellatec.Data.SqlClient.AsyncProcessingRecord();
 
-            amaro.UniqueId = Guid.NewGuid();
-            amaro.AsyncTypeId = type_id;
-            amaro.BussinessId = bussiness_id;
-            amaro.FinishTime = null;
+            record.UniqueId = Guid.NewGuid();
+            record.AsyncTypeId = type_id;
+            record.BussinessId = bussiness_id;
+            record.FinishTime = null;
 
-            amaro.CreatedById = user_id;
-            amaro.CreatedByName = user_name;
-            amaro.CreatedOn = DateTime.Now;
-            amaro.ModifiedById = user_id;
-            amaro.ModifiedByName = user_name;
-            amaro.ModifiedOn = DateTime.Now;
+            record.CreatedById = user_id;
+            record.CreatedByName = user_name;
+            record.CreatedOn = DateTime.Now;
+            record.ModifiedById = user_id;
+            record.ModifiedByName = user_name;
+            record.ModifiedOn = DateTime.Now;
 
-            db.AsyncProcessingRecords.AddObject(amaro);
+            db.AsyncProcessingRecords.AddObject(record);
         }
 
         public Mellatec.Api.Response.VersionGetResponse CheckVersion(string app_id)
@@ -392,7 +392,7 @@ namespace PelbeRex.AdminApi.Core
                         throw new Exception("重复添加");
                     }
                 }
-                Mellatec.Api.Domain.Express.SignPackageRecord model1 = new Mellatec.Api.Domain.Express.SignPackageRecord
+                Mellatec.Api.Domain.Express.SignPackageRecord signRecord = new Mellatec.Api.Domain.Express.SignPackageRecord
                 {
                     WarehouseId = warehouseId,
                     CompanyId = companyId,
@@ -405,7 +405,7 @@ namespace PelbeRex.AdminApi.Core
                 Mellatec.Server.Services.Contracts.ICenterCacheService iCenterCacheService = Mellatec.Kernel.GetService<Mellatec.Server.Services.Contracts.ICenterCacheService>();
                 // Records are only pushed to the cache list here; nothing in this method writes
                 // them to the database.
-                iCenterCacheService.LPush("SignPackageRecord", model1);
+                iCenterCacheService.LPush("SignPackageRecord", signRecord);
                 result.TipCode = (byte)Mellatec.MagicNumbers.SignExpressNoRecordStatu.success;
             }
             catch (Exception ex)
