@@ -69,8 +69,7 @@ namespace PelbeRex.AdminApi.Core
                     // All changes, the box status, the item delete and any order status change and
                     // log, are saved in one SaveChanges call, so they either all persist or none
                     // do. A count of zero is reported as a failure.
-                    var result = db.SaveChanges();
-                    if (result <= 0)
+                    if (db.SaveChanges() <= 0)
                         throw new Mellatec.MellatecException((int)Mellatec.StatusCode.ArgumentException, (int)Mellatec.Pages.StockOut, (int)RemoveBoxFromOrderResponse.MellatecBoxInfo.No109, language);
 
                 }
@@ -342,8 +341,7 @@ namespace PelbeRex.AdminApi.Core
                     }
                     // Results are only filled when the save writes rows; otherwise the response
                     // goes back empty.
-                    int c = db.SaveChanges();
-                    if (c > 0)
+                    if (db.SaveChanges() > 0)
                     {
                         result.ExpressNo = order.ExpressNo;
                         result.SignInOn = order.SignInOn.Value;
