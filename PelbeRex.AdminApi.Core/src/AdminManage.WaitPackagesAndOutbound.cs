@@ -35,7 +35,6 @@ namespace PelbeRex.AdminApi.Core
             GetWaitPackageListResponse resp = new GetWaitPackageListResponse();
             try
             {
-                var packageLst = new List<ShopPackage>();
                 SqlParameter[] pars = new SqlParameter[]
                 {
                     new SqlParameter("@PageSize",pageSize),
@@ -49,9 +48,8 @@ namespace PelbeRex.AdminApi.Core
                 };
 
                 DataSet ds = DB.GetDataSet(DB.DataBase.Pelberex_AdminService, "GetWaitPackageListByExpress", pars);
-                var data = ds.Tables[1];
 
-                resp.PackageList = data.ToList<ShopPackage>();
+                resp.PackageList = ds.Tables[1].ToList<ShopPackage>();
                 resp.TotalCount = int.Parse(ds.Tables[0].Rows[0][0].ToString());
                 return resp;
             }
@@ -66,7 +64,6 @@ namespace PelbeRex.AdminApi.Core
             GetWaitPackageItemListResponse resp = new GetWaitPackageItemListResponse();
             try
             {
-                var packageLst = new List<Prodcut>();
                 SqlParameter[] pars = new SqlParameter[]
                 {
                     new SqlParameter("@PackageId",packageId),
@@ -74,9 +71,8 @@ namespace PelbeRex.AdminApi.Core
                 };
 
                 DataSet ds = DB.GetDataSet(DB.DataBase.Pelberex_AdminService, "GetWaitPackageItemsByExpress", pars);
-                var data = ds.Tables[1];
 
-                resp.ItemList = data.ToList<Prodcut>();
+                resp.ItemList = ds.Tables[1].ToList<Prodcut>();
                 resp.ExpressNo = ds.Tables[0].Rows[0]["ExpressNo"].ToString();
                 resp.OrderNo = ds.Tables[0].Rows[0]["OrderNo"].ToString();
                 resp.PackageId = new Guid(ds.Tables[0].Rows[0]["Id"].ToString());
@@ -163,10 +159,9 @@ namespace PelbeRex.AdminApi.Core
                                 });
                             }
                         }
-                        DataTable dt = new DataTable();
                         
 
-                        dt = DataTableExtension.ListToDataTable(products);
+                        DataTable dt = DataTableExtension.ListToDataTable(products);
 
                         if (gxAdmin.SaveChanges() > 0)
                         {
@@ -412,14 +407,14 @@ namespace PelbeRex.AdminApi.Core
                   new SqlParameter("@UserId",userId)
            };
             DataTable dt = DB.GetData(DB.DataBase.PelbeRex_BUSSINESSERP, "dbo.GetWaitCollectBoxListByUser", param);
-            var method = dt.ToList<CollectBoxDetail>().OrderByDescending(p => p.RowNum).ToList();
-            if (method.Count() > 0)
+            var boxList = dt.ToList<CollectBoxDetail>().OrderByDescending(p => p.RowNum).ToList();
+            if (boxList.Count() > 0)
             {
                 resp.TargetWarehouseName = dt.Rows[0]["TargetWarehouseName"].ToString();
                 resp.FreightType = dt.Rows[0]["TranslationFreightType"].ToString();
             }
             
-            resp.BoxList = method;
+            resp.BoxList = boxList;
             return resp;
         }
 
