@@ -40,20 +40,20 @@ namespace PelbeRex.AdminApi.Core
             {
                 // Each entry in the list costs one query here and one more for its parent order.
                 // An empty list changes nothing.
-                var c=db.CustomerOrderItems.FirstOrDefault(p=>p.UniqueId==it.UniqueId);
-                if(c!=null)
+                var orderItem=db.CustomerOrderItems.FirstOrDefault(p=>p.UniqueId==it.UniqueId);
+                if(orderItem!=null)
                 {
-                    c.Status = statu;
+                    orderItem.Status = statu;
                 }
 
                 // When the line is not found, the parent order is left unchanged.
-                var c2 = c == null ? null : db.CustomerOrders.Include("CustomerOrderItems").FirstOrDefault(p => p.OrderId == c.OrderId);
-                if(c2!=null)
+                var order = orderItem == null ? null : db.CustomerOrders.Include("CustomerOrderItems").FirstOrDefault(p => p.OrderId == orderItem.OrderId);
+                if(order!=null)
                 {
                     // Lines already tracked by the context carry the new status, so the order
                     // takes the lowest status among its lines. With lines at 2, 5 and 5, the order
                     // becomes 2.
-                    c2.Status = c2.CustomerOrderItems.Min(p => p.Status);
+                    order.Status = order.CustomerOrderItems.Min(p => p.Status);
                 }
             }
         }
