@@ -20,9 +20,9 @@ namespace PelbeRex.AdminApi.Core
         {
            // Stock records are summed per order line for type-3 notices of this box. Records
            // without a StockingOrderItemId are left out, so Key.Value below always holds a value.
-           var  list=(from a in db.OutOfStorageRecords
+           return (from a in db.OutOfStorageRecords
                       join b in db.StockOutNotices on a.NoticeID equals b.NoticeID
-                      where (    b.NoticeTypeId == 3
+                      where (    b.NoticeTypeId == (byte)Mellatec.Api.Enums.EnumStockOutModel.StockOutModel
                              && b.BoxId == box_id
                              && a.StockingOrderItemId.HasValue)
                       group a by a.StockingOrderItemId into g
@@ -31,7 +31,6 @@ namespace PelbeRex.AdminApi.Core
                           UniqueId =  g.Key.Value,
                           Quantity = g.Sum(p=>p.Quantity)
                       } ).ToList();
-            return list;
         }
 
         public void UpdateOrderItems(ErpEntities db, List<CustomerOrderItem> list,byte statu)
