@@ -76,24 +76,23 @@ namespace PelbeRex.AdminApi.Core
                 };
                 // Both result sets are required: table 0 holds the page rows and table 1 the total
                 // count, so the procedure must return them in that order.
-                DataSet ds = DB.GetDataSet((DB.DataBase)6, "dbo.GetAbroadReceiveRecordsList_new", pt);
+                DataSet ds = DB.GetDataSet(DB.DataBase.psp, "dbo.GetAbroadReceiveRecordsList_new", pt);
                 var dt = ds.Tables[0];
-                decimal? temp = null;
                 if (dt != null)
                     foreach (DataRow row in dt.Rows)
                     {
-                        AdminAbroadReceiveReord cls = new AdminAbroadReceiveReord()
+                        AdminAbroadReceiveReord record = new AdminAbroadReceiveReord()
                         {
                             UniqueId = Guid.Parse(row["RecordId"].ToString()),
-                            TotalWeight = !string.IsNullOrEmpty(row["TotalWeight"].ToString()) ? Convert.ToDecimal(row["TotalWeight"]) : temp,
-                            TotalVolume = !string.IsNullOrEmpty(row["TotalVolume"].ToString()) ? Convert.ToDecimal(row["TotalVolume"]) : temp,
+                            TotalWeight = !string.IsNullOrEmpty(row["TotalWeight"].ToString()) ? Convert.ToDecimal(row["TotalWeight"]) : (decimal?)null,
+                            TotalVolume = !string.IsNullOrEmpty(row["TotalVolume"].ToString()) ? Convert.ToDecimal(row["TotalVolume"]) : (decimal?)null,
                             CompanyName = row["CnName"].ToString(),
                             AbroadCompanyId = string.IsNullOrEmpty(row["AbroadCompanyId"].ToString()) ? null : (byte?)Convert.ToByte(row["AbroadCompanyId"]),
                             ReceivedOn = Convert.ToDateTime(row["ReceivedOn"]),
                             CollectBoxCount = int.Parse(row["CollectCount"].ToString()),
                             ReceivedOnDate = Convert.ToDateTime(row["ReceivedOn"]).ToString("yyyy-MM-dd"),
                         };
-                        list.Add(cls);
+                        list.Add(record);
                     }
                 response.TotalCount = int.Parse(ds.Tables[1].Rows[0]["TotalCount"].ToString());
 
