@@ -36,10 +36,10 @@ namespace PelbeRex.AdminApi.Core
                     decimal? rmbRate = null;
                     // The rate is looked up only when a live website is tied to this warehouse.
                     // Otherwise notices are saved without a Rate.
-                    var wares = db.FrontWebsites.FirstOrDefault(p => p.NativeWarehouseId == wareId && p.DeletionStateCode == 0);
-                    if (wares != null)
+                    var website = db.FrontWebsites.FirstOrDefault(p => p.NativeWarehouseId == wareId && p.DeletionStateCode == 0);
+                    if (website != null)
                     {
-                        rmbRateCurr = wares.DefaultCurrencyCode;
+                        rmbRateCurr = website.DefaultCurrencyCode;
                         var basic = Mellatec.Kernel.GetService<Mellatec.Basic.Contracts.IBasicService>();
                         // A yearly forward rate from RMB to the website's default currency,
                         // computed once and shared by every notice in the batch.
@@ -52,7 +52,7 @@ namespace PelbeRex.AdminApi.Core
                         // Only boxes matching both this warehouse and this freight type build
                         // lines from stock-in details and purchase prices. All other boxes copy
                         // lines from earlier outbound records.
-                        if (box.WarehouseId == 21 && box.CalculateFreightTypeId == 3)
+                        if (box.WarehouseId == 21 && box.CalculateFreightTypeId == (int)EnumBoxFreightType.Amount)
                         {
                             StockOutNotice nt = new StockOutNotice();
                             nt.NoticeID = Guid.NewGuid();
@@ -180,7 +180,7 @@ namespace PelbeRex.AdminApi.Core
                                                 }
                                                 else
                                                 {
-                                                    ProductStock new_st = new ProductStock()
+                                                    ProductStock newStock = new ProductStock()
                                                     {
                                                         ID = Guid.NewGuid(),
                                                         WarehouseId = wareId,
@@ -199,7 +199,7 @@ namespace PelbeRex.AdminApi.Core
                                                         DeletionStateCode = 0,
                                                         LocationId = null
                                                     };
-                                                    db.ProductStocks.AddObject(new_st);
+                                                    db.ProductStocks.AddObject(newStock);
                                                 }
                                             }
                                         }
@@ -300,7 +300,7 @@ namespace PelbeRex.AdminApi.Core
                                     }
                                     else
                                     {
-                                        ProductStock new_st = new ProductStock()
+                                        ProductStock newStock = new ProductStock()
                                         {
                                             ID = Guid.NewGuid(),
                                             WarehouseId = wareId,
@@ -319,7 +319,7 @@ namespace PelbeRex.AdminApi.Core
                                             DeletionStateCode = 0,
                                             LocationId = null
                                         };
-                                        db.ProductStocks.AddObject(new_st);
+                                        db.ProductStocks.AddObject(newStock);
                                     }
                                 }
                             }
