@@ -143,7 +143,7 @@ namespace PelbeRex.AdminApi.Core
                             var boxInternalFreightagent = a.StockOutBoxes.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId && p.TargetWarehouseId == null);
                             if (boxInternalFreightagent != null)
                             {
-                                if (boxInternalFreightagent.CalculateFreightTypeId == 30)
+                                if (boxInternalFreightagent.CalculateFreightTypeId == (int)EnumBoxFreightType.CustomsDeclaration)
                                 {
                                     // Distinct WarehouseIds split the collect box into
                                     // per-warehouse shares. Each share is stored with
@@ -353,7 +353,7 @@ namespace PelbeRex.AdminApi.Core
                             var boxInternalFreightagent = a.StockOutBoxes.FirstOrDefault(p => p.CollectUniqueId == collect.UniqueId && p.TargetWarehouseId == null);
                             if (boxInternalFreightagent != null)
                             {
-                                if (boxInternalFreightagent.CalculateFreightTypeId == 30)
+                                if (boxInternalFreightagent.CalculateFreightTypeId == (int)EnumBoxFreightType.CustomsDeclaration)
                                 {
                                     var distinctWids = a.StockOutBoxes.Where(p => p.CollectUniqueId == collect.UniqueId && p.TargetWarehouseId == null).Select(p => p.WarehouseId).Distinct().ToList();
                                     if (distinctWids.Count() > 0)
