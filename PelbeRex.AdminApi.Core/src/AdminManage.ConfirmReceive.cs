@@ -170,8 +170,8 @@ namespace PelbeRex.AdminApi.Core
                                                 // example, boxes weighing 12.5, null and 7.5 give a
                                                 // share of 20.
                                                 var boxes = a.StockOutBoxes.Where(p => p.WarehouseId == waId && p.CollectUniqueId == collect.UniqueId && p.TargetWarehouseId == null).ToList();
-                                                var wg = boxes.Sum(p => p.AbroadBoxWeight ?? decimal.Zero);
-                                                var v = boxes.Sum(p => p.AbroadBoxVolume ?? decimal.Zero);
+                                                var weight = boxes.Sum(p => p.AbroadBoxWeight ?? decimal.Zero);
+                                                var volume = boxes.Sum(p => p.AbroadBoxVolume ?? decimal.Zero);
 
                                                 var receiveBox = new StockOutCollect2ReceiveRecords
                                                 {
@@ -179,8 +179,8 @@ namespace PelbeRex.AdminApi.Core
                                                     CollectUniqueId = collect.UniqueId,
                                                     CTWOrderNo = collect.CTWOrderNo,
                                                     RecordId = record.RecordId,
-                                                    Weight = wg,
-                                                    Voulme = v,
+                                                    Weight = weight,
+                                                    Voulme = volume,
                                                     TargetWarehouseId = waId
                                                 };
                                                 a.StockOutCollect2ReceiveRecords.AddObject(receiveBox);
@@ -368,8 +368,8 @@ namespace PelbeRex.AdminApi.Core
                                             else
                                             {
                                                 var boxes = a.StockOutBoxes.Where(p => p.WarehouseId == waId && p.CollectUniqueId == collect.UniqueId && p.TargetWarehouseId == null).ToList();
-                                                var wg = boxes.Sum(p => p.AbroadBoxWeight ?? decimal.Zero);
-                                                var v = boxes.Sum(p => p.AbroadBoxVolume ?? decimal.Zero);
+                                                var weight = boxes.Sum(p => p.AbroadBoxWeight ?? decimal.Zero);
+                                                var volume = boxes.Sum(p => p.AbroadBoxVolume ?? decimal.Zero);
 
                                                 var receiveBox = new StockOutCollect2ReceiveRecords
                                                 {
@@ -377,8 +377,8 @@ namespace PelbeRex.AdminApi.Core
                                                     CollectUniqueId = collect.UniqueId,
                                                     CTWOrderNo = collect.CTWOrderNo,
                                                     RecordId = record.RecordId,
-                                                    Weight = wg,
-                                                    Voulme = v,
+                                                    Weight = weight,
+                                                    Voulme = volume,
                                                     TargetWarehouseId = waId
                                                 };
                                                 a.StockOutCollect2ReceiveRecords.AddObject(receiveBox);
