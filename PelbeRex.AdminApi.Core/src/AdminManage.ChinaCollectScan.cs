@@ -176,9 +176,8 @@ namespace PelbeRex.AdminApi.Core
                         // The processing record is queued on the same context, so it is saved in
                         // the same SaveChanges as the load and never on its own.
                         CreateAsyncPrcessingRecord(ctx, (int)ProcessingOrderTypeEnum.FiniCollecting, entity.UniqueId, userId, userName);
-                        var count = ctx.SaveChanges();
                         // A count of 0 is treated as failure even though no exception was raised.
-                        if (count > 0)
+                        if (ctx.SaveChanges() > 0)
                         {
                             isSuccess = true;
                         }
@@ -353,8 +352,7 @@ namespace PelbeRex.AdminApi.Core
                         // shipment or by incrementing an existing one, so Value is read after that
                         // update.
                         newPCs = stockOutCheck.TotalPcs.Value;
-                        var count = ctx.SaveChanges();
-                        if (count > 0)
+                        if (ctx.SaveChanges() > 0)
                         {
                             isSuccess = true;
                         }
