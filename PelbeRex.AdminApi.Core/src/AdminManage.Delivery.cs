@@ -274,7 +274,7 @@ namespace PelbeRex.AdminApi.Core
                     context.TransnationalOrderOperationRecords.AddObject(record);
                     if (imgUrlList.Count() > 0)
                     {
-                        var t = new AliYunBasicOssUploadFile(Mellatec.Api.Enums.CatalogType.TransnationalOrderPics);
+                        var ossUpload = new AliYunBasicOssUploadFile(Mellatec.Api.Enums.CatalogType.TransnationalOrderPics);
                         var imgCount = 0;
                         foreach (var img in imgUrlList)
                         {
@@ -283,7 +283,7 @@ namespace PelbeRex.AdminApi.Core
                             // none resolves, error 111 is raised as for an empty list.
                             try
                             {
-                                var imgUrl = t.GetOssUrl(img);
+                                var imgUrl = ossUpload.GetOssUrl(img);
                                 TransnationalExpressOrder2ImgageInfos orderImg = new TransnationalExpressOrder2ImgageInfos();
                                 orderImg.UniqueId = Guid.NewGuid();
                                 orderImg.TypeId = (byte)8;
@@ -325,12 +325,12 @@ namespace PelbeRex.AdminApi.Core
             {
                 using (var context = new ErpEntities())
                 {
-                    var t = new AiLYunOssManage();
+                    var ossManage = new AiLYunOssManage();
                     foreach (var img in imgUrlList)
                     {
                         try
                         {
-                            var imgUrl = t.PutObjectGetUrl(customer_id, img);
+                            var imgUrl = ossManage.PutObjectGetUrl(customer_id, img);
                             TransnationalExpressOrder2ImgageInfos orderImg = new TransnationalExpressOrder2ImgageInfos();
                             orderImg.UniqueId = Guid.NewGuid();
                             orderImg.TypeId = (byte)1;
