@@ -323,15 +323,15 @@ namespace PelbeRex.AdminApi.Core
                 // omits instead of sending DBNull, so the procedure must have a default for it.
                 SqlParameter[] param = { new SqlParameter("@UserId", userId), new SqlParameter("@TypeId", typeId), new SqlParameter("@UniqueId", recordId) };
                 DataTable details = DB.GetData(DB.DataBase.GxWDB, "GetTransnationalOrderDetailByType", param);
-                List<string> stocklist = new List<string>();
+                List<string> expressNos = new List<string>();
                 foreach (DataRow item in details.Rows)
                 {
                     // DBNull.ToString() is empty, so null express numbers are added as empty
                     // strings rather than skipped.
                     string express_no = string.IsNullOrEmpty(item["ExpressNo"].ToString()) == false ? item["ExpressNo"].ToString() : "";
-                    stocklist.Add(express_no);
+                    expressNos.Add(express_no);
                 }
-                response.List = stocklist;
+                response.List = expressNos;
             }
             catch (Exception ex)
             {
