@@ -20,9 +20,9 @@ namespace PelbeRex.AdminApi.Core
         {
            // Stock records are summed per order line for type-3 notices of this box. Records
            // without a StockingOrderItemId are left out, so Key.Value below always holds a value.
-           var  list=(from a in db.OutOfStorageRecords
+           return (from a in db.OutOfStorageRecords
                       join b in db.StockOutNotices on a.NoticeID equals b.NoticeID
-                      where (    b.NoticeTypeId == 3
+                      where (    b.NoticeTypeId == (byte)Mellatec.Api.Enums.EnumStockOutModel.StockOutModel
                              && b.BoxId == box_id
                              && a.StockingOrderItemId.HasValue)
                       group a by a.StockingOrderItemId into g
@@ -31,7 +31,6 @@ namespace PelbeRex.AdminApi.Core
                           UniqueId =  g.Key.Value,
                           Quantity = g.Sum(p=>p.Quantity)
                       } ).ToList();
-            return list;
         }
 
         public void UpdateOrderItems(ErpEntities db, List<CustomerOrderItem> list,byte statu)
@@ -40,20 +39,20 @@ namespace PelbeRex.AdminApi.Core
             {
                 // Each entry in the list costs one query here and one more for its parent order.
                 // An empty list changes nothing.
-                var c=db.CustomerOrderItems.FirstOrDefault(p=>p.UniqueId==it.UniqueId);
-                if(c!=null)
+                var orderItem=db.CustomerOrderItems.FirstOrDefault(p=>p.UniqueId==it.UniqueId);
+                if(orderItem!=null)
                 {
-                    c.Status = statu;
+                    orderItem.Status = statu;
                 }
 
                 // When the line is not found, the parent order is left unchanged.
-                var c2 = c == null ? null : db.CustomerOrders.Include("CustomerOrderItems").FirstOrDefault(p => p.OrderId == c.OrderId);
-                if(c2!=null)
+                var order = orderItem == null ? null : db.CustomerOrders.Include("CustomerOrderItems").FirstOrDefault(p => p.OrderId == orderItem.OrderId);
+                if(order!=null)
                 {
                     // Lines already tracked by the context carry the new status, so the order
                     // takes the lowest status among its lines. With lines at 2, 5 and 5, the order
                     // becomes 2.
-                    c2.Status = c2.CustomerOrderItems.Min(p => p.Status);
+                    order.Status = order.CustomerOrderItems.Min(p => p.Status);
                 }
             }
         }

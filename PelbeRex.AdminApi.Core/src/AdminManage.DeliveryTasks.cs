@@ -49,11 +49,11 @@ namespace PelbeRex.AdminApi.Core
                         throw new MellatecException("未找到配送信息");
                     // The order must still be in status 12 (loaded); the check for 21 above only
                     // gives a clearer message when the return was already set.
-                    if (order.StatuId == 21)
+                    if (order.StatuId == (byte)TransnationalExpressOrderStatu.FailedToPickUp)
                         throw new MellatecException("已更改成返仓问题件，请勿重复设置");
-                    if (order.PickUpTypeId!=1)
+                    if (order.PickUpTypeId!=(byte)PickUpEnum.HomePickUp)
                         throw new MellatecException("只有配送单才能操作返仓件！");
-                    if(order.StatuId!=12)
+                    if(order.StatuId!=(byte)TransnationalExpressOrderStatu.Loaded)
                         throw new MellatecException("请先完成装车才能操作返仓件！");
                     var Customer = db.Customers.FirstOrDefault(p => p.CustomerCode == order.CustomerCode);
                     if (Customer == null)
@@ -119,10 +119,8 @@ namespace PelbeRex.AdminApi.Core
                         Remark = remark,
                     };
                     db.TransnationalOrderOperationRecords.AddObject(transferObj);
-                    IQueryable<TransnationalExpressOrderItem> TransnationalExpressOrderItems = db.TransnationalExpressOrderItems;
-                    IQueryable<StockOutBox> Query_Boxes = db.StockOutBoxes;
                     //获取该订单需要出仓的包裹条码
-                    var BoxSerialNo = TransnationalExpressOrderItems.Join(Query_Boxes, a => a.BoxId, b => b.BoxId, (a, b) => new { a, b })
+                    var BoxSerialNo = db.TransnationalExpressOrderItems.Join(db.StockOutBoxes, a => a.BoxId, b => b.BoxId, (a, b) => new { a, b })
                         .Where(h => h.a.TransnationalId == order.TransnationalId
                         && h.b.TargetWarehouseId == null)
                         .Select(h => h.b.BoxSerialNo).FirstOrDefault();
@@ -141,7 +139,7 @@ namespace PelbeRex.AdminApi.Core
                         if (failedObj != null && !string.IsNullOrEmpty(failedObj.ExpressNo))
                         {
                             //同一个订单，如果超过一次，只发送一次短信
-                            var operationRecords = db.TransnationalOrderOperationRecords.Where(x => x.UniqueId != opration.UniqueId && x.TransnationalId == order.TransnationalId && x.TypeId == 21).ToList();
+                            var operationRecords = db.TransnationalOrderOperationRecords.Where(x => x.UniqueId != opration.UniqueId && x.TransnationalId == order.TransnationalId && x.TypeId == (byte)TransnationalExpressOrderStatu.FailedToPickUp).ToList();
                             if (operationRecords == null || operationRecords.Count == 0)
                             {
                                 var phone = string.Empty;
@@ -323,18 +321,17 @@ namespace PelbeRex.AdminApi.Core
             {
                 // Passing null for recordId leaves the SqlParameter value null, which ADO.NET
                 // omits instead of sending DBNull, so the procedure must have a default for it.
-                SqlParameter Suid = new SqlParameter("@UserId", userId);
-                SqlParameter[] param = { Suid, new SqlParameter("@TypeId", typeId), new SqlParameter("@UniqueId", recordId) };
+                SqlParameter[] param = { new SqlParameter("@UserId", userId), new SqlParameter("@TypeId", typeId), new SqlParameter("@UniqueId", recordId) };
                 DataTable details = DB.GetData(DB.DataBase.GxWDB, "GetTransnationalOrderDetailByType", param);
-                List<string> stocklist = new List<string>();
+                List<string> expressNos = new List<string>();
                 foreach (DataRow item in details.Rows)
                 {
                     // DBNull.ToString() is empty, so null express numbers are added as empty
                     // strings rather than skipped.
                     string express_no = string.IsNullOrEmpty(item["ExpressNo"].ToString()) == false ? item["ExpressNo"].ToString() : "";
-                    stocklist.Add(express_no);
+                    expressNos.Add(express_no);
                 }
-                response.List = stocklist;
+                response.List = expressNos;
             }
             catch (Exception ex)
             {

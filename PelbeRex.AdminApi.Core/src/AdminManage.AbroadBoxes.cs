@@ -65,8 +65,7 @@ namespace PelbeRex.AdminApi.Core
                     stockOutCollectBox.CollectSerialNo = row["CollectSerialNo"].ToString();
                     stockOutCollectBox.CTWOrderNo = row["CTWOrderNo"].ToString();
                     stockOutCollectBox.CreatedOn = DateTime.Parse(row["CreatedOn"].ToString());
-                    StockOutCollectBox stockOutCollectBox1 = stockOutCollectBox;
-                    collectBoxList.Add(stockOutCollectBox1);
+                    collectBoxList.Add(stockOutCollectBox);
                 }
             }
             res.CollectBoxList = collectBoxList;
@@ -97,7 +96,7 @@ namespace PelbeRex.AdminApi.Core
           string ctwOrderNo)
         {
             StockOutCheckInfoListResponse checkInfoListResponse = new StockOutCheckInfoListResponse();
-            List<StockOutCheckInfoList> checkInfoList1 = new List<StockOutCheckInfoList>();
+            List<StockOutCheckInfoList> checkInfoList = new List<StockOutCheckInfoList>();
             try
             {
                 SqlParameter[] parameterArray = new SqlParameter[7]
@@ -113,17 +112,16 @@ namespace PelbeRex.AdminApi.Core
                 DataSet dataSet = Mellatec.Data.SqlClient.DB.GetDataSet(Mellatec.Data.SqlClient.DB.DataBase.psp, "dbo.GetChinaStockOutCheckList", parameterArray);
                 foreach (DataRowView defaultView in dataSet.Tables[1].DefaultView)
                 {
-                    StockOutCheckInfoList checkInfoList2 = new StockOutCheckInfoList();
-                    checkInfoList2.UniqueId = (Guid)defaultView["UniqueId"];
-                    checkInfoList2.OrderNo = defaultView["OrderNo"].ToString();
-                    checkInfoList2.TotalPcs = (int)defaultView["TotalPcs"];
-                    checkInfoList2.CreatedOn = (DateTime)defaultView["CreatedOn"];
-                    checkInfoList2.FreightTypeName = defaultView["FreightTypeName"].ToString();
-                    checkInfoList2.FreightTypeId = (byte)defaultView["FreightTypeId"];
-                    StockOutCheckInfoList checkInfoList3 = checkInfoList2;
-                    checkInfoList1.Add(checkInfoList3);
+                    StockOutCheckInfoList checkInfo = new StockOutCheckInfoList();
+                    checkInfo.UniqueId = (Guid)defaultView["UniqueId"];
+                    checkInfo.OrderNo = defaultView["OrderNo"].ToString();
+                    checkInfo.TotalPcs = (int)defaultView["TotalPcs"];
+                    checkInfo.CreatedOn = (DateTime)defaultView["CreatedOn"];
+                    checkInfo.FreightTypeName = defaultView["FreightTypeName"].ToString();
+                    checkInfo.FreightTypeId = (byte)defaultView["FreightTypeId"];
+                    checkInfoList.Add(checkInfo);
                 }
-                checkInfoListResponse.StockOutCheckInfoList = checkInfoList1;
+                checkInfoListResponse.StockOutCheckInfoList = checkInfoList;
                 // TotalCount comes from table 0 and rows from table 1. An exception returns an
                 // error response.
                 checkInfoListResponse.TotalCount = int.Parse(dataSet.Tables[0].Rows[0]["TotalCount"].ToString());
@@ -143,7 +141,7 @@ namespace PelbeRex.AdminApi.Core
           long userId,
           string userName)
         {
-            GetStockOutOrderResponse outOrderResponse1 = new GetStockOutOrderResponse();
+            GetStockOutOrderResponse outOrderResponse = new GetStockOutOrderResponse();
             try
             {
                 if (string.IsNullOrEmpty(serialNo))
@@ -160,17 +158,17 @@ namespace PelbeRex.AdminApi.Core
                             throw new Exception(serialNo + "该入库单已经装箱");
                         if (!stockInOrder.StockOutOrderId.HasValue)
                             throw new Exception(serialNo + "该入库单未出库");
-                        StockOutOrder stockOutOrder1 = erpEntities.StockOutOrders.FirstOrDefault(p =>
+                        StockOutOrder stockOutOrder = erpEntities.StockOutOrders.FirstOrDefault(p =>
                                                            p.StockOutOrderId == stockInOrder.StockOutOrderId);
 
-                        if (stockOutOrder1 == null)
+                        if (stockOutOrder == null)
                             throw new Exception(serialNo + "未找到出库单信息");
-                        Warehouse warehouse1 = erpEntities.Warehouses.FirstOrDefault(p => p.WarehouseId == stockOutOrder1.TargetWarehouseId);
-                        outOrderResponse1.StockOutSerialNo = stockOutOrder1.StockOutSerialNo;
-                        outOrderResponse1.CreatedOn = stockOutOrder1.CreatedOn.ToString("yyyy-MM-dd HH:mm:ss");
-                        if (warehouse1 != null)
-                            outOrderResponse1.WarehouseName = warehouse1.WareHouseName;
-                        outOrderResponse1.TipCode = 1;
+                        Warehouse warehouse = erpEntities.Warehouses.FirstOrDefault(p => p.WarehouseId == stockOutOrder.TargetWarehouseId);
+                        outOrderResponse.StockOutSerialNo = stockOutOrder.StockOutSerialNo;
+                        outOrderResponse.CreatedOn = stockOutOrder.CreatedOn.ToString("yyyy-MM-dd HH:mm:ss");
+                        if (warehouse != null)
+                            outOrderResponse.WarehouseName = warehouse.WareHouseName;
+                        outOrderResponse.TipCode = 1;
                     }
                     else
                     {
@@ -189,11 +187,11 @@ namespace PelbeRex.AdminApi.Core
                                     if (!boxStockIn.StockOutOrderId.HasValue)
                                         throw new Exception("PDD 的货未出出库指令，不予装车");
                                     Warehouse boxWarehouse = erpEntities.Warehouses.FirstOrDefault(p => p.WarehouseId == tempBox.TargetWarehouseId);
-                                    outOrderResponse1.StockOutSerialNo = tempBox.BoxSerialNo;
-                                    outOrderResponse1.CreatedOn = tempBox.CreatedOn.ToString("yyyy-MM-dd HH:mm:ss");
+                                    outOrderResponse.StockOutSerialNo = tempBox.BoxSerialNo;
+                                    outOrderResponse.CreatedOn = tempBox.CreatedOn.ToString("yyyy-MM-dd HH:mm:ss");
                                     if (boxWarehouse != null)
-                                        outOrderResponse1.WarehouseName = boxWarehouse.WareHouseName;
-                                    outOrderResponse1.TipCode = 1;
+                                        outOrderResponse.WarehouseName = boxWarehouse.WareHouseName;
+                                    outOrderResponse.TipCode = 1;
                                 }
                             }
                         }
@@ -208,10 +206,10 @@ namespace PelbeRex.AdminApi.Core
             {
                 // Every failure, including validation, comes back as TipCode 3. Success sets
                 // TipCode 1.
-                outOrderResponse1 = ApiUtils.FollowException<GetStockOutOrderResponse>(ex);
-                outOrderResponse1.TipCode = 3;
+                outOrderResponse = ApiUtils.FollowException<GetStockOutOrderResponse>(ex);
+                outOrderResponse.TipCode = 3;
             }
-            return outOrderResponse1;
+            return outOrderResponse;
         }
 
         public BoxListResponse GetBoxList(
@@ -327,8 +325,7 @@ namespace PelbeRex.AdminApi.Core
                     transportBox1.StorageCode = defaultView["StorageCode"].ToString();
                     transportBox1.TransferWarehouseName = defaultView["TransferName"].ToString();
                     transportBox1.IsInvoices = !string.IsNullOrEmpty(defaultView["Isvoice"].ToString()) && (bool)defaultView["Isvoice"];
-                    Mellatec.Api.Domain.TransportBox transportBox2 = transportBox1;
-                    transportBoxList.Add(transportBox2);
+                    transportBoxList.Add(transportBox1);
                 }
 
                 boxListResponse.TransportBoxList = transportBoxList;
@@ -352,9 +349,7 @@ namespace PelbeRex.AdminApi.Core
             SendVerifyCodeResponse verifyCodeResponse = new SendVerifyCodeResponse();
             try
             {
-                List<string> list1 = "2,6,8,9,12".Split(',').ToList();
-                // list2 is built but never read in this method.
-                List<string> list2 = "9,12".Split(',').ToList();
+                List<string> emailWebsiteIds = "2,6,8,9,12".Split(',').ToList();
                 using (ErpEntities context = new ErpEntities())
                 {
                     StockOutBox stockOutBox = context.StockOutBoxes.FirstOrDefault(p => p.UniqueId == uniqueId);
@@ -362,8 +357,7 @@ namespace PelbeRex.AdminApi.Core
                     {
                         if (stockOutBox.IsNeedPayFreight)
                         {
-                            DateTime? nullable = stockOutBox.PayFreightOn;
-                            if (!nullable.HasValue)
+                            if (!stockOutBox.PayFreightOn.HasValue)
                                 throw new MellatecException(300, 255, 131, language, new object[1]
                                 {
                   stockOutBox.BoxSerialNo
@@ -378,15 +372,14 @@ namespace PelbeRex.AdminApi.Core
                             {
                 stockOutBox.BoxSerialNo
                             });
-                        DateTime? nullable1 = stockOutBox.VerificationOn;
                         // Once VerificationOn is set the box counts as picked up, and no further
                         // code is sent.
-                        if (nullable1.HasValue)
+                        if (stockOutBox.VerificationOn.HasValue)
                             throw new MellatecException(300, 255, 133, language, new object[1]
                             {
                 stockOutBox.BoxSerialNo
                             });
-                        string str = stockOutBox.VerificationCode;
+                        string verificationCode = stockOutBox.VerificationCode;
                         // An existing code is reused, so sending again repeats the same code the
                         // customer already holds. A new code is drawn only when none is stored.
                         if (string.IsNullOrEmpty(stockOutBox.VerificationCode))
@@ -399,10 +392,10 @@ namespace PelbeRex.AdminApi.Core
                                 // 0 to 8998, so a remainder of 8998 gives 9998. It is always four
                                 // digits and never 9999. The modulo leaves a slight bias toward
                                 // the lower values.
-                                str = (1000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 8999U)).ToString();
+                                verificationCode = (1000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 8999U)).ToString();
                             }
                         }
-                        stockOutBox.VerificationCode = str;
+                        stockOutBox.VerificationCode = verificationCode;
                         stockOutBox.SynNotifiedOn = new DateTime?(DateTime.Now);
                         // Only status 9 advances, to 10. Status 12 is also allowed to send but is
                         // left unchanged.
@@ -412,26 +405,26 @@ namespace PelbeRex.AdminApi.Core
                         Mellatec.Data.SqlClient.Customer customer = context.Customers.FirstOrDefault(p => p.CustomerCode == stockOutBox.CustomerCode);
                         if (customer == null)
                             throw new MellatecException(300, 255, 134, language, Array.Empty<object>());
-                        string str1 = string.Empty;
+                        string orderNo = string.Empty;
                         // The reference shown to the customer depends on the freight type. Type 1
                         // requires the member order number. Types 2, 10, 20 and 30 use the express
                         // number of a live package on the box, and fall back to empty if none is
                         // found. Any other type sends an empty reference.
                         switch (stockOutBox.CalculateFreightTypeId)
                         {
-                            case 1:
+                            case (int)EnumBoxFreightType.Logistics:
                                 if (string.IsNullOrEmpty(stockOutBox.OrderNo))
                                     throw new MellatecException(300, 255, 135, language, Array.Empty<object>());
-                                str1 = stockOutBox.OrderNo;
+                                orderNo = stockOutBox.OrderNo;
                                 break;
-                            case 2:
-                            case 10:
-                            case 20:
-                            case 30:
+                            case (int)EnumBoxFreightType.CIF:
+                            case (int)EnumBoxFreightType.CombineCIF:
+                            case (int)EnumBoxFreightType.CombineAmount:
+                            case (int)EnumBoxFreightType.CustomsDeclaration:
                                 TransportPackage transportPackage = context.TransportPackages.FirstOrDefault(p => p.BoxSerialNo == stockOutBox.BoxSerialNo && p.CustomerCode == stockOutBox.CustomerCode && p.DeletionStateCode == (byte)0);
                                 if (transportPackage != null)
                                 {
-                                    str1 = transportPackage.ExpressNo;
+                                    orderNo = transportPackage.ExpressNo;
                                     break;
                                 }
                                 break;
@@ -444,14 +437,14 @@ namespace PelbeRex.AdminApi.Core
                         // ahead.
                         try
                         {
-                            // Email goes only to customers whose FrontWebsiteId is in list1 and
+                            // Email goes only to customers whose FrontWebsiteId is in emailWebsiteIds and
                             // who have an email address. The in-site notice below is sent to every
                             // customer regardless.
-                            if (list1.Count > 0 && list1.Contains(customer.FrontWebsiteId.ToString()) && !string.IsNullOrEmpty(customer.Email))
+                            if (emailWebsiteIds.Count > 0 && emailWebsiteIds.Contains(customer.FrontWebsiteId.ToString()) && !string.IsNullOrEmpty(customer.Email))
                             {
                                 Mellatec.Api.Domain.Mail template = service.GetTemplate(customer.FrontWebsiteId, MailClass.OverseasBoxPickVerificationCode, customer.Language);
                                 template.HtmlMsg = template.HtmlMsg.Replace("{CustomerName}", customer.CustomerName);
-                                template.HtmlMsg = template.HtmlMsg.Replace("{OrderNo}", str1);
+                                template.HtmlMsg = template.HtmlMsg.Replace("{OrderNo}", orderNo);
                                 template.HtmlMsg = template.HtmlMsg.Replace("{BoxserialNo}", stockOutBox.BoxSerialNo);
                                 template.HtmlMsg = template.HtmlMsg.Replace("{VerificationCode}", stockOutBox.VerificationCode);
                                 template.Website = new Mellatec.Api.Domain.FrontWebsite()
@@ -469,7 +462,7 @@ namespace PelbeRex.AdminApi.Core
                         }
                         try
                         {
-                            Kernel.GetService<INotifyService>().CreateNotification(customer.CustomerId, SendNoticeType.OverseasBoxVerificationCode, (object)customer.CustomerName, (object)str1, (object)stockOutBox.BoxSerialNo, (object)stockOutBox.VerificationCode);
+                            Kernel.GetService<INotifyService>().CreateNotification(customer.CustomerId, SendNoticeType.OverseasBoxVerificationCode, customer.CustomerName, orderNo, stockOutBox.BoxSerialNo, stockOutBox.VerificationCode);
                         }
                         catch (Exception ex)
                         {
@@ -530,8 +523,7 @@ namespace PelbeRex.AdminApi.Core
                             nullable = new DateTime?();
                         operationRecord.ExecutedOn = nullable;
                         operationRecord.Remark = defaultView["Remark"].ToString();
-                        OperationRecord operationRecord1 = operationRecord;
-                        operationRecordList.Add(operationRecord1);
+                        operationRecordList.Add(operationRecord);
                     }
                     operationListResponse.Count = operationRecordList.Count<OperationRecord>();
                     // Paging is done in memory after loading every row: pageIndex is 1-based. For
